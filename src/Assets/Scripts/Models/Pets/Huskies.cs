@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Assets.Scripts.Models.Pets
+{
+    public class Huskies : Pet {
+
+    }
+}

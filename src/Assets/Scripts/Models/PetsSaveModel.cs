@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+
+namespace Assets.Scripts.Models
+{
+    public class PetsSaveModel
+    {
+        public bool Unlocked;
+        public List<float> Position;
+    }
+}

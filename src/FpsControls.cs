@@ -1,4 +1,3 @@
-using System.Runtime.Remoting.Messaging;
 using Assets.Scripts.Models;
 using UnityEngine;
 

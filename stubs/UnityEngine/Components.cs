@@ -458,3 +458,17 @@ namespace UnityEngine
         public static void EndFrame() => _down.Clear();
     }
 }
+
+namespace UnityEngine
+{
+    public class WWWForm
+    {
+        public Dictionary<string, string> Fields { get; } = new Dictionary<string, string>();
+        public Dictionary<string, byte[]> Files { get; } = new Dictionary<string, byte[]>();
+
+        public void AddField(string name, string value) => Fields[name] = value;
+
+        public void AddBinaryData(string name, byte[] contents, string fileName = null, string mimeType = null) =>
+            Files[fileName ?? name] = contents;
+    }
+}

@@ -57,6 +57,7 @@ namespace UnityEngine
                 }
             }
             Broadcast("LateUpdate");
+            Broadcast("OnGUI");
             foreach (var m in Live().OfType<MonoBehaviour>())
             {
                 foreach (var c in m.Coroutines.Where(c => c.WaitEndOfFrame).ToList())

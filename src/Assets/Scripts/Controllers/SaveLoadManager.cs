@@ -5,7 +5,6 @@ using Assets.Scripts.Models.Items.Сlothing.Backpacks;
 using Assets.Scripts.Models.MapConstructions;
 using Assets.Scripts.Models.MapConstructions.Elements;
 using Assets.Scripts.WorkWithFiles;
-using DevDog.InventoryPro;
 using fastJSON;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using System.Security.Cryptography;
-using Assets.Scripts.Controllers.Gui;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.SocialPlatforms;

@@ -1,6 +1,5 @@
 using Assets.Scripts.Models.Interactive;
 using UnityEngine;
-using UnityEngine.Analytics;
 
 namespace Assets.Scripts.Controllers.World
 {

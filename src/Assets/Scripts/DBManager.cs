@@ -5,7 +5,7 @@ using MySql.Data.MySqlClient;
 
 namespace Assets.Scripts {
     public class DBManager {
-        private string _connectionString =
+        private string _connectionString = Environment.GetEnvironmentVariable("GAME_DB_CONNECTION") ??
             "Server=YOUR_DB_SERVER;Database=YOUR_DATABASE;Uid=YOUR_DB_USER;Pwd=YOUR_DB_PASSWORD;";
         private int _commandTimeOut = 30;
         public MySqlConnection _connection;
@@ -37,7 +37,7 @@ namespace Assets.Scripts {
             try {
                 query = "select progress from game_saves where save_id = @saveId";
                 if (_connection.State.ToString() != "Open") {
-                    _connection.Open();
+                    (_connection = new MySqlConnection(_connectionString)).Open();
                 }
 
                 using (_connection) { using (cmd = new MySqlCommand(query, _connection)) {
@@ -69,7 +69,7 @@ namespace Assets.Scripts {
                     " ORDER BY RAND() limit 1";
 
                 if (_connection.State.ToString() != "Open") {
-                    _connection.Open();
+                    (_connection = new MySqlConnection(_connectionString)).Open();
                 }
 
                 using (_connection) { using (cmd = new MySqlCommand(query, _connection)) {
@@ -98,7 +98,7 @@ namespace Assets.Scripts {
 
             try {
                 if (_connection.State.ToString() != "Open") {
-                    _connection.Open();
+                    (_connection = new MySqlConnection(_connectionString)).Open();
                 }
 
                 query1 = "select count(*) has_row from game_saves where save_id = @saveId";
@@ -118,7 +118,7 @@ namespace Assets.Scripts {
                 }}
 
                 if (_connection.State.ToString() != "Open") {
-                    _connection.Open();
+                    (_connection = new MySqlConnection(_connectionString)).Open();
                 }
 
                 if (!hasRow) {

@@ -5,6 +5,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.Json;
+using GooglePlayGames.BasicApi.Multiplayer;
+using GooglePlayGames.BasicApi.SavedGame;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
 
@@ -71,6 +73,16 @@ namespace GooglePlayGames
         public static PlayGamesPlatform Instance { get; } = new PlayGamesPlatform();
 
         private bool _authenticated;
+
+        public ISavedGameClient SavedGame { get; }
+
+        public Room RealTime { get; }
+
+        private PlayGamesPlatform()
+        {
+            SavedGame = new CloudSaves(() => _authenticated);
+            RealTime = new Room(() => _authenticated);
+        }
 
         public static PlayGamesPlatform Activate()
         {

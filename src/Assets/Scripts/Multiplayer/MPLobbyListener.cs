@@ -1,0 +1,8 @@
+namespace Assets.Scripts.Multiplayer
+{
+	public interface MPLobbyListener
+	{
+		void SetLobbyStatusMessage(string message);
+		void HideLobby();
+	}
+}

@@ -1,0 +1,9 @@
+namespace Assets.Scripts.Multiplayer
+{
+	public enum MultiplayerMode
+	{
+		None,
+		Host,
+		Slave
+	}
+}

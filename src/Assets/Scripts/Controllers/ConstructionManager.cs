@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Assets.Scripts.Controllers;
-using Assets.Scripts.Models.FactoryManager;
+using Assets.Scripts.Models;
 using Assets.Scripts.Models.Items;
 using Assets.Scripts.Models.Items.Construction;
 using Assets.Scripts.Models.MapConstructions;

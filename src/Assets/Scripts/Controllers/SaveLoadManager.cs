@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Assets.Scripts.Models;
-using Assets.Scripts.Models.FactoryManager;
 using Assets.Scripts.Models.Items.Сlothing.Backpacks;
 using Assets.Scripts.Models.MapConstructions;
 using Assets.Scripts.Models.MapConstructions.Elements;
@@ -710,7 +709,7 @@ namespace Assets.Scripts.Controllers
 
             JSON.Instance.Parameters.EnableAnonymousTypes = true;
             var serializedString = JSON.Instance.ToJSON(saveModel);
-            var encryptedString = AES.Encrypt(serializedString, "SAVE_ENCRYPTION_KEY");
+            var encryptedString = AES.Encrypt(serializedString, "");
             PlayerPrefs.SetString("Save01", encryptedString);
             PlayerPrefs.SetString("StartCraftTime", saveModel.StartCraftTime);
             PlayerPrefs.SetString("CurrentCraftItem", saveModel.CurrentCraftItem);

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Assets.Scripts.Controllers;
-using Assets.Scripts.Models.FactoryManager;
 using Assets.Scripts.Models.Interactive;
 using UnityEngine;
 

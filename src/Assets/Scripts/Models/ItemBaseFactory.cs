@@ -803,5 +803,14 @@ namespace Assets.Scripts.Models
             // kept here.
             return item;
         }
+
+        /// <summary>
+        /// The same factory called on the type, ItemBaseFactory.GetItem(...), as several files do;
+        /// the in modifier only tells it apart from the instance method.
+        /// </summary>
+        public static ItemBase GetItem(in string itemId)
+        {
+            return new ItemBaseFactory().GetItem(itemId);
+        }
     }
 }

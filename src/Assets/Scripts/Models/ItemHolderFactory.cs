@@ -591,5 +591,13 @@ namespace Assets.Scripts.Models {
 			// ItemHolder before the break.
 			return itemHolder;
 		}
+
+		/// <summary>
+		/// The same factory called on the type, ItemHolderFactory.GetItem(...), as several files do;
+		/// the in modifier only tells it apart from the instance method.
+		/// </summary>
+		public static ItemHolder GetItem(string itemId, int amount, in int currentDurability = -1) {
+			return new ItemHolderFactory().GetItem(itemId, amount, currentDurability);
+		}
 	}
 }

@@ -9,7 +9,7 @@ public class PlayerCaps : MonoBehaviour {
 	public static void WriteCaps(long caps)
 	{
 		string capStrAbs = (caps*caps).ToString ();
-		string resStr = AES.Encrypt (capStrAbs, "PLACEHOLDER_KEY_");
+		string resStr = AES.Encrypt (capStrAbs, "");
 	    PlayerPrefs.SetString("FinInfo", resStr);
 	}
 

@@ -1,5 +1,4 @@
 using Assets.Scripts.Models;
-using Assets.Scripts.Models.FactoryManager;
 using Assets.Scripts.Models.Items;
 using Assets.Scripts.Models.Items.Resource;
 using Assets.Scripts.Models.Items.ShopItems;

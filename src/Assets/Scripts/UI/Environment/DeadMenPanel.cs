@@ -5,7 +5,6 @@ using UnityEngine;
 using System.Collections;
 using Assets.Scripts.UI;
 using Assets.Scripts.Models.Descriptions;
-using Assets.Scripts.Models.FactoryManager;
 namespace Assets.Scripts.UI.Environment {
 	public class DeadMenPanel : UIView {
 		public GameObject SearchButton;

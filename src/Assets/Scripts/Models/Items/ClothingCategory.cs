@@ -1,0 +1,11 @@
+namespace Assets.Scripts.Models.Items
+{
+    public enum ClothingCategory
+    {
+        None,
+        Hat,
+        Vest,
+        Pants,
+        Boots
+    }
+}

@@ -29,19 +29,20 @@ public partial class Inventory
     }
 
     /// <summary>
-    /// Adds amount new items: clothing goes on when its slot is empty, a stackable item as one
-    /// stack, anything else one to a slot. False, with nothing added, when they do not fit.
+    /// Adds amount items like item, with its wear: clothing goes on when its slot is empty, a
+    /// stackable item as one stack, anything else one to a slot. False, with nothing added, when
+    /// they do not fit.
     /// </summary>
     public bool AddCraftItem(ItemBase item, int amount, EquipmentPanel panel)
     {
-        if (item.Category == ItemCategory.Сlothing && amount == 1 && PutOn(ItemHolderFactory.GetItem(item.Name, 1)))
+        if (item.Category == ItemCategory.Сlothing && amount == 1 && PutOn(ItemHolderFactory.GetItem(item.Name, 1, item.CurrentDurability)))
         {
             panel.UpdateView();
             return true;
         }
         if (item.IsStackable)
         {
-            return Add(ItemHolderFactory.GetItem(item.Name, amount));
+            return Add(ItemHolderFactory.GetItem(item.Name, amount, item.CurrentDurability));
         }
         if (Slots.FindAll(h => h == null || h.Amount <= 0).Count < amount)
         {
@@ -49,7 +50,7 @@ public partial class Inventory
         }
         for (var i = 0; i < amount; i++)
         {
-            Add(ItemHolderFactory.GetItem(item.Name, 1));
+            Add(ItemHolderFactory.GetItem(item.Name, 1, item.CurrentDurability));
         }
         return true;
     }

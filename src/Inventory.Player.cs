@@ -44,7 +44,7 @@ public partial class Inventory
         {
             return Add(ItemHolderFactory.GetItem(item.Name, amount, item.CurrentDurability));
         }
-        if (Slots.FindAll(h => h == null || h.Amount <= 0).Count < amount)
+        if (Slots.FindAll(IsFree).Count < amount)
         {
             return false;
         }

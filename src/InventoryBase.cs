@@ -121,9 +121,14 @@ public partial class InventoryBase
         return SlotLists().SelectMany(slots => slots);
     }
 
-    protected int FreeSlot()
+    private int FreeSlot()
     {
-        return Slots.FindIndex(h => h == null || h.Amount <= 0);
+        return Slots.FindIndex(IsFree);
+    }
+
+    protected static bool IsFree(ItemHolder holder)
+    {
+        return holder == null || holder.Amount <= 0;
     }
 
     protected void Changed()

@@ -1,6 +1,5 @@
 using System;
 using Assets.Scripts.Models;
-using Assets.Scripts.Models.Descriptions;
 using Assets.Scripts.Models.Items.Food;
 using Assets.Scripts.Models.Items.ShopItems;
 using Assets.Scripts.Models.Items.Resource;

@@ -2,9 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Assets.Scripts.Controllers;
-using Assets.Scripts.Gui;
 using Assets.Scripts.Models.Items;
-using Assets.Scripts.Models.Sounds;
 using UnityEngine;
 
 // ReSharper disable once CheckNamespace

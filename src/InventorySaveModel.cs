@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Assets.Scripts.Helpers;
 
 /// <summary>
 /// The player's inventory saved as dictionaries keyed by slot. Each key appears in three matching

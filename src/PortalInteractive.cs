@@ -2,7 +2,6 @@ using System.Collections;
 using Assets.Scripts;
 using Assets.Scripts.Controllers;
 using UnityEngine;
-using Assets.Scripts.UI.Panels.Server;
 using Assets.Scripts.Models.Interactive;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using Assets.Scripts.Models;
-using Assets.Scripts.Models.Descriptions;
 using Assets.Scripts.Models.Items.Food;
 using Assets.Scripts.Models.Items.Resource;
 using Assets.Scripts.UI;

@@ -8,7 +8,6 @@ using MySql.Data.MySqlClient;
 using UnityEngine;
 using Assets.Scripts.Models;
 using Assets.Scripts.Models.MultiplayerWorld;
-using Assets.Scripts.Models.MultiplayerWorld.Json.ClientToServer;
 using Facebook;
 
 namespace Assets.Scripts.Controllers

@@ -3,7 +3,6 @@ using Assets.Scripts.Models;
 using Assets.Scripts.Models.FactoryManager;
 using Assets.Scripts.Models.Items.Сlothing.Backpacks;
 using Assets.Scripts.Models.MapConstructions;
-using Assets.Scripts.Models.MapConstructions.Elements;
 using Assets.Scripts.WorkWithFiles;
 using fastJSON;
 using UnityEngine;

@@ -7,7 +7,6 @@ using Assets.Scripts.Controllers.Mechanics;
 using Assets.Scripts.Controllers.PlayerActions;
 using Assets.Scripts.Controllers.World;
 using Assets.Scripts.Controllers.CraftResources;
-using Assets.Scripts.Helpers;
 using Assets.Scripts.Models.Interactive;
 using Assets.Scripts.Models.Items;
 using Assets.Scripts.Models.Items.ItemEffects;
@@ -18,6 +17,7 @@ using Assets.Scripts.Multiplayer;
 using Assets.Scripts.UI;
 using Assets.Scripts.UI.HUD;
 using Assets.Scripts.UI.InventoryControllers;
+using EnumConstructionItemType = Assets.Scripts.Models.Items.ConstructionObjectType;
 
 namespace Assets.Scripts.Models
 {

@@ -1,5 +1,4 @@
 using Assets.Scripts.Controllers;
-using Assets.Scripts.Models.Attributes;
 using UnityEngine;
 using System.Collections;
 

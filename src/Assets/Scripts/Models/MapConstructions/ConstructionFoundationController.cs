@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Assets.Scripts.Controllers;
-using Assets.Scripts.Models.AI;
 using Assets.Scripts.Models.Items;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using Assets.Scripts.Controllers;
-using Assets.Scripts.Models.Descriptions;
 using Assets.Scripts.UI;
 using UnityEngine;
 

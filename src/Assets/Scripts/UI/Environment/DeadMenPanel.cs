@@ -4,7 +4,6 @@ using Assets.Scripts.Models;
 using UnityEngine;
 using System.Collections;
 using Assets.Scripts.UI;
-using Assets.Scripts.Models.Descriptions;
 using Assets.Scripts.Models.FactoryManager;
 namespace Assets.Scripts.UI.Environment {
 	public class DeadMenPanel : UIView {

@@ -3,12 +3,11 @@ using System.Collections.Generic;
 
 using Assets.Scripts.Models;
 using Assets.Scripts.Multiplayer;
-using Assets.Scripts.Utils;
 using Assets.Scripts.UI.Menu;
+using Assets.Scripts.UI.Menu.Open;
 using Assets.Scripts.UI.Craft;
 using Assets.Scripts.Controllers.CraftResources;
 using Assets.Scripts.Controllers;
-using Assets.Scripts.Controllers.Network;
 using Assets.Scripts.Controllers.World;
 using Assets.Scripts.UI.Pets;
 

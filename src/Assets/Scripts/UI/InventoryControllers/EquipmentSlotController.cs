@@ -2,7 +2,6 @@ using System;
 using Assets.Scripts.Controllers;
 using Assets.Scripts.Models.Effects;
 using Assets.Scripts.Models.Items;
-using Assets.Scripts.UI.Windows;
 using UnityEngine;
 
 namespace Assets.Scripts.UI.InventoryControllers

@@ -1,0 +1,14 @@
+namespace Assets.Scripts.Models
+{
+	/// <summary>
+	/// What an animal or a hunter is doing now.
+	/// </summary>
+	public enum AnimalState
+	{
+		Idle,
+		Walk,
+		Run,
+		Attack,
+		Dead
+	}
+}

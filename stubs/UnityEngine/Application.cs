@@ -182,4 +182,18 @@ namespace UnityEngine
             }
         }
     }
+
+    // The Java bridge exists only on an Android device; as in the editor, using it elsewhere throws.
+    public class AndroidJavaObject
+    {
+        public AndroidJavaObject(string className, params object[] args) => throw new PlatformNotSupportedException("AndroidJavaObject needs Android");
+        protected AndroidJavaObject() { }
+        public T Call<T>(string methodName, params object[] args) => throw new PlatformNotSupportedException("AndroidJavaObject needs Android");
+        public T GetStatic<T>(string fieldName) => throw new PlatformNotSupportedException("AndroidJavaObject needs Android");
+    }
+
+    public class AndroidJavaClass : AndroidJavaObject
+    {
+        public AndroidJavaClass(string className) => throw new PlatformNotSupportedException("AndroidJavaClass needs Android");
+    }
 }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Assets.Scripts.Models.Constructor;
 using Assets.Scripts.Models.Effects;
 
 namespace Assets.Scripts.Models

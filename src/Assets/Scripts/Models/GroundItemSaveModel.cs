@@ -1,7 +1,5 @@
 using Assets.Scripts.Controllers;
 using Assets.Scripts.Controllers.World;
-using Assets.Scripts.Models.Constructor;
-using Assets.Scripts.Models.Interfaces;
 using UnityEngine;
 using System.Linq;
 

@@ -17,7 +17,6 @@ using Assets.Scripts.Multiplayer;
 using Assets.Scripts.UI;
 using Assets.Scripts.UI.HUD;
 using Assets.Scripts.UI.InventoryControllers;
-using EnumConstructionItemType = Assets.Scripts.Models.Items.ConstructionObjectType;
 
 namespace Assets.Scripts.Models
 {

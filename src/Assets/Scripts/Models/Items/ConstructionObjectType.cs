@@ -1,13 +1,17 @@
+global using EnumConstructionItemType = Assets.Scripts.Models.Items.ConstructionObjectType;
+
 namespace Assets.Scripts.Models.Items
 {
-	/// <summary>
-	/// Kind of a construction item, and of the placer that takes it.
-	/// </summary>
-	public enum ConstructionObjectType
-	{
-		Foundation,
-		Wall,
-		Ceiling,
-		Stairs
-	}
+    /// <summary>
+    /// Kind of building part, also what a placer in a foundation accepts. The code names it
+    /// EnumConstructionItemType too.
+    /// </summary>
+    public enum ConstructionObjectType
+    {
+        Foundation,
+        Wall,
+        Ceiling,
+        Stairs,
+        Pillar
+    }
 }

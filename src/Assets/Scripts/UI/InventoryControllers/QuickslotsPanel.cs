@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Assets.Scripts.Controllers;
-using Assets.Scripts.Models.Constructions;
 using Assets.Scripts.Models.Items;
 using UnityEngine;
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Assets.Scripts.Models;
 using Assets.Scripts.Models.Items.Сlothing.Backpacks;
 using Assets.Scripts.Models.MapConstructions;
-using Assets.Scripts.Models.MapConstructions.Elements;
 using Assets.Scripts.WorkWithFiles;
 using fastJSON;
 using UnityEngine;

@@ -127,5 +127,57 @@ namespace Tests
             Assert.Equal("Russian", PlayerPrefs.GetString("Language"));
             Assert.Equal(300, PlayerCaps.GetCaps());
         }
+
+        [Fact]
+        public void EatingAndDrinkingChangeTheStatsAndGiveBackTheEmptyBottle()
+        {
+            var player = new GameObject("Player").AddComponent<Character>();
+            player.Init();
+            player.Inventory = new Inventory();
+            player.Inventory.AddSlots(12);
+            player.Hunger = 50;
+            player.Thirst = 90;
+            var water = ItemHolderFactory.GetItem("Bottled Water", 2);
+
+            Assert.True(player.UseConsumableItem(water));
+            Assert.Equal(100, player.Thirst);
+            Assert.Equal(1, water.Amount);
+            Assert.Equal(1, player.Inventory.GetAmountResource(typeof(Assets.Scripts.Models.Items.Food.EmptyBottleWater)));
+            Assert.False(player.UseConsumableItem(ItemHolderFactory.GetItem("Wood", 1)));
+            Assert.Equal(50, player.Hunger);
+        }
+
+        [Fact]
+        public void ASaveModelWrittenWithFastJsonAndEncryptedReadsBackWhole()
+        {
+            var save = new PlayerSaveItemModel
+            {
+                LogoutTs = new DateTime(2026, 5, 4, 3, 2, 1),
+                Position = new System.Collections.Generic.List<float> { 1.5f, 2, 3 },
+                Rotation = new System.Collections.Generic.List<float> { 0, 90, 0 },
+                Stats = new System.Collections.Generic.Dictionary<string, float> { { "Health", 42.5f } },
+                CurrentCraft = new System.Collections.Generic.Dictionary<string, float>(),
+                ConstructionSquares = new System.Collections.Generic.List<Assets.Scripts.Models.MapConstructions.ConstructionSquare>(),
+                PlayerInventory = new InventorySaveModel(),
+                LastIslandName = "SmallIsland",
+                AmountFelledTrees = 7
+            };
+            save.PlayerInventory.ItemsInSlots["3"] = "Wood";
+            save.PlayerInventory.ItemsAmountInSlots["3"] = 12;
+            save.PlayerInventory.ItemsCurrentDurabilityInSlots["3"] = -1;
+
+            fastJSON.JSON.Instance.Parameters.EnableAnonymousTypes = true;
+            var stored = Assets.Scripts.WorkWithFiles.AES.Encrypt(fastJSON.JSON.Instance.ToJSON(save), "");
+            Assert.DoesNotContain("SmallIsland", stored);
+            var back = PlayerSaveItemModel.ParseJsonStringToSaveItemModel(Assets.Scripts.WorkWithFiles.AES.Decrypt(stored, ""));
+
+            Assert.Equal(save.LogoutTs, back.LogoutTs);
+            Assert.Equal(save.Position, back.Position);
+            Assert.Equal(42.5f, back.Stats["Health"]);
+            Assert.Equal("Wood", back.PlayerInventory.ItemsInSlots["3"]);
+            Assert.Equal(12, back.PlayerInventory.ItemsAmountInSlots["3"]);
+            Assert.Equal("SmallIsland", back.LastIslandName);
+            Assert.Equal(7, back.AmountFelledTrees);
+        }
     }
 }

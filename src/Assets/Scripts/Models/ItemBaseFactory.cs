@@ -810,7 +810,7 @@ namespace Assets.Scripts.Models
         /// </summary>
         public static ItemBase GetItem(in string itemId)
         {
-            return new ItemBaseFactory().GetItem(itemId);
+            return FactoryManager.ItemBaseFactory.GetItem(itemId);
         }
     }
 }

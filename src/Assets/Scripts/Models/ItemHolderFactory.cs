@@ -597,7 +597,7 @@ namespace Assets.Scripts.Models {
 		/// the in modifier only tells it apart from the instance method.
 		/// </summary>
 		public static ItemHolder GetItem(string itemId, int amount, in int currentDurability = -1) {
-			return new ItemHolderFactory().GetItem(itemId, amount, currentDurability);
+			return FactoryManager.ItemHolderFactory.GetItem(itemId, amount, currentDurability);
 		}
 	}
 }

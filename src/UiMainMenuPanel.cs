@@ -60,6 +60,8 @@ public class UiMainMenuPanel : UiMenuPanel
         UIEventListener.Get(FromCloudButton).onClick += LoadFromCloudClicked;
 
         UIEventListener.Get(TwitterButton).onClick += OnTwitterButtonClick;
+        UIEventListener.Get(AboutButton).onClick = AboutClicked;
+        UIEventListener.Get(FacebookLogoutButton).onClick += OnFacebookLogoutClick;
 
         FacebookButton.SetActive(!FB.IsLoggedIn);
         AddFriendsButton.SetActive(FB.IsLoggedIn);

@@ -17,7 +17,7 @@ public abstract class UIRect : MonoBehaviour
             {
                 foreach (var r in t.GetComponents<UIRect>())
                 {
-                    a *= r.enabled || r is UIWidget ? r.alpha : 1;
+                    a *= r is UIPanel && !r.enabled ? 0 : r.alpha;
                 }
             }
             return a;

@@ -47,7 +47,7 @@ namespace UnityEngine
         public static int targetFrameRate { get; set; } = -1;
         public static bool runInBackground { get; set; }
         public static string version => "1.0";
-        public static bool HasQuit { get; private set; }
+        public static bool HasQuit { get; internal set; }
         public static event Action Quitting;
 
         public static string persistentDataPath

@@ -96,9 +96,17 @@ namespace UnityEngine
             Time.Reset();
             Physics.Reset();
             Application.loadedLevelName = null;
+            Application.HasQuit = false;
         }
 
         public static void LoadLevel(string name) => _pendingLevel = name;
+
+        // Lays the first scene at start-up: no OnLevelWasLoaded, as in Unity.
+        public static void StartScene(string name)
+        {
+            Application.loadedLevelName = name;
+            SceneBuilder?.Invoke(name);
+        }
 
         private static void EndOfFrame()
         {

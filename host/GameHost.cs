@@ -1,0 +1,128 @@
+// Plays the engine's part: lays the scenes' root objects, runs the frame loop, and turns typed lines into
+// touches (click, press, release, drag), waits and looks at the screen. Tests run the game through it too.
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+namespace Host
+{
+    public class GameHost
+    {
+        public const string MenuScene = "MainMenuScene";
+
+        private readonly TextWriter _out;
+
+        public GameHost(TextWriter output)
+        {
+            _out = output;
+        }
+
+        public bool Finished => Application.HasQuit;
+
+        public void Start()
+        {
+            Engine.Reset();
+            Engine.Levels.Clear();
+            Engine.Levels.AddRange(new[] { MenuScene, "SmallIsland" });
+            Engine.SceneBuilder = Scenes.Lay;
+            Engine.StartScene(MenuScene);
+            Engine.Run(1);
+        }
+
+        public void Stop()
+        {
+            PlayerPrefs.Save();
+        }
+
+        // Runs one typed line; every command ends with a frame, so what it started has settled.
+        public void Execute(string line)
+        {
+            var parts = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            if (parts.Length == 0)
+            {
+                return;
+            }
+            switch (parts[0])
+            {
+                case "click":
+                    Touch(parts, 2, go => UICamera.Click(go));
+                    break;
+                case "press":
+                    Touch(parts, 2, go => UICamera.Notify(go, "OnPress", true));
+                    break;
+                case "release":
+                    Touch(parts, 2, go => UICamera.Notify(go, "OnPress", false));
+                    break;
+                case "drag":
+                    var to = parts.Length == 3 ? Find(parts[2]) : null;
+                    if (to != null || parts.Length != 3)
+                    {
+                        Touch(parts, 3, from => UICamera.DragAndDrop(from, to));
+                    }
+                    break;
+                case "wait":
+                    float seconds;
+                    if (parts.Length == 2 && float.TryParse(parts[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds))
+                    {
+                        Engine.Run(seconds);
+                    }
+                    else
+                    {
+                        _out.WriteLine("usage: wait SECONDS");
+                    }
+                    break;
+                case "screen":
+                    foreach (var text in Screen())
+                    {
+                        _out.WriteLine(text);
+                    }
+                    break;
+                case "quit":
+                    Application.Quit();
+                    break;
+                default:
+                    _out.WriteLine("unknown command: " + parts[0] + " (click, press, release, drag, wait, screen, quit)");
+                    break;
+            }
+            Engine.Step();
+        }
+
+        private void Touch(string[] parts, int count, Action<GameObject> touch)
+        {
+            if (parts.Length != count)
+            {
+                _out.WriteLine("usage: " + parts[0] + (count == 2 ? " NAME" : " FROM TO"));
+                return;
+            }
+            var go = Find(parts[1]);
+            if (go != null)
+            {
+                touch(go);
+            }
+        }
+
+        // A name, or a path of names from any visible object ("InventoryPanel/Slot3"), among what is shown.
+        public GameObject Find(string name)
+        {
+            var parts = name.Split('/');
+            var found = Object.FindObjectsOfType<Transform>()
+                .Where(t => t.name == parts[0] && t.gameObject.activeInHierarchy)
+                .Select(t => parts.Length == 1 ? t : t.Find(string.Join("/", parts.Skip(1))))
+                .FirstOrDefault(t => t != null && t.gameObject.activeInHierarchy);
+            if (found == null)
+            {
+                _out.WriteLine("nothing shown is called " + name);
+            }
+            return found?.gameObject;
+        }
+
+        // The texts of the labels that show: active, enabled and not faded out.
+        public string[] Screen() =>
+            Object.FindObjectsOfType<UILabel>()
+                .Where(l => l.isVisible && !string.IsNullOrWhiteSpace(l.text))
+                .Select(l => (l.transform.parent != null ? l.transform.parent.name + "/" : "") + l.name + ": " + l.text)
+                .ToArray();
+    }
+}

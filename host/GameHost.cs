@@ -103,12 +103,16 @@ namespace Host
             }
         }
 
-        // A name, or a path of names from any visible object ("InventoryPanel/Slot3"), among what is shown.
+        // A name, or a path of names from any visible object ("InventoryPanel/Slot3"), among what is shown;
+        // NAME#N is the N-th shown object of that name ("SettingsScrollBar#2/HightButton").
         public GameObject Find(string name)
         {
             var parts = name.Split('/');
+            var first = parts[0].Split('#');
+            var nth = first.Length == 2 && int.TryParse(first[1], out var n) ? n : 1;
             var found = Object.FindObjectsOfType<Transform>()
-                .Where(t => t.name == parts[0] && t.gameObject.activeInHierarchy)
+                .Where(t => t.name == first[0] && t.gameObject.activeInHierarchy)
+                .Skip(nth - 1)
                 .Select(t => parts.Length == 1 ? t : t.Find(string.Join("/", parts.Skip(1))))
                 .FirstOrDefault(t => t != null && t.gameObject.activeInHierarchy);
             if (found == null)

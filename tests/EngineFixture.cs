@@ -21,7 +21,7 @@ namespace Tests
             Localization.Reload();
         }
 
-        public void Dispose()
+        public virtual void Dispose()
         {
             Engine.Reset();
             Directory.Delete(DataDir, true);

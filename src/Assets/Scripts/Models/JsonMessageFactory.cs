@@ -103,6 +103,7 @@ namespace Assets.Scripts.Models
 					command.PosZ = c.PosZ;
 					command.Height = c.Height;
 					command.IslandName = c.IslandName;
+					command.ItemName = c.ItemName;
 					command.StagesList = c.StagesList;
 					result.Constructions.Add(command);
 				}
@@ -279,8 +280,6 @@ namespace Assets.Scripts.Models
 					command.PosZ = Convert.ToInt32(constr["PosZ"]);
 					command.Height = Convert.ToSingle(constr["Height"]);
 					command.IslandName = Convert.ToString(constr["IslandName"]);
-					// ItemName is read here, but the outgoing construction message never sets it,
-					// so that key must still exist in the JSON.
 					command.ItemName = Convert.ToString(constr["ItemName"]);
 					command.StagesList = new List<Dictionary<string, string>>();
 					var stages = constr["StagesList"] as List<object>;

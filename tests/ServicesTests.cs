@@ -27,7 +27,7 @@ namespace Tests
         private static IapStoreManager NewStore(out PurchaseListener listener)
         {
             listener = new GameObject("Listener").AddComponent<PurchaseListener>();
-            var store = new GameObject("GameManager").AddComponent<IapStoreManager>();
+            var store = new GameObject("Store").AddComponent<IapStoreManager>();
             store.Init(null);
             return store;
         }

@@ -108,7 +108,7 @@ namespace Tests
             Assert.Equal(0.99f, PlayerPrefs.GetFloat("MusicVolume"), 3);
             Assert.Equal(0.98f, PlayerPrefs.GetFloat("SoundVolume"), 3);
             Assert.Equal(0.99f, PlayerPrefs.GetFloat("ControlSensivity"), 3);
-            Assert.Equal(1, PlayerPrefs.GetInt("SpawnNightHubterZombies"));
+            Assert.Equal(0, PlayerPrefs.GetInt("SpawnNightHubterZombies"));
 
             var video = Run("click OptionsButton", "wait 0.1");
             Assert.Contains("SettingsScrollBar/AmountLabel: 2 / 5", video);
@@ -116,7 +116,7 @@ namespace Tests
             var audio = Run("click AudioCatButton", "wait 0.1");
             Assert.Contains("SettingsScrollBar/AmountLabel: 98 / 100", audio);
             Run("click OtherCatButton");
-            Assert.True(_game.Find("ZombieHunterObject/CheckBox").GetComponent<UISprite>().enabled);
+            Assert.False(_game.Find("ZombieHunterObject/CheckBox").GetComponent<UISprite>().enabled);
 
             Run("click LoadFromServerButton");
             Assert.Equal("SmallIsland", Application.loadedLevelName);

@@ -95,7 +95,7 @@ namespace Assets.Scripts.UI.MainMenuControllers
 
             UserSaveIdLabel.text = "ID: " + PlayerPrefs.GetInt("PlayerSaveId");
 
-            ZombieHunterCheckBox.enabled = PlayerPrefbsManager.IsTrue("SpawnNightHubterZombies", 0);
+            ZombieHunterCheckBox.enabled = PlayerPrefbsManager.IsTrue("SpawnNightHubterZombies", 1);
 
             InitSettings();
         }

@@ -31,6 +31,7 @@ namespace Tests
             Dispose();
         }
 
+        // Plays the lines; a script exception at any point of the start fails the test.
         private string[] Run(params string[] lines)
         {
             foreach (var line in lines)

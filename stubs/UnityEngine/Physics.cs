@@ -235,7 +235,8 @@ namespace UnityEngine
         {
             hit = default;
             var best = float.MaxValue;
-            foreach (var c in All().Where(c => !c.isTrigger && (layerMask & 1 << c.gameObject.layer) != 0))
+            // As in Unity, a collider that the ray starts inside is not hit.
+            foreach (var c in All().Where(c => !c.isTrigger && (layerMask & 1 << c.gameObject.layer) != 0 && !c.bounds.Contains(ray.origin)))
             {
                 if (c.bounds.IntersectRay(ray, out var d) && d <= maxDistance && d < best)
                 {
@@ -247,7 +248,7 @@ namespace UnityEngine
         }
 
         public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity) =>
-            All().Where(c => !c.isTrigger).Select(c => (c, ok: c.bounds.IntersectRay(ray, out var d), d))
+            All().Where(c => !c.isTrigger && !c.bounds.Contains(ray.origin)).Select(c => (c, ok: c.bounds.IntersectRay(ray, out var d), d))
                 .Where(x => x.ok && x.d <= maxDistance).OrderBy(x => x.d)
                 .Select(x => new RaycastHit { collider = x.c, distance = x.d, point = ray.GetPoint(x.d), normal = -ray.direction }).ToArray();
 

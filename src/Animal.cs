@@ -104,8 +104,8 @@ public class Animal : MonoBehaviour {
 	
 	// Update is called once per frame
 	private void Update () {
-		PlayIdleSound();
 		if (!IsDead) {
+			PlayIdleSound();
 			OnUpdate();
 		}
 	}

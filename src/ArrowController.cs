@@ -18,7 +18,7 @@ public class ArrowController : MonoBehaviour
 		if (_isShoot)
 		{
 			// Takes effect only after Shoot has been called.
-			transform.position = _direction * 0.05f;
+			transform.position += _direction * 0.05f;
 		}
 	}
 

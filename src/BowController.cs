@@ -61,9 +61,9 @@ public class BowController : MonoBehaviour
 				}
 			}
 
-			_arrow.GetComponent<ArrowController>().Shoot(new Vector3(direction.x, direction.y));
+			_arrow.GetComponent<ArrowController>().Shoot(direction);
 		} else {
-			_arrow.GetComponent <ArrowController>().Shoot(new Vector3(ray.direction.x, ray.direction.y));
+			_arrow.GetComponent <ArrowController>().Shoot(ray.direction);
 		}
 
 		// Uses up one arrow from the inventory only if one is held; the shot still happens

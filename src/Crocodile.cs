@@ -23,8 +23,6 @@ public class Crocodile : Animal {
     /// </summary>
     private float _defaultDistanceToAttack = 400f;
 
-    private string _howlSound = "wolf_howling";
-
     private GameManager _gameManager;
     
     protected override void Init() {
@@ -105,7 +103,6 @@ public class Crocodile : Animal {
                         ) {
                         k = Random.Range(0, 100);
                         if (k < 40) {
-                            _gameManager.SoundManager.PlaySound(_howlSound, AudioSoure);
                             // k is always below 40 here, so this always picks "Swim".
                             SetAnimationState(k >= 50 ? "Idle" : "Swim");
                         } else {

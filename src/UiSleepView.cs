@@ -26,6 +26,7 @@ public class UiSleepView : Assets.Scripts.UI.UIView {
 		
 		LeaveProgressLabel.enabled = _isAnotherIslands;
 		
+		UIEventListener.Get(CloseWindowButton).onClick += CloseWindow;
 		UIEventListener.Get(SaveAndExitButton).onClick += SaveAndExitButtonClicked;
 		UIEventListener.Get(OpenShopButton).onClick += OpenShopButtonClicked;
 	}
@@ -78,9 +79,9 @@ public class UiSleepView : Assets.Scripts.UI.UIView {
 	
 	private void Update()
 	{
-		// Polled every frame, and the window closes as soon as energy passes 2. For example, 3
-		// closes it and 2 keeps it open.
-		if (GameManager.Player.Energy > 2)
+		// Polled every frame, and the window closes as soon as energy passes 5, when the player
+		// wakes. For example, 6 closes it and 5 keeps it open.
+		if (GameManager.Player.Energy > 5)
 		{
 			CloseWindow(null);
 		}

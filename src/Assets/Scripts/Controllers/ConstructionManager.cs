@@ -614,7 +614,7 @@ namespace Assets.Scripts.Controllers
         /// Destroyed squares are first collected and then removed, because removing from a list
         /// while iterating over it with foreach throws.
         /// </summary>
-        private void RefreshMapConstructions()
+        public void RefreshMapConstructions()
         {
             var destList = new List<ConstructionSquare>();
             foreach (var sq in ConstructionSquares)

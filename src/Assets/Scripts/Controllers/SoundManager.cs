@@ -119,10 +119,10 @@ namespace Assets.Scripts.Controllers {
             }
 
             // Every name registered in Start is already a key here, even when its clip failed to
-            // load.
+            // load. A name never registered plays nothing.
             if (_sounds.ContainsKey(soundName)) {
                 audioSource.PlayOneShot(_sounds[soundName]);
-            } else {
+            } else if (_soundPaths.ContainsKey(soundName)) {
                 _sounds[soundName] = Resources.Load<AudioClip>(_soundPaths[soundName]);
                 if (_sounds[soundName] != null) {
                     audioSource.PlayOneShot(_sounds[soundName]);

@@ -28,6 +28,8 @@ namespace Assets.Scripts.Controllers {
         
         private bool _isScanning;
 
+        private bool _scanTimeRolled;
+
         private Transform _currentTargetPosition;
 
         private Vector3 _startPosition;
@@ -48,8 +50,10 @@ namespace Assets.Scripts.Controllers {
                 transform.position = Vector3.MoveTowards(transform.position, _currentTargetPosition.position, Speed * Time.deltaTime);
                 yield return new WaitForEndOfFrame();
             }
-            // Hovers over the target point for 10 seconds.
+            // Hovers over the target point for 10 seconds, its light on.
+            Light.enabled = true;
             yield return new WaitForSeconds(10);
+            Light.enabled = false;
             while (transform.position != _startPosition) {
                 transform.position = Vector3.MoveTowards(transform.position, _startPosition, Speed * Time.deltaTime);
                 yield return new WaitForEndOfFrame();
@@ -60,14 +64,15 @@ namespace Assets.Scripts.Controllers {
 
         // Update is called once per frame
         void Update() {
-            // The roll repeats on every frame while the truncated time matches. Random.Range(0,
-            // 100) gives 0–99, so a value of 50 passes 51 times in 100 per frame. Once the flight
-            // is over, another can start if the time still matches.
-            if ((int)WorldController._currentCycleTime == ScanStartTime && !_isScanning && Random.Range(0, 100) <= AppearPobably) {
+            // One roll each time the truncated time comes to ScanStartTime. Random.Range(0, 100)
+            // gives 0–99, so a value of 50 passes 50 times in 100.
+            var atScanTime = (int)WorldController._currentCycleTime == ScanStartTime;
+            if (atScanTime && !_scanTimeRolled && !_isScanning && Random.Range(0, 100) < AppearPobably) {
                 _isScanning = true;
                 StopAllCoroutines();
                 StartCoroutine(StartScanning());
             }
+            _scanTimeRolled = atScanTime;
         }
 
         private void OnDestroy() {

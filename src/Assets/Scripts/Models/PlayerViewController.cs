@@ -1129,13 +1129,15 @@ namespace Assets.Scripts.Models
 
                             standObj.transform.localPosition = lPos;
                             // The square returned by PlaceFoundation is linked to its controller
-                            // so that later construction-mode toggles and clears reach it. The
-                            // creation is then announced to other players.
+                            // so that later construction-mode toggles and clears reach it, and
+                            // destroying it prunes the square list. The creation is then
+                            // announced to other players.
                             var cSquare = GameManager.ConstructionManager.PlaceFoundation(lPos, constrItemInHands);
 
                             var controller = standObj.GetComponent<ConstructionFoundationController>();
                             controller.Init(cSquare, GameManager, constrItemInHands);
                             GameManager.ConstructionManager.SqToContrLink[cSquare] = controller;
+                            controller.OnDestroyAction += GameManager.ConstructionManager.RefreshMapConstructions;
                             controller.SendCreateInMPMessage();
 
                             QuickslotsPanel.ActiveSlot.Item.ChangeAmount(-1);
@@ -1858,6 +1860,13 @@ namespace Assets.Scripts.Models
                     if (QuickslotsPanel.ActiveSlot != null)
                     { 
                         FireWeaponController.SetCurrentWeapon(itemHolder.Item, typeof(Ammo45Acp));
+                    }
+                }
+                else if (itemHolder.Item.Name == "Luger")
+                {
+                    if (QuickslotsPanel.ActiveSlot != null)
+                    {
+                        FireWeaponController.SetCurrentWeapon(itemHolder.Item, typeof(LugerAmmo));
                     }
                 }
                 else if(itemHolder.Item.Name == "Mp44")

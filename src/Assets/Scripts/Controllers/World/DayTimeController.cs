@@ -54,9 +54,9 @@ namespace Assets.Scripts.Controllers.World {
         /// </summary>
         private IEnumerator ChangeWeather() {
             while (true) {
-                if (SkyWeatherController.Type == SkyWeather.WeatherType.Stormy) {
+                if (SkyWeatherController != null && SkyWeatherController.Type == SkyWeather.WeatherType.Stormy) {
                     yield return new WaitForSeconds(Random.Range(120f, 150f));
-                } else if (SkyWeatherController.Type == SkyWeather.WeatherType.Cloudy) {
+                } else if (SkyWeatherController != null && SkyWeatherController.Type == SkyWeather.WeatherType.Cloudy) {
                     yield return new WaitForSeconds(Random.Range(200f, 300f));
                 } else {
                     yield return new WaitForSeconds(Random.Range(400f, 600f));

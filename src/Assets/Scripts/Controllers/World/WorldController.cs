@@ -28,6 +28,7 @@ namespace Assets.Scripts.Controllers.World
         void Start()
         {
             _startAmbientIntensity = RenderSettings.ambientIntensity;
+            SetCurrentCycleTime(_currentCycleTime);
             StartCoroutine(CheckStartLight());
         }
 
@@ -145,7 +146,7 @@ namespace Assets.Scripts.Controllers.World
             startSetDay = false;
         }
 
-        private float _nightLight;
+        private float _nightLight = 0.2f;
 
         public float GetCurrentCycleTime()
         {
@@ -155,6 +156,7 @@ namespace Assets.Scripts.Controllers.World
         public void SetCurrentCycleTime(float time)
         {
             _currentCycleTime = time;
+            Hours = Mathf.FloorToInt(time % _fullCycleTime / _fullCycleTime * 24);
         }
 
         public float GetFullCycleTime()

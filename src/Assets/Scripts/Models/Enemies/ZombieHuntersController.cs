@@ -54,7 +54,7 @@ namespace Assets.Scripts.Models.Enemies
 
 			_amountDiedHunters = 0;
 
-			if(PlayerPrefbsManager.IsTrue("SpawnNightHubterZombies", 0)){
+			if(PlayerPrefbsManager.IsTrue("SpawnNightHubterZombies", 1)){
 				StartCoroutine(SpawnHunters());
 			}
 

@@ -51,23 +51,21 @@ namespace Assets.Scripts.UI.Craft {
             foreach (KeyValuePair<ItemBase, int> receipeResource in item.Recipe) {
                 int amountNeeded = receipeResource.Value * amountItems;
                 // Each resource needs its recipe count times amountItems, e.g. 3 per item for 2
-                // items takes 6. Only the first matching inventory slot is tried, and only if it
-                // alone covers the total; otherwise the full total is taken from a matching quick
-                // slot.
+                // items takes 6. It is taken stack by stack from the inventory slots, then from
+                // the quick slots.
                 foreach (ItemHolder holder in _gameManager.Player.Inventory.Slots) {
                     if (holder != null && holder.Item.Name == receipeResource.Key.Name) {
-                        if (holder.Amount >= receipeResource.Value * amountItems) {
-                            holder.ChangeAmount(-amountNeeded);
-                            amountNeeded = 0;
-                        }
-                        break;
+                        int taken = Math.Min(holder.Amount, amountNeeded);
+                        holder.ChangeAmount(-taken);
+                        amountNeeded -= taken;
                     }
                 }
                 if (amountNeeded != 0) {
                     foreach (ItemHolder holder in _gameManager.Player.Inventory.QuickSlots) {
                         if (holder != null && holder.Item.Name == receipeResource.Key.Name) {
-                            holder.ChangeAmount(-amountNeeded);
-                            amountNeeded = 0;
+                            int taken = Math.Min(holder.Amount, amountNeeded);
+                            holder.ChangeAmount(-taken);
+                            amountNeeded -= taken;
                         }
                     }
                 }
@@ -109,7 +107,7 @@ namespace Assets.Scripts.UI.Craft {
 
         /// <summary>
         /// Neither checks nor takes resources, and keeps the Player's stored start time and amount,
-        /// which Update uses to fill the bar.
+        /// which Update uses to fill the bar. time is what is left of the whole batch.
         /// </summary>
         private IEnumerator ConditionCraftPrivate(ItemBase item, int time, int amountItems) {
             CurrentCraftItem = item;
@@ -118,7 +116,7 @@ namespace Assets.Scripts.UI.Craft {
 
             if (StartCraftAction != null) StartCraftAction(item, amountItems);
 
-            yield return new WaitForSeconds(time * amountItems);
+            yield return new WaitForSeconds(time);
 
             item.CurrentDurability = item.Durability;
             _gameManager.Player.CurrentCraftItem = string.Empty;

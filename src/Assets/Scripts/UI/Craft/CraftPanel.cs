@@ -336,10 +336,10 @@ namespace Assets.Scripts.UI.Craft
 				if (GameManager.Player.CurrentCraftItem == itemBase.Name)
 				{
 					var tempTime = (DateTime.Now - GameManager.Player.StartCraftTime).TotalSeconds;
-					// Completion is compared against the time of a single unit, CraftTime, but the
-					// slot progress bar uses CraftTime × amount. With CraftTime 10 and amount 3,
-					// this check is satisfied after 10 s while the bar shows 20 s left.
-					if (tempTime >= itemBase.CraftTime)
+					// The batch takes CraftTime × amount, as the slot progress bar shows: with
+					// CraftTime 10 and amount 3 it is done after 30 s.
+					var batchTime = itemBase.CraftTime * GameManager.Player.currentCraftItemAmount;
+					if (tempTime >= batchTime)
 					{
 						if (GameManager.Player.MainHud.CraftController.EndCraftAction != null)
 						{
@@ -356,10 +356,10 @@ namespace Assets.Scripts.UI.Craft
 					}
 					else
 					{
-						// The remaining time is truncated to whole seconds. With CraftTime 10 and
-						// 3.7 s elapsed, 7 is passed on.
+						// The remaining time is truncated to whole seconds. With a 30 s batch and
+						// 3.7 s elapsed, 27 is passed on.
 						GameManager.Player.MainHud.CraftController.ConditionCraft(itemBase,
-							itemBase.CraftTime - (int)tempTime, GameManager.Player.currentCraftItemAmount);
+							batchTime - (int)tempTime, GameManager.Player.currentCraftItemAmount);
 					}
 				}
 			}

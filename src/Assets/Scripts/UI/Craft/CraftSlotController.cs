@@ -200,7 +200,7 @@ namespace Assets.Scripts.UI.Craft
 		/// </summary>
 		public void Clicked()
 		{
-			// A medium backpack cannot be crafted once the player already has the medium one.
+			// A medium backpack cannot be crafted once the player has the medium or the big one.
 			if (ItemIsMaxBackpack())
 			{
 				return;
@@ -215,7 +215,7 @@ namespace Assets.Scripts.UI.Craft
 		private bool ItemIsMaxBackpack()
 		{
 			return _item.Name == "MediumBackpack" &&
-			       _gameManager.Player.BackpackType == BackpackType.Medium;
+			       _gameManager.Player.BackpackType >= BackpackType.Medium;
 		}
 
 		/// <summary>

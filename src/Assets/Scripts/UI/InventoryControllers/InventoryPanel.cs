@@ -309,8 +309,9 @@ namespace Assets.Scripts.UI.InventoryControllers
         }
 
         /// <summary>
-        /// The count checks keep one craft from adding the same 4 slots twice. SetBackPackView then
-        /// recomputes the count and the background from the player's current backpack type.
+        /// The count checks keep one craft from adding the same slots twice; the big backpack fills
+        /// up to 20 from either smaller one. SetBackPackView then recomputes the count and the
+        /// background from the player's current backpack type.
         /// </summary>
         private void UpdateBackpack(BackpackType type)
         {
@@ -321,7 +322,7 @@ namespace Assets.Scripts.UI.InventoryControllers
 
             if (type == BackpackType.Big && SlotsCount < 20)
             {
-                AddSlots(4);
+                AddSlots(20 - SlotsCount);
             }
             SetBackPackView();
         }

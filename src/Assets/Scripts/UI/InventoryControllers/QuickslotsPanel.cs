@@ -69,7 +69,7 @@ namespace Assets.Scripts.UI.InventoryControllers
 				    quickSlotController.Item.Item.Name == "Torch")
 				{
 					torchFlag = true;
-					if (ActiveSlot != null && !ActiveSlot.Item.Item.OneHandWeapon)
+					if (ActiveSlot != null && ActiveSlot.Item != null && !ActiveSlot.Item.Item.OneHandWeapon)
 					{
 						ActiveSlot = null;
 					}

@@ -96,7 +96,7 @@ public class Crocodile : Animal {
             } else {
                 if (CurrentState == AnimalState.Walk) {
                     int k;
-                    // The howl only plays at the start or end of the world cycle.
+                    // The night roll only happens at the start or end of the world cycle.
                     if (_gameManager.Player.MainHud.WorldController != null &&
                         (_gameManager.Player.MainHud.WorldController._currentCycleTime > 2400f ||
                          _gameManager.Player.MainHud.WorldController._currentCycleTime < 100f)

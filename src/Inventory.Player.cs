@@ -5,11 +5,12 @@ using Assets.Scripts.UI.InventoryControllers;
 public partial class InventoryBase
 {
     /// <summary>
-    /// Makes MaxSlotsAmount empty slots; player is null for anything but the player's own.
+    /// Makes MaxSlotsAmount slots, keeping what they hold when a save has filled them before the
+    /// object starts; player is null for anything but the player's own.
     /// </summary>
     public virtual void Init(PlayerViewController player)
     {
-        Slots = new System.Collections.Generic.List<ItemHolder>(new ItemHolder[MaxSlotsAmount]);
+        Slots.AddRange(new ItemHolder[System.Math.Max(0, MaxSlotsAmount - Slots.Count)]);
         Changed();
     }
 }

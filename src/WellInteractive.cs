@@ -155,7 +155,7 @@ public class WellInteractive : MonoBehaviour, Assets.Scripts.Models.IDestructibl
 	/// </summary>
 	public void SetInventoryList(List<InventoryBase> inventoryList)
 	{
-		if (inventoryList != null && inventoryList.Count > 0)
+		if (inventoryList != null && inventoryList.Count > 1)
 		{
 			SourceInventory = inventoryList[0];
 			DestinationInventory = inventoryList[1];

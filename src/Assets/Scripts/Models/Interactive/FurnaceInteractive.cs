@@ -288,7 +288,7 @@ namespace Assets.Scripts.Models.Interactive
         /// </summary>
         public void SetInventoryList(List<InventoryBase> inventoryList)
         {
-            if (inventoryList != null && inventoryList.Count > 0)
+            if (inventoryList != null && inventoryList.Count > 1)
             {
                 SourceInventory = inventoryList[0];
                 DestinationInventory = inventoryList[1];

@@ -1,0 +1,262 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Assets.Scripts.Controllers;
+using Assets.Scripts.Models;
+using Assets.Scripts.Models.Interactive;
+using Assets.Scripts.Models.MultiplayerWorld;
+using Assets.Scripts.UI.HUD;
+using Assets.Scripts.UI.InventoryControllers;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+namespace Tests
+{
+    // The island's objects on a game manager booted as the menu scene boots it, with the managers and the
+    // player that GameManager.OnStartGame lays; each test adds the views its objects need.
+    public class IslandObjectsTests : EngineTest
+    {
+        private readonly GameObject _prefabs;
+        private readonly GameManager _game;
+        private readonly PlayerViewController _player;
+
+        public IslandObjectsTests()
+        {
+            Engine.SceneBuilder = null;
+            Application.LoadLevel("SmallIsland");
+            Engine.Step();
+            _prefabs = new GameObject("Prefabs");
+            _prefabs.SetActive(false);
+            new GameObject("UI Root").AddComponent<UIRoot>();
+            new GameObject("Terrain").AddComponent<Terrain>();
+
+            var managerObject = new GameObject("GameManager") { tag = "GameManager" };
+            _game = managerObject.AddComponent<GameManager>();
+            _game.IapManager = managerObject.AddComponent<IapStoreManager>();
+            Run(0.05f);
+            var display = managerObject.AddComponent<DisplayManager>();
+            display.Init(_game);
+            Set(_game, "DisplayManager", display);
+            var resources = managerObject.AddComponent<GameResourcesManager>();
+            resources.Init(_game);
+            Set(_game, "ResourcesManager", resources);
+            var constructions = managerObject.AddComponent<ConstructionManager>();
+            constructions.Init(_game);
+            Set(_game, "ConstructionManager", constructions);
+
+            _player = Make<PlayerViewController>(null, "Player");
+            _player.tag = "Player";
+            _player.gameObject.AddComponent<AudioSource>();
+            Set(_player, "GameManager", _game);
+            Set(_player, "MainHud", Make<PlayerMainHUD>());
+            _player.Inventory = new Inventory();
+            _player.Inventory.Init(_player);
+            _game.Player = _player;
+            _game.SoundManager.PlayerSoundSource = _player.GetComponent<AudioSource>();
+            var creator = managerObject.AddComponent<WorldObjectsCreator>();
+            creator.Init(_game);
+            Set(_game, "WorldObjectsCreator", creator);
+            Set(_game, "GroundPlacedItemsController", new GameObject("GroundPlacedItemsController").AddComponent<GroundPlacedItemsController>());
+        }
+
+        // Plays frames; a script exception in them fails the test.
+        private static void Run(float seconds)
+        {
+            var errors = new List<Exception>();
+            Action<Exception> add = errors.Add;
+            Engine.ScriptException += add;
+            try
+            {
+                Engine.Run(seconds);
+            }
+            finally
+            {
+                Engine.ScriptException -= add;
+            }
+            Assert.Empty(errors);
+        }
+
+        private static void Set(object target, string name, object value)
+        {
+            for (var t = target.GetType(); t != null; t = t.BaseType)
+            {
+                const BindingFlags all = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+                var property = t.GetProperty(name, all);
+                if (property != null)
+                {
+                    property.SetValue(target, value);
+                    return;
+                }
+                var field = t.GetField(name, all);
+                if (field != null)
+                {
+                    field.SetValue(target, value);
+                    return;
+                }
+            }
+            throw new MissingMemberException(target.GetType().Name, name);
+        }
+
+        private static T Get<T>(object target, string name)
+        {
+            for (var t = target.GetType(); t != null; t = t.BaseType)
+            {
+                var field = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                if (field != null)
+                {
+                    return (T)field.GetValue(target);
+                }
+            }
+            throw new MissingMemberException(target.GetType().Name, name);
+        }
+
+        // An object with T as the editor wires it: each empty field of the game's own that takes an object,
+        // a widget or a collider gets a child of the field's name, each list an empty one.
+        private static T Make<T>(GameObject parent = null, string name = null) where T : Component
+        {
+            var go = new GameObject(name ?? typeof(T).Name);
+            go.SetActive(false);
+            if (parent != null)
+            {
+                go.transform.SetParent(parent.transform, false);
+            }
+            var component = go.AddComponent<T>();
+            for (var t = typeof(T); t.Assembly == typeof(GameManager).Assembly; t = t.BaseType)
+            {
+                foreach (var field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
+                {
+                    var type = field.FieldType;
+                    if (field.GetValue(component) != null)
+                    {
+                        continue;
+                    }
+                    if (type == typeof(GameObject))
+                    {
+                        var child = new GameObject(field.Name);
+                        child.transform.SetParent(go.transform, false);
+                        field.SetValue(component, child);
+                    }
+                    else if (typeof(Component).IsAssignableFrom(type) && type.Assembly == typeof(GameObject).Assembly && !type.IsAbstract)
+                    {
+                        var child = new GameObject(field.Name);
+                        child.transform.SetParent(go.transform, false);
+                        field.SetValue(component, type == typeof(Transform) ? child.transform : child.AddComponent(type));
+                    }
+                    else if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+                    {
+                        field.SetValue(component, Activator.CreateInstance(type));
+                    }
+                }
+            }
+            go.SetActive(true);
+            return component;
+        }
+
+        // A prefab: kept out of the running scene until the game clones it.
+        private T Prefab<T>() where T : Component => Make<T>(_prefabs);
+
+        // The panel of a furnace, lamp or well: its slots and the dialog that moves part of a stack.
+        private GameObject ConvertPanelPrefab(int inputSlots, int outputSlots)
+        {
+            var panel = Prefab<ItemConvertPanel>();
+            panel.Root = panel.gameObject;
+            panel.SlotsCount = inputSlots;
+            panel.OutputSlotsCount = outputSlots;
+            panel.SlotItemPrefab = Prefab<InventorySlotController>().gameObject;
+            panel.MoveToInvPanelPrefab = Prefab<MoveToInventoryPanel>().gameObject;
+            return panel.gameObject;
+        }
+
+        // What a tap on the button runs (the panels here are not shown on a screen).
+        private static void Click(GameObject button) => UIEventListener.Get(button).onClick(button);
+
+        private static ItemHolder Item(string name, int amount) => FactoryManager.ItemHolderFactory.GetItem(name, amount);
+
+        private static InventoryBase Inventory(params ItemHolder[] items)
+        {
+            var inventory = new InventoryBase { MaxSlotsAmount = Math.Max(1, items.Length) };
+            inventory.Init(null);
+            foreach (var item in items)
+            {
+                inventory.Add(item);
+            }
+            return inventory;
+        }
+
+        [Fact]
+        public void FurnaceAndLampBurnTheirFuelAndCookOneUnitPerBurntLog()
+        {
+            var furnace = Make<FurnaceInteractive>();
+            furnace.FurnacePanelPrefab = ConvertPanelPrefab(4, 4);
+            furnace.AudioSource = furnace.gameObject.AddComponent<AudioSource>();
+            var lamp = Make<OilLampInteractive>();
+            lamp.PanelPrefab = ConvertPanelPrefab(2, 2);
+            Run(0.05f);
+            furnace.SourceInventory.Add(Item("Wood", 2));
+            furnace.SourceInventory.Add(Item("Meat", 3));
+            lamp.SourceInventory.Add(Item("Jir", 1));
+            lamp.SourceInventory.Add(Item("Fish", 2));
+
+            furnace.StartFire();
+            lamp.StartFire();
+            Assert.True(furnace.IsBurning && lamp.IsBurning);
+            Run(15.5f);
+            Assert.Equal(1, furnace.DestinationInventory.Slots[0].Amount);
+            Assert.Equal("Meat Grilled", furnace.DestinationInventory.Slots[0].Item.Name);
+            Assert.Equal(2, furnace.SourceInventory.Slots[1].Amount);
+            Run(15);
+            Assert.Equal(2, furnace.DestinationInventory.Slots[0].Amount);
+            Assert.Null(furnace.SourceInventory.Slots[0]);
+            Assert.False(furnace.IsBurning);
+            Assert.Equal(1, lamp.DestinationInventory.Slots[0].Amount);
+            Assert.False(lamp.IsBurning);
+        }
+
+        [Fact]
+        public void WellFillsOneEmptyBottleAPressAndItsWaterQuenchesThirst()
+        {
+            var well = Make<WellInteractive>();
+            well.WellPanelPrefab = ConvertPanelPrefab(1, 1);
+            Run(0.05f);
+            well.SourceInventory.Add(Item("Empty Bottled Water", 2));
+            var panel = Get<ItemConvertPanel>(well, "_panel");
+
+            Click(panel.StartConvertButton);
+            Assert.Equal(1, well.SourceInventory.Slots[0].Amount);
+            Assert.Equal("Bottled Water", well.DestinationInventory.Slots[0].Item.Name);
+            _player.Thirst = 20;
+            Click(panel.UseButton);
+            Assert.Equal(100, _player.Thirst);
+        }
+
+        [Fact]
+        public void ConvertersKeepTheInventoriesASaveGivesThemBeforeTheyStartAndSkipAListOfOne()
+        {
+            var furnace = Make<FurnaceInteractive>();
+            furnace.FurnacePanelPrefab = ConvertPanelPrefab(4, 4);
+            var lamp = Make<OilLampInteractive>();
+            lamp.PanelPrefab = ConvertPanelPrefab(2, 2);
+            var well = Make<WellInteractive>();
+            well.WellPanelPrefab = ConvertPanelPrefab(1, 1);
+            var things = new IInventoryThing[] { furnace, lamp, well };
+            // As GroundPlacedItemsController lays a saved object: its inventories come before its Start.
+            foreach (var thing in things)
+            {
+                thing.SetInventoryList(new List<InventoryBase> { Inventory(Item("Wood", 5)), Inventory(Item("Meat Grilled", 2)) });
+                var restored = thing.GetInventoryList();
+                thing.SetInventoryList(new List<InventoryBase> { Inventory(Item("Stone", 1)) });
+                Assert.Equal(restored, thing.GetInventoryList());
+            }
+            Run(0.05f);
+            foreach (var thing in things)
+            {
+                var inventories = thing.GetInventoryList();
+                Assert.Equal(5, inventories[0].Slots[0].Amount);
+                Assert.Equal(2, inventories[1].Slots[0].Amount);
+            }
+            Assert.Equal(4, furnace.SourceInventory.Slots.Count);
+        }
+    }
+}

@@ -47,7 +47,7 @@ public class ChestsPanel : Assets.Scripts.UI.UIView {
 			new AmountItem("Colt",1),
 			new AmountItem("ColtAmmo",10),
 		};
-		_items[1] = new List<AmountItem>() {
+		_items[13] = new List<AmountItem>() {
 			new AmountItem("Mp44",1),
 			new AmountItem("Mp44Ammo",20),
 		};

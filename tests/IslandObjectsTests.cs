@@ -3,9 +3,13 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Assets.Scripts.Controllers;
+using Assets.Scripts.Controllers.World;
 using Assets.Scripts.Models;
 using Assets.Scripts.Models.Interactive;
 using Assets.Scripts.Models.MultiplayerWorld;
+using Assets.Scripts.Models.Pets;
+using Assets.Scripts.UI.Craft;
+using Assets.Scripts.UI.Environment;
 using Assets.Scripts.UI.HUD;
 using Assets.Scripts.UI.InventoryControllers;
 using UnityEngine;
@@ -50,7 +54,17 @@ namespace Tests
             _player.tag = "Player";
             _player.gameObject.AddComponent<AudioSource>();
             Set(_player, "GameManager", _game);
-            Set(_player, "MainHud", Make<PlayerMainHUD>());
+            var hud = Make<PlayerMainHUD>();
+            Set(_player, "MainHud", hud);
+            // The craft panel closed, with nothing learned yet; the world clock stopped.
+            var craft = Make<CraftPanel>();
+            craft.Root = craft.gameObject;
+            Set(craft, "_learnedRecipes", new List<string>());
+            craft.gameObject.SetActive(false);
+            hud.CraftPanel = craft;
+            hud.WorldController = Make<WorldController>(_prefabs);
+            Set(_player, "InventoryPanel", Make<InventoryPanel>());
+            _player.PetsManager = Make<PetsManager>();
             _player.Inventory = new Inventory();
             _player.Inventory.Init(_player);
             _game.Player = _player;
@@ -257,6 +271,56 @@ namespace Tests
                 Assert.Equal(2, inventories[1].Slots[0].Amount);
             }
             Assert.Equal(4, furnace.SourceInventory.Slots.Count);
+        }
+
+        [Fact]
+        public void ChestsCostFiveHundredCapsAndEveryRewardSetCanBeWon()
+        {
+            var chests = Make<ChestsPanel>();
+            chests.Root = chests.gameObject;
+            chests.ItemPrefab = Prefab<ChestItem>().gameObject;
+            chests.Init(_game);
+            PlayerCaps.WriteCaps(500 * 100);
+            UnityEngine.Random.InitState(1);
+            var won = new HashSet<string>();
+            for (var i = 0; i < 100; i++)
+            {
+                Click(chests.OpenChestButton);
+                won.UnionWith(_player.Inventory.Slots.Where(s => s != null).Select(s => s.Item.Name));
+                _player.Inventory.Slots = new List<ItemHolder>(new ItemHolder[12]);
+                Click(chests.OpenChestButton);
+            }
+            Assert.Equal(0, PlayerCaps.GetCaps());
+            Assert.Contains("Colt", won);
+            Assert.Contains("Mp44", won);
+        }
+
+        [Fact]
+        public void GetAllTakesWhatFitsAndLeavesTheRestInTheBox()
+        {
+            var prefab = Prefab<InventoryBoxPanel>();
+            prefab.Root = prefab.gameObject;
+            prefab.SlotsCount = 3;
+            prefab.SlotItemPrefab = Prefab<InventorySlotController>().gameObject;
+            prefab.MoveToInvPanelPrefab = Prefab<MoveToInventoryPanel>().gameObject;
+            var panel = (InventoryBoxPanel)_game.DisplayManager.ShowView(prefab.gameObject);
+            panel.Init(_game);
+            var box = new InventoryBase { MaxSlotsAmount = 3 };
+            box.Init(null);
+            box.Add(Item("Meat", 4));
+            box.Add(Item("Bow", 1));
+            box.Add(Item("Stone Hatchet", 1));
+            panel.SetInventory(box);
+            for (var i = 0; i < 11; i++)
+            {
+                _player.Inventory.Add(Item("Colt", 1));
+            }
+
+            Click(panel.GetAllButton);
+            Assert.Equal(4, _player.Inventory.GetAmountResource(typeof(Assets.Scripts.Models.Items.Food.Meat)));
+            Assert.Null(box.Slots[0]);
+            Assert.Equal("Bow", box.Slots[1].Item.Name);
+            Assert.Equal("Stone Hatchet", box.Slots[2].Item.Name);
         }
     }
 }

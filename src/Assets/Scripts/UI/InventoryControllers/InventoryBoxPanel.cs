@@ -31,7 +31,10 @@ namespace Assets.Scripts.UI.InventoryControllers
             {
                 if (slot.Item != null && slot.Item.Item != null)
                 {
-                    GameManager.Player.Inventory.AddCraftItem(slot.Item.Item, slot.Item.Amount, GameManager.Player.EquipmentPanel);
+                    if (!GameManager.Player.Inventory.AddCraftItem(slot.Item.Item, slot.Item.Amount, GameManager.Player.EquipmentPanel))
+                    {
+                        continue;
+                    }
                     // The holder is removed from the box inventory before the slot is cleared. The
                     // Item setter writes into Inventory.Slots, so clearing first would leave
                     // nothing to remove.

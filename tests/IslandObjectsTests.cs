@@ -6,6 +6,7 @@ using Assets.Scripts.Controllers;
 using Assets.Scripts.Controllers.World;
 using Assets.Scripts.Models;
 using Assets.Scripts.Models.Interactive;
+using Assets.Scripts.Models.Animals;
 using Assets.Scripts.Models.MultiplayerWorld;
 using Assets.Scripts.Models.Pets;
 using Assets.Scripts.UI.Craft;
@@ -321,6 +322,58 @@ namespace Tests
             Assert.Null(box.Slots[0]);
             Assert.Equal("Bow", box.Slots[1].Item.Name);
             Assert.Equal("Stone Hatchet", box.Slots[2].Item.Name);
+        }
+
+        [Fact]
+        public void ShelterTakesItsStartingStrengthAsItsMaximum()
+        {
+            var shelter = Make<ShelterInteractive>();
+            shelter.StrengthPoints = 300;
+            Run(0.05f);
+            shelter.Hit(Item("Stone Hatchet", 1));
+            Assert.Equal(300, shelter.GetMaxHp());
+            Assert.True(shelter.GetHp() < 300);
+        }
+
+        [Fact]
+        public void PenCellsShowTheirPigsCountAndEachPigsOwnAge()
+        {
+            var panelPrefab = Prefab<FarmPanel>();
+            panelPrefab.Root = panelPrefab.gameObject;
+            panelPrefab.FarmItemPrefab = Prefab<FarmItem>().gameObject;
+            panelPrefab.CurrentItems = Enumerable.Range(0, 3).Select(i => Make<FarmItem>(panelPrefab.gameObject, "Cell" + i)).ToList();
+            var farm = Make<FarmInteractive>();
+            farm.PanelPrefab = panelPrefab.gameObject;
+            Run(0.05f);
+            var panel = Get<FarmPanel>(farm, "_panel");
+            void Place(int pigs)
+            {
+                for (var i = 0; i < pigs; i++)
+                {
+                    _player.Inventory.Add(Item("Pig", 1));
+                }
+                farm.Use();
+                Assert.All(panel.AvailableFarmGrid.GetComponentsInChildren<FarmItem>(), cell => Assert.Equal("1", cell.AmountLabel.text));
+                for (var i = 0; i < pigs; i++)
+                {
+                    Click(panel.PlaceButton);
+                    Run(2);
+                }
+                farm.Use();
+            }
+
+            Place(3);
+            // The pigs in the first two pens die; two younger ones take their places.
+            foreach (var slot in farm.Inventory.Slots.Take(2).ToList())
+            {
+                Object.FindObjectsOfType<Pig>().Single(p => p.ItemModel == slot).Hit(100);
+            }
+            Place(2);
+            for (var i = 0; i < 3; i++)
+            {
+                var pig = farm.Inventory.Slots[i].Item;
+                Assert.Equal(1f - (float)pig.CurrentDurability / pig.Durability, panel.CurrentItems[i].AgeSprite.fillAmount, 3);
+            }
         }
     }
 }

@@ -85,8 +85,8 @@ namespace Assets.Scripts.Models.Interactive
         }
 
         /// <summary>
-        /// Once a second, each animal loses 1 durability and grows as durability falls. i follows
-        /// the dictionary's enumeration order and picks the panel entry at the same position.
+        /// Once a second, each animal loses 1 durability and grows as durability falls. Its age
+        /// shows in the panel cell of its pen slot.
         /// </summary>
         IEnumerator PrefreshProgress()
         {
@@ -94,7 +94,6 @@ namespace Assets.Scripts.Models.Interactive
             {
                 yield return new WaitForSeconds(1f);
 
-                int i = 0;
                 foreach (var animal in _animals)
                 {
                     animal.Key.Item.CurrentDurability -= 1;
@@ -107,9 +106,7 @@ namespace Assets.Scripts.Models.Interactive
                     scaleFactor = Mathf.Clamp(scaleFactor, 0.5f, 1f);
                     animal.Value.transform.localScale = Vector3.one * scaleFactor;
                     if (_panel != null)
-                        _panel.CurrentItems[i].UpdateAge(1f - dur);
-
-                    i++;
+                        _panel.CurrentItems[Inventory.Slots.IndexOf(animal.Key)].UpdateAge(1f - dur);
                 }
             }
         }

@@ -11,6 +11,11 @@ namespace Assets.Scripts.Models.Interactive
 
 		private float _maxHp;
 
+		private void Start()
+		{
+			_maxHp = StrengthPoints;
+		}
+
 		public void Hit(ItemHolder item)
 		{
 			StrengthPoints -= item.Item.DamagePoints;

@@ -49,7 +49,10 @@ namespace Assets.Scripts.UI.InventoryControllers
             }
             
             if (AmountLabel != null)
+            {
                 AmountLabel.enabled = true;
+                AmountLabel.text = ItemHolder.Amount.ToString();
+            }
             Icon.enabled = true;
             Icon.spriteName = ItemHolder.Item.IconSprite;
             if (AgeSprite != null)

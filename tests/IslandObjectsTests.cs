@@ -375,5 +375,53 @@ namespace Tests
                 Assert.Equal(1f - (float)pig.CurrentDurability / pig.Durability, panel.CurrentItems[i].AgeSprite.fillAmount, 3);
             }
         }
+
+        // The player's bag with its diary, and the equipment panel beside it.
+        private InventoryPanel BagWithDiary()
+        {
+            var prefab = Prefab<InventoryPanel>();
+            prefab.Root = prefab.gameObject;
+            prefab.SlotsCount = 12;
+            prefab.SlotItemPrefab = Prefab<InventorySlotController>().gameObject;
+            prefab.MoveToInvPanelPrefab = Prefab<MoveToInventoryPanel>().gameObject;
+            prefab.DiaryPanel = Make<DiaryPanel>(prefab.gameObject);
+            var bag = (InventoryPanel)_game.DisplayManager.ShowView(prefab.gameObject);
+            bag.Init(_game);
+            bag.SetInventory(_player.Inventory);
+            bag.Hide();
+            Set(_player, "InventoryPanel", bag);
+            var equipment = Make<EquipmentPanel>();
+            Set(equipment, "GameManager", _game);
+            Set(_player, "EquipmentPanel", equipment);
+            return bag;
+        }
+
+        private int Played(string sound) => _player.GetComponent<AudioSource>().Played.Count(c => c != null && c.name == sound);
+
+        [Fact]
+        public void OnANewGameTheDiaryOpensByItselfOnceAndEachCloseSoundsOnce()
+        {
+            Assets.Scripts.PlayerPrefbsManager.Clear();
+            var bag = BagWithDiary();
+            _player.StartCoroutine("DelayShowInventory");
+            Run(15.1f);
+            Assert.Equal(1, Played("write_diary"));
+            Assert.True(bag.IsShowing && bag.DiaryPanel.IsShowing);
+            Assert.Equal(1, Played("open_book"));
+
+            Click(bag.DiaryCloseButton);
+            Assert.False(bag.DiaryPanel.IsShowing);
+            Assert.Equal(1, Played("close_book"));
+            Click(bag.DiaryButton);
+            Assert.True(bag.DiaryPanel.IsShowing);
+            Click(bag.HideCollider.gameObject);
+            Assert.False(bag.DiaryPanel.IsShowing);
+            Assert.Equal(2, Played("close_book"));
+
+            Click(bag.HideCollider.gameObject);
+            Assert.False(bag.IsShowing);
+            bag.Show();
+            Assert.False(bag.DiaryPanel.IsShowing);
+        }
     }
 }

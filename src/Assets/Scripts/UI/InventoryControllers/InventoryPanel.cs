@@ -119,7 +119,6 @@ namespace Assets.Scripts.UI.InventoryControllers
             if (DiaryPanel != null && DiaryPanel.IsShowing)
             {
                 DiaryPanel.Hide();
-                GameManager.SoundManager.PlaySound("close_book");
             }
             else
             {
@@ -298,7 +297,6 @@ namespace Assets.Scripts.UI.InventoryControllers
             }
 
             this.DiaryPanel.Hide();
-            GameManager.SoundManager.PlaySound("close_book");
         }
 
         private void OpenChestPanel(GameObject go)

@@ -11,6 +11,7 @@ using Assets.Scripts.Models.MultiplayerWorld;
 using Assets.Scripts.Models.Pets;
 using Assets.Scripts.UI.Craft;
 using Assets.Scripts.UI.Environment;
+using Assets.Scripts.UI.Pets;
 using Assets.Scripts.UI.HUD;
 using Assets.Scripts.UI.InventoryControllers;
 using UnityEngine;
@@ -58,7 +59,7 @@ namespace Tests
             var hud = Make<PlayerMainHUD>();
             Set(_player, "MainHud", hud);
             // The craft panel closed, with nothing learned yet; the world clock stopped.
-            var craft = Make<CraftPanel>();
+            var craft = Make<CraftPanel>(null, null, typeof(CraftCategoryController));
             craft.Root = craft.gameObject;
             Set(craft, "_learnedRecipes", new List<string>());
             craft.gameObject.SetActive(false);
@@ -127,18 +128,22 @@ namespace Tests
             throw new MissingMemberException(target.GetType().Name, name);
         }
 
-        // An object with T as the editor wires it: each empty field of the game's own that takes an object,
-        // a widget or a collider gets a child of the field's name, each list an empty one.
-        private static T Make<T>(GameObject parent = null, string name = null) where T : Component
+        private static T Make<T>(GameObject parent = null, string name = null, params Type[] also) where T : Component =>
+            (T)Make(typeof(T), parent, name, also);
+
+        // An object with a component as the editor wires it: each empty field of the game's own that takes
+        // an object, a widget or a collider (or a script of the types in also, wired alike) gets a child of
+        // the field's name, each list an empty one.
+        private static Component Make(Type componentType, GameObject parent, string name, Type[] also)
         {
-            var go = new GameObject(name ?? typeof(T).Name);
+            var go = new GameObject(name ?? componentType.Name);
             go.SetActive(false);
             if (parent != null)
             {
                 go.transform.SetParent(parent.transform, false);
             }
-            var component = go.AddComponent<T>();
-            for (var t = typeof(T); t.Assembly == typeof(GameManager).Assembly; t = t.BaseType)
+            var component = go.AddComponent(componentType);
+            for (var t = componentType; t.Assembly == typeof(GameManager).Assembly; t = t.BaseType)
             {
                 foreach (var field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
                 {
@@ -158,6 +163,10 @@ namespace Tests
                         var child = new GameObject(field.Name);
                         child.transform.SetParent(go.transform, false);
                         field.SetValue(component, type == typeof(Transform) ? child.transform : child.AddComponent(type));
+                    }
+                    else if (also.Contains(type))
+                    {
+                        field.SetValue(component, Make(type, go, field.Name, also));
                     }
                     else if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
                     {
@@ -422,6 +431,82 @@ namespace Tests
             Assert.False(bag.IsShowing);
             bag.Show();
             Assert.False(bag.DiaryPanel.IsShowing);
+        }
+
+        // What loading and saving reach besides: the quick slots, the equipment panel, the HUD's message
+        // line and its pets button.
+        private void PlayerPanels()
+        {
+            var quick = Make<QuickslotsPanel>();
+            quick.QuickSlots = Enumerable.Range(0, 5).Select(i => Make<QuickSlotController>(quick.gameObject)).ToList();
+            quick.Init(_game);
+            quick.SetInventory(_player.Inventory);
+            Set(_player, "QuickslotsPanel", quick);
+            var equipment = Make<EquipmentPanel>(null, null, typeof(EquipmentSlotController), typeof(DropPlaceController));
+            equipment.Root = equipment.gameObject;
+            equipment.Init(_game);
+            Set(_player, "EquipmentPanel", equipment);
+            var hud = _player.MainHud;
+            hud.InfoLog = Make<InfoLogTextController>(hud.gameObject);
+            hud.PetsButton = Make<PetsButton>(hud.gameObject);
+            var petsPanel = Prefab<PetsPanel>();
+            petsPanel.Root = petsPanel.gameObject;
+            hud.PetsButton.PetsPanelPrefab = petsPanel.gameObject;
+            _player.PetsManager.FindedPetPrefab = Prefab<Huskies>().gameObject;
+        }
+
+        [Fact]
+        public void ASaveLoadsBackWhereThePlayerStoodHisStatsAndWhatHeCarried()
+        {
+            PlayerPanels();
+            _player.transform.localPosition = new Vector3(10, 2, 20);
+            _player.Health = 55;
+            _player.Thirst = 40;
+            _player.Inventory.Slots[3] = Item("Wood", 7);
+            var hatchet = Item("Stone Hatchet", 1);
+            hatchet.Item.CurrentDurability = 12;
+            _player.Inventory.QuickSlots[1] = hatchet;
+            _player.Inventory.VestSlot = Item("LeatherVest", 1);
+            _game.SaveProgress();
+
+            // The next session: a fresh player at the island's start.
+            _player.transform.localPosition = Vector3.zero;
+            _player.Health = _player.Thirst = 100;
+            _player.Inventory = new Inventory();
+            _player.Inventory.Init(_player);
+            _game.SaveLoadManager.LoadProgress();
+            Run(0.05f);
+            Assert.Equal(new Vector3(10, 2, 20), _player.transform.localPosition);
+            Assert.Equal(55, _player.Health);
+            Assert.Equal(40, _player.Thirst);
+            Assert.Equal(7, _player.Inventory.Slots[3].Amount);
+            Assert.Equal(12, _player.Inventory.QuickSlots[1].Item.CurrentDurability);
+            Assert.Equal("LeatherVest", _player.Inventory.VestSlot.Item.Name);
+        }
+
+        [Fact]
+        public void ANewGameHasNoPetUntilOneIsFoundAndTheSaveBringsItBackWhereItWas()
+        {
+            PlayerPanels();
+            var pets = _player.PetsManager;
+            pets.FindedPetPosition.position = new Vector3(30, 0, 30);
+            _game.SaveLoadManager.LoadProgress();
+            Run(0.05f);
+            Assert.False(_player.MainHud.PetsButton.gameObject.activeSelf);
+            Assert.Null(Object.FindObjectOfType<Huskies>());
+
+            pets.UnlockPet(_game);
+            Run(0.05f);
+            Assert.True(_player.MainHud.PetsButton.gameObject.activeSelf);
+            Assert.Equal(new Vector3(30, 0, 30), pets.CurrentPet.transform.position);
+            pets.CurrentPet.transform.position = new Vector3(12, 0, 8);
+            _game.SaveProgress();
+            Object.Destroy(pets.CurrentPet.gameObject);
+            Run(0.05f);
+
+            _game.SaveLoadManager.LoadProgress();
+            Run(0.05f);
+            Assert.Equal(new Vector3(12, 0, 8), Object.FindObjectOfType<Huskies>().transform.position);
         }
     }
 }

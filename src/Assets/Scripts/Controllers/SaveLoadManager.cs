@@ -270,6 +270,7 @@ namespace Assets.Scripts.Controllers
                 player.QuickslotsPanel.Refresh();
 
                 player.MainHud.WorldController.SetCurrentCycleTime(1100f);
+                player.PetsManager.Init(_gameManager, null);
             }
 
          

@@ -3,17 +3,23 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Assets.Scripts.Controllers;
+using Assets.Scripts.Controllers.CraftResources;
 using Assets.Scripts.Controllers.World;
 using Assets.Scripts.Models;
 using Assets.Scripts.Models.Interactive;
+using Assets.Scripts.Models.Items.Construction;
+using Assets.Scripts.Models.MapConstructions;
 using Assets.Scripts.Models.Animals;
 using Assets.Scripts.Models.MultiplayerWorld;
 using Assets.Scripts.Models.Pets;
+using Assets.Scripts.Multiplayer;
+using Assets.Scripts.Multiplayer.JsonMessages;
 using Assets.Scripts.UI.Craft;
 using Assets.Scripts.UI.Environment;
 using Assets.Scripts.UI.Pets;
 using Assets.Scripts.UI.HUD;
 using Assets.Scripts.UI.InventoryControllers;
+using GooglePlayGames;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -56,6 +62,7 @@ namespace Tests
             _player.tag = "Player";
             _player.gameObject.AddComponent<AudioSource>();
             Set(_player, "GameManager", _game);
+            Set(_player, "LocalMultiplayerController", new MultiplayerController(_game) { UpdateListener = _player });
             var hud = Make<PlayerMainHUD>();
             Set(_player, "MainHud", hud);
             // The craft panel closed, with nothing learned yet; the world clock stopped.
@@ -507,6 +514,70 @@ namespace Tests
             _game.SaveLoadManager.LoadProgress();
             Run(0.05f);
             Assert.Equal(new Vector3(12, 0, 8), Object.FindObjectOfType<Huskies>().transform.position);
+        }
+
+        [Fact]
+        public void TheHostsWorldReachesTheOtherPlayerAsItIsAndThePlayersSeeWhereEachOtherStand()
+        {
+            PlayerPanels();
+            _player.OpponentPrefab = Prefab<OpponentViewController>().gameObject;
+            WorldObjectsPool.WorldItemsPool = new Dictionary<int, WorldItem>();
+            WorldObjectsPool.ResourceSpawnersPool = new Dictionary<int, CraftResourceSpawner>();
+            WorldObjectsPool.FreeId = WorldObjectsPool.FreeResSpawnerId = 0;
+            var hatchet = Item("Stone Hatchet", 1);
+            hatchet.Item.CurrentDurability = 12;
+            _game.WorldObjectsCreator.CreateWorldItem(hatchet, new Vector3(3, 1, 4), new Vector3(0, 90, 0));
+            _game.WorldObjectsCreator.CreateWorldItem(Item("Wood", 2), new Vector3(6, 1, 6), Vector3.zero);
+            _game.WorldObjectsCreator.RemoveWorldItem(WorldObjectsPool.WorldItemsPool[1]);
+            var rock = Object.Instantiate(Resources.Load<GameObject>("Prefabs/MineResources/ResourceRock"), new Vector3(5, 0, 7), Quaternion.identity).GetComponent<CraftResourceSpawner>();
+            WorldObjectsPool.AddResourceSpawner(rock);
+            rock.InitGM(_game);
+            var foundation = _game.ConstructionManager.PlaceFoundation(new Vector3(8, 2, 8), new StoneFoundation());
+            _game.ConstructionManager.SqToContrLink[foundation] = Make<ConstructionFoundationController>();
+            _player.transform.position = new Vector3(1, 2, 3);
+
+            // A match with a friend, this game hosting it.
+            PlayGamesPlatform.Activate();
+            Social.localUser.Authenticate(ok => Assert.True(ok));
+            var room = PlayGamesPlatform.Instance.RealTime;
+            _game.CurrentMultiplayerMode = MultiplayerMode.Host;
+            _player.LocalMultiplayerController.StartFriendsInvitation();
+            room.Join("friend");
+            // The host sleeps meanwhile, which stops everything else that the player does each frame.
+            Set(_player, "_initialized", true);
+            Set(_player, "IsSleeping", true);
+            _player.Energy = 0;
+            Run(0.05f);
+            rock.MineResource(_game, 100);
+            var sent = room.Sent.ToList();
+            var position = sent.Last(m => m[0] == 'U');
+            Assert.Equal(new[] { 1f, 2f, 3f }, Enumerable.Range(0, 3).Select(i => BitConverter.ToSingle(position, 1 + 4 * i)));
+            room.Receive("friend", position);
+            Assert.Equal(new Vector3(1, 2, 3), Object.FindObjectOfType<OpponentViewController>().transform.position);
+
+            // The friend's game, which runs this same code, receives the host's world.
+            var hostFreeIds = new[] { WorldObjectsPool.FreeId, WorldObjectsPool.FreeResSpawnerId };
+            WorldObjectsPool.ClearWorld();
+            Run(0.05f);
+            _game.CurrentMultiplayerMode = MultiplayerMode.Slave;
+            var json = sent.Where(m => m[0] == 'J').Select(m => System.Text.Encoding.UTF8.GetString(m, 1, m.Length - 1)).ToList();
+            var constructions = (JM_CreateConstructions)FactoryManager.JsonMessageFactory.BuildMessageFromJson(
+                (Dictionary<string, object>)fastJSON.JSON.Instance.Parse(json.Single(j => j.Contains("JM_CreateConstructions"))));
+            Assert.Equal("Stone Foundation", constructions.Constructions.Single().ItemName);
+            foreach (var message in json.Where(j => !j.Contains("JM_CreateConstructions") && !j.Contains("JM_RemoveResourceSpawner")))
+            {
+                _game.JsonMessagesManager.ReceiveMessage(message);
+            }
+            Run(0.05f);
+            var item = Object.FindObjectOfType<WorldItem>();
+            Assert.Equal(new Vector3(3, 1, 4), item.transform.position);
+            Assert.InRange(item.transform.rotation.eulerAngles.y, 89.9f, 90.1f);
+            Assert.Equal(12, item.Get().Item.CurrentDurability);
+            Assert.Equal(new Vector3(5, 0, 7), Object.FindObjectOfType<CraftResourceSpawner>().transform.position);
+            Assert.Equal(hostFreeIds, new[] { WorldObjectsPool.FreeId, WorldObjectsPool.FreeResSpawnerId });
+            _game.JsonMessagesManager.ReceiveMessage(json.Single(j => j.Contains("JM_RemoveResourceSpawner")));
+            Run(0.05f);
+            Assert.Null(Object.FindObjectOfType<CraftResourceSpawner>());
         }
     }
 }

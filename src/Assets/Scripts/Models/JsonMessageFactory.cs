@@ -53,12 +53,11 @@ namespace Assets.Scripts.Models
 					command.PosX = position.x;
 					command.PosY = position.y;
 					command.PosZ = position.z;
-					// Only the x, y and z parts of the quaternion are sent, not w and not Euler
-					// angles. Resource spawners below send Euler angles instead.
-					command.RotX = rotation.x;
-					command.RotY = rotation.y;
-					command.RotZ = rotation.z;
+					command.RotX = rotation.eulerAngles.x;
+					command.RotY = rotation.eulerAngles.y;
+					command.RotZ = rotation.eulerAngles.z;
 				    command.GlobalItemId = worldItem.GlobalId;
+					command.Durability = worldItem.CurrentDurability;
 					result.Items.Add(command);
 				}
 				// additionalData is optional here; when absent, CurrentFreeId keeps its default.
@@ -76,6 +75,17 @@ namespace Assets.Scripts.Models
 				foreach (var worldItem in worldItems)
 				{
 					result.ItemIds.Add(worldItem.GlobalId);
+				}
+				return result;
+			}
+			if (messageType == "JM_RemoveResourceSpawner")
+			{
+				var spawners = data as List<Controllers.CraftResources.CraftResourceSpawner>;
+				var result = new JM_RemoveResourceSpawner();
+				result.ItemIds = new List<Int32>();
+				foreach (var spawner in spawners)
+				{
+					result.ItemIds.Add(spawner.GlobalId);
 				}
 				return result;
 			}
@@ -103,6 +113,7 @@ namespace Assets.Scripts.Models
 					command.PosZ = c.PosZ;
 					command.Height = c.Height;
 					command.IslandName = c.IslandName;
+					command.ItemName = c.ItemName;
 					command.StagesList = c.StagesList;
 					result.Constructions.Add(command);
 				}
@@ -203,9 +214,7 @@ namespace Assets.Scripts.Models
                     command.ResourceType = (Int32) (spawner.ResourceType);
                     command.StepMining = spawner.StepMining;
 		            command.SelfDestroyWhenEmpty = spawner.SelfDestroyWhenEmpty;
-                    // The X position is sent shifted by 10 while Y and Z are sent as is. Example:
-                    // a spawner at x = 5 is sent with PosX = 15.
-                    command.PosX = spTransform.position.x + 10;
+                    command.PosX = spTransform.position.x;
                     command.PosY = spTransform.position.y;
                     command.PosZ = spTransform.position.z;
                     command.RotX = spTransform.rotation.eulerAngles.x;
@@ -239,8 +248,6 @@ namespace Assets.Scripts.Models
 				{
 					WorldItemCreateCommand command = new WorldItemCreateCommand();
 					var dictItem = item as Dictionary<string, object>;
-				    // Durability is read here, but the outgoing world item message never sets it.
-				    // Rotation is not read back at all.
 				    command.Durability = Convert.ToInt32(dictItem["Durability"]);
 					command.ItemId = Convert.ToString(dictItem["ItemId"]);
 				    command.GlobalItemId = Convert.ToInt32(dictItem["GlobalItemId"]);
@@ -248,6 +255,9 @@ namespace Assets.Scripts.Models
 					command.PosX = Convert.ToSingle(dictItem["PosX"]);
 					command.PosY = Convert.ToSingle(dictItem["PosY"]);
 					command.PosZ = Convert.ToSingle(dictItem["PosZ"]);
+					command.RotX = Convert.ToSingle(dictItem["RotX"]);
+					command.RotY = Convert.ToSingle(dictItem["RotY"]);
+					command.RotZ = Convert.ToSingle(dictItem["RotZ"]);
 					result.Items.Add(command);
 				}
 				// CurrentFreeId is required when parsing, even though it is optional when
@@ -266,6 +276,16 @@ namespace Assets.Scripts.Models
                 }
                 return result;
 			}
+			if (messageType == "JM_RemoveResourceSpawner")
+			{
+				var result = new JM_RemoveResourceSpawner();
+				result.ItemIds = new List<Int32>();
+				foreach (var itemId in parsedJson["ItemIds"] as List<object>)
+				{
+					result.ItemIds.Add(Convert.ToInt32(itemId));
+				}
+				return result;
+			}
 			if (messageType == "JM_CreateConstructions")
 			{
 				var result = new JM_CreateConstructions();
@@ -279,8 +299,6 @@ namespace Assets.Scripts.Models
 					command.PosZ = Convert.ToInt32(constr["PosZ"]);
 					command.Height = Convert.ToSingle(constr["Height"]);
 					command.IslandName = Convert.ToString(constr["IslandName"]);
-					// ItemName is read here, but the outgoing construction message never sets it,
-					// so that key must still exist in the JSON.
 					command.ItemName = Convert.ToString(constr["ItemName"]);
 					command.StagesList = new List<Dictionary<string, string>>();
 					var stages = constr["StagesList"] as List<object>;

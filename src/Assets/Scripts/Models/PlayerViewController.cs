@@ -302,10 +302,11 @@ namespace Assets.Scripts.Models
 
         protected override void OnUpdate(float deltaTime)
         {
-            // Nothing runs until Init has finished, and nothing runs after death. While asleep,
-            // the stats are frozen and no input is processed.
+            // Nothing runs until Init has finished, and nothing but the match updates runs after
+            // death. While asleep, the stats are frozen and no input is processed.
             if(!_initialized)
                 return;
+            DoMultiplayerUpdate();
             if (IsDead)
                 return;
             // This check comes before base.OnUpdate and the stat drain, so a sleeping player loses
@@ -2095,14 +2096,14 @@ namespace Assets.Scripts.Models
             //send world items
             List<WorldItem> wItems = new List<WorldItem>(MultiplayerWorld.WorldObjectsPool.WorldItemsPool.Values); //need avoid null objects
 
-            var jWorldm = FactoryManager.JsonMessageFactory.BuildMessage("JM_CreateWorldItem", wItems, null);
+            var jWorldm = FactoryManager.JsonMessageFactory.BuildMessage("JM_CreateWorldItem", wItems, MultiplayerWorld.WorldObjectsPool.FreeId);
             var jWorlds = fastJSON.JSON.Instance.ToJSON(jWorldm);
 
             GameManager.JsonMessagesManager.SendMessageToAll(jWorlds);
             //send resource spawner
             List<CraftResourceSpawner> rSpawners = new List<CraftResourceSpawner>(MultiplayerWorld.WorldObjectsPool.ResourceSpawnersPool.Values);//need avoid null objects
 
-            var jResm = FactoryManager.JsonMessageFactory.BuildMessage("JM_CreateResourceSpawner", rSpawners, null);
+            var jResm = FactoryManager.JsonMessageFactory.BuildMessage("JM_CreateResourceSpawner", rSpawners, MultiplayerWorld.WorldObjectsPool.FreeResSpawnerId);
             var jRess = fastJSON.JSON.Instance.ToJSON(jResm);
 
             GameManager.JsonMessagesManager.SendMessageToAll(jRess);

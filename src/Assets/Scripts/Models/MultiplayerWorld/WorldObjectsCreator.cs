@@ -46,6 +46,7 @@ namespace Assets.Scripts.Models.MultiplayerWorld
 			}
 
 			prefab.transform.position = position;
+			prefab.transform.rotation = Quaternion.Euler(rotation);
 			WorldObjectsPool.AddWorldItem(worldObject, itemId);
             string message = Localization.Get("dropped") + ": " + Localization.Get(item.Item.LocalizedName);
             _gameManager.Player.MainHud.InfoLog.ShowText(message, -1f, InfoLogTextColor.Red);
@@ -55,7 +56,7 @@ namespace Assets.Scripts.Models.MultiplayerWorld
 				var mp = _gameManager.Player.GetMultiplayerController();
 				if (mp != null)
 				{
-					var messageToSend = FactoryManager.JsonMessageFactory.BuildMessage("JM_CreateWorldItem", new List<WorldItem>(){worldObject});
+					var messageToSend = FactoryManager.JsonMessageFactory.BuildMessage("JM_CreateWorldItem", new List<WorldItem>(){worldObject}, WorldObjectsPool.FreeId);
 					var messageJson = fastJSON.JSON.Instance.ToJSON(messageToSend);
 					_gameManager.JsonMessagesManager.SendMessageToAll(messageJson);
 				}
@@ -67,7 +68,7 @@ namespace Assets.Scripts.Models.MultiplayerWorld
 			int freeId = 0;
 			foreach (var item in message.Items)
 			{
-				ItemHolder holder = new ItemHolder(FactoryManager.ItemBaseFactory.GetItem(item.ItemId), item.ItemAmount);
+				ItemHolder holder = FactoryManager.ItemHolderFactory.GetItem(item.ItemId, item.ItemAmount, item.Durability);
 				CreateWorldItem(holder, new Vector3(item.PosX, item.PosY, item.PosZ), new Vector3(item.RotX, item.RotY, item.RotZ), item.GlobalItemId);
 				if (item.GlobalItemId > freeId)
 				{

@@ -549,6 +549,10 @@ namespace Tests
             _player.Energy = 0;
             Run(0.05f);
             rock.MineResource(_game, 100);
+            var placed = Make<ConstructionFoundationController>();
+            placed.ConstructionSquare = _game.ConstructionManager.PlaceFoundation(new Vector3(16, 2, 8), new BrickFoundation());
+            Set(placed, "GameManager", _game);
+            placed.SendCreateInMPMessage();
             var sent = room.Sent.ToList();
             var position = sent.Last(m => m[0] == 'U');
             Assert.Equal(new[] { 1f, 2f, 3f }, Enumerable.Range(0, 3).Select(i => BitConverter.ToSingle(position, 1 + 4 * i)));
@@ -561,10 +565,11 @@ namespace Tests
             Run(0.05f);
             _game.CurrentMultiplayerMode = MultiplayerMode.Slave;
             var json = sent.Where(m => m[0] == 'J').Select(m => System.Text.Encoding.UTF8.GetString(m, 1, m.Length - 1)).ToList();
-            var constructions = (JM_CreateConstructions)FactoryManager.JsonMessageFactory.BuildMessageFromJson(
-                (Dictionary<string, object>)fastJSON.JSON.Instance.Parse(json.Single(j => j.Contains("JM_CreateConstructions"))));
-            Assert.Equal("Stone Foundation", constructions.Constructions.Single().ItemName);
-            foreach (var message in json.Where(j => !j.Contains("JM_CreateConstructions") && !j.Contains("JM_RemoveResourceSpawner")))
+            // Foundations are read as ConstructionManager gets them (their views are not here).
+            object Read(string type) => FactoryManager.JsonMessageFactory.BuildMessageFromJson((Dictionary<string, object>)fastJSON.JSON.Instance.Parse(json.Single(j => j.Contains(type))));
+            Assert.Equal("Stone Foundation", ((JM_CreateConstructions)Read("JM_CreateConstructions")).Constructions.Single().ItemName);
+            Assert.Equal("BrickFoundation", ((JM_CreateFoundation)Read("JM_CreateFoundation")).ItemName);
+            foreach (var message in json.Where(j => j.Contains("JM_CreateWorldItem") || j.Contains("JM_CreateResourceSpawner")))
             {
                 _game.JsonMessagesManager.ReceiveMessage(message);
             }

@@ -142,40 +142,36 @@ namespace Assets.Scripts.Controllers
         }
 
         /// <summary>
-        /// Builds a wooden foundation from a network message, whatever item the sender used, and
-        /// links its controller so that destroying it prunes the square list.
+        /// Builds the foundation of the item the sender used (wooden for a name it does not know)
+        /// from a network message, and links its controller so that destroying it prunes the square
+        /// list.
         /// </summary>
         public void CreateFoundation(JM_CreateFoundation message)
         {
             if (message == null)
                 return;
 
-            WoodFoundation woodFoundation = new WoodFoundation();
-
-            // The wooden prefab is loaded once and kept for later calls.
-            if (_foundationPrefab == null)
-            {
-                var prefabName = woodFoundation.ConstructionPrefab;
-                _foundationPrefab = Resources.Load<GameObject>(prefabName);
-            }
+            var foundation = FactoryManager.ItemBaseFactory.GetItem(message.ItemName) as ConstructionItem ?? new WoodFoundation();
+            _foundationPrefab = Resources.Load<GameObject>(foundation.ConstructionPrefab);
 
 
             ConstructionSquare newSquare = new ConstructionSquare();
             newSquare.SetPosition(message.PosX, message.PosZ);
             newSquare.Height = message.Height;
             newSquare.IslandName = Application.loadedLevelName;
+            newSquare.ItemName = foundation.Name;
             newSquare.StagesList = new List<Dictionary<string, string>>();
             ConstructionSquares.Add(newSquare);
 
             var obj = Instantiate(_foundationPrefab, Vector3.zero, Quaternion.identity) as GameObject;
             
             SqToContrLink[newSquare] = obj.GetComponent<ConstructionFoundationController>();
-            SqToContrLink[newSquare].Init(newSquare, _gameManager, woodFoundation);
+            SqToContrLink[newSquare].Init(newSquare, _gameManager, foundation);
             SqToContrLink[newSquare].OnDestroyAction += RefreshMapConstructions;
 
             // The object sits at the square origin plus the first allowed point. It assumes the
-            // wooden item lists at least one point.
-            Vector3 newPos = new Vector3(newSquare.PosX + woodFoundation.PositionsInBuildSquare[0].x, newSquare.Height, newSquare.PosZ + woodFoundation.PositionsInBuildSquare[0].z);
+            // item lists at least one point.
+            Vector3 newPos = new Vector3(newSquare.PosX + foundation.PositionsInBuildSquare[0].x, newSquare.Height, newSquare.PosZ + foundation.PositionsInBuildSquare[0].z);
             obj.transform.localPosition = newPos;
         }
 

@@ -151,6 +151,7 @@ namespace Assets.Scripts.Models
 				result.PosZ = square.PosZ;
 				result.Height = square.Height;
 				result.IslandName = square.IslandName;
+				result.ItemName = square.ItemName;
 				return result;
 			}
 			if (messageType == "JM_CreateConstructionPart")
@@ -340,6 +341,7 @@ namespace Assets.Scripts.Models
 				result.PosZ = Convert.ToInt32(parsedJson["PosZ"]);
 				result.Height = Convert.ToSingle(parsedJson["Height"]);
 				result.IslandName = Convert.ToString(parsedJson["IslandName"]);
+				result.ItemName = Convert.ToString(parsedJson["ItemName"]);
 				return result;
 			}
 			if (messageType == "JM_CreateConstructionPart")

@@ -9,5 +9,6 @@ namespace Assets.Scripts.Multiplayer.JsonMessages
 		public int PosZ;
 		public float Height;
 		public string IslandName;
+		public string ItemName;
 	}
 }

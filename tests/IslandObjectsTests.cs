@@ -14,11 +14,14 @@ using Assets.Scripts.Models.MultiplayerWorld;
 using Assets.Scripts.Models.Pets;
 using Assets.Scripts.Multiplayer;
 using Assets.Scripts.Multiplayer.JsonMessages;
+using Assets.Scripts.UI;
 using Assets.Scripts.UI.Craft;
 using Assets.Scripts.UI.Environment;
 using Assets.Scripts.UI.Pets;
 using Assets.Scripts.UI.HUD;
 using Assets.Scripts.UI.InventoryControllers;
+using Assets.Scripts.UI.Menu;
+using Assets.Scripts.UI.Menu.Open;
 using GooglePlayGames;
 using UnityEngine;
 using Xunit;
@@ -583,6 +586,66 @@ namespace Tests
             _game.JsonMessagesManager.ReceiveMessage(json.Single(j => j.Contains("JM_RemoveResourceSpawner")));
             Run(0.05f);
             Assert.Null(Object.FindObjectOfType<CraftResourceSpawner>());
+        }
+
+        [Fact]
+        public void PauseMenuHelpOpensTheHelpScreenWhichPagesThroughTopics()
+        {
+            var moves = _player.gameObject.AddComponent<FpsControls>();
+            moves.enabled = false;
+            Set(_player, "MoveController", moves);
+            var options = Make<UiIngameOptionsView>();
+            options.Root = options.gameObject;
+            options.Init(_game);
+
+            Click(options.HelpButton);
+            var help = Object.FindObjectOfType<UiHelperScreenView>();
+            Assert.Equal("help_description_base_resources", help.DescriptionLabel.text);
+            Assert.True(moves.Locked);
+            Click(help.PrevButton);
+            Assert.Equal("help_image_building_construction", help.IconSprite.spriteName);
+            Click(help.CloseWindowButton);
+            Run(0.05f);
+            Assert.False(moves.Locked);
+            Assert.Null(Object.FindObjectOfType<UiHelperScreenView>());
+        }
+
+        [Fact]
+        public void HudMultiplayerButtonOpensTheInviteViewWhoseInviteHostsAMatch()
+        {
+            PlayerPanels();
+            new GameObject("WorldController").AddComponent<WorldController>();
+            var hud = Make<PlayerMainHUD>(null, null, typeof(CraftController), typeof(AdditionalStatsController), typeof(ButtonController));
+            var craft = Make<CraftPanel>(_prefabs, null, typeof(CraftCategoryController));
+            craft.Root = craft.gameObject;
+            craft.CraftSlotPrefab = Prefab<CraftSlotController>().gameObject;
+            craft.CraftSlotPrefab.AddComponent<UIDragScrollView>();
+            var slot = craft.CraftSlotPrefab.GetComponent<CraftSlotController>();
+            for (var i = 0; i < 6; i++)
+            {
+                slot.ReceipeObjects.Add(NGUITools.AddChild(slot.gameObject));
+                slot.RecipeLabels.Add(NGUITools.AddChild<UILabel>(slot.gameObject));
+                slot.RecipeIcons.Add(NGUITools.AddChild<UISprite>(slot.gameObject));
+            }
+            hud.CraftPanelPrefab = craft.gameObject;
+            var options = Prefab<UiIngameOptionsView>();
+            options.Root = options.gameObject;
+            hud.OptionsViewPrefab = options.gameObject;
+            var invite = Prefab<UiIngameMultiplayerView>();
+            invite.Root = invite.gameObject;
+            hud.MultiplayerViewPrefab = invite.gameObject;
+            Set(_player, "MainHud", hud);
+            hud.Init(_game, _player);
+            PlayGamesPlatform.Activate();
+            Social.localUser.Authenticate(ok => Assert.True(ok));
+
+            Click(hud.MultiplayerButton);
+            Assert.True(hud.MultiplayerPanel.IsShowing);
+            Click(hud.MultiplayerPanel.InviteButton);
+            Assert.Equal(MultiplayerMode.Host, _game.CurrentMultiplayerMode);
+            Assert.True(_player.LocalMultiplayerController.LocalMpGameWasStarted);
+            Assert.False(hud.MultiplayerPanel.IsShowing);
+            Run(0.05f);
         }
     }
 }

@@ -127,6 +127,7 @@ namespace Assets.Scripts.UI.HUD
 			UIEventListener.Get(SprintButton).onPress += _model.SprintButtonPressed;
 			UIEventListener.Get(OptionsButton).onClick += OptionsButtonPressed;
 			UIEventListener.Get(CraftButton).onClick += CraftButtonClicked;
+			UIEventListener.Get(MultiplayerButton).onClick += MultiplayerButtonClicked;
 			UIEventListener.Get(AutoAimButton).onClick += AutoAimButtonClicked;
 			UIEventListener.Get(GetItemFromGroundButton).onClick += GetItemFromGroundButtonClicked;
 			UIEventListener.Get(PlusButton).onClick += PlusButtonClicked;

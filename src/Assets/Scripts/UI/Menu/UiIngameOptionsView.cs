@@ -16,6 +16,7 @@ namespace Assets.Scripts.UI.Menu
         public GameObject RespawnButton;
         public GameObject ExitButton;
         public GameObject ChestsButton;
+        public GameObject HelpButton;
 
         public override void Init(GameManager gameManager)
         {
@@ -28,6 +29,7 @@ namespace Assets.Scripts.UI.Menu
             UIEventListener.Get(ExitButton).onClick += OnExitClicked;
             UIEventListener.Get(CloseWindowButton).onClick += OnCloseClicked;
             UIEventListener.Get(ChestsButton).onClick += OpenChestsPanel;
+            UIEventListener.Get(HelpButton).onClick += OnHelpClicked;
         }
 
         public override bool Show()

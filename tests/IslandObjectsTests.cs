@@ -647,5 +647,29 @@ namespace Tests
             Assert.False(hud.MultiplayerPanel.IsShowing);
             Run(0.05f);
         }
+
+        [Fact]
+        public void ShopSpendsCapsOnWhatItSellsAndItsBalanceFollowsCapsGainedElsewhere()
+        {
+            var shop = Make<UiIngameShopView>(null, null, typeof(AdsController), typeof(ShopIAPSlotController));
+            shop.Root = shop.gameObject;
+            shop.ShopSlotPrefab = Prefab<ShopSlotController>().gameObject;
+            shop.ShopSlotPrefab.AddComponent<UIDragScrollView>();
+            PlayerCaps.WriteCaps(350);
+            shop.Init(_game);
+            Assert.Equal("350", shop.CurrentBalance.text);
+            shop.SelectCategory("MainCategory");
+            var goods = shop.MainGrid.GetComponentsInChildren<ShopSlotController>();
+
+            Click(goods[4].BuyButton);
+            Assert.Equal(320, PlayerCaps.GetCaps());
+            Assert.Equal("320", shop.CurrentBalance.text);
+            Assert.Equal("Bottled Water", _player.Inventory.Slots[0].Item.Name);
+            Click(goods[7].BuyButton);
+            Assert.Equal(320, PlayerCaps.GetCaps());
+            Assert.True(shop.DollarsGrid.gameObject.activeSelf);
+            _game.IapManager.AddCaps(200);
+            Assert.Equal("520", shop.CurrentBalance.text);
+        }
     }
 }

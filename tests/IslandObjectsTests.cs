@@ -671,5 +671,30 @@ namespace Tests
             _game.IapManager.AddCaps(200);
             Assert.Equal("520", shop.CurrentBalance.text);
         }
+
+        [Fact]
+        public void FishTrapOverWaterCatchesFishUpToTenAndOnLandNone()
+        {
+            var water = new GameObject("Sea") { tag = "Water" };
+            water.AddComponent<BoxCollider>().size = new Vector3(100, 1, 100);
+            water.transform.position = new Vector3(50, -2, 50);
+            InventoryFishTrap Trap(Vector3 position)
+            {
+                var trap = Make<InventoryFishTrap>();
+                trap.transform.position = position;
+                trap.SelfInit = true;
+                trap.MaxSlots = 4;
+                trap.GetFishTime = new Vector2(1, 2);
+                return trap;
+            }
+            var atSea = Trap(new Vector3(50, 0, 50));
+            var ashore = Trap(new Vector3(200, 0, 0));
+
+            Run(8);
+            Assert.InRange(atSea.GetInventory().GetAmountResource(typeof(Assets.Scripts.Models.Items.Food.Fish)), 4, 8);
+            Run(30);
+            Assert.Equal(10, atSea.GetInventory().GetAmountResource(typeof(Assets.Scripts.Models.Items.Food.Fish)));
+            Assert.Equal(0, ashore.GetInventory().GetAmountResource(typeof(Assets.Scripts.Models.Items.Food.Fish)));
+        }
     }
 }

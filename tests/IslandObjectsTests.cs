@@ -696,5 +696,27 @@ namespace Tests
             Assert.Equal(10, atSea.GetInventory().GetAmountResource(typeof(Assets.Scripts.Models.Items.Food.Fish)));
             Assert.Equal(0, ashore.GetInventory().GetAmountResource(typeof(Assets.Scripts.Models.Items.Food.Fish)));
         }
+
+        [Fact]
+        public void AGuestSetsTheMatchUpOnceAndIsReadyWhenTheHostsWorldHasCome()
+        {
+            _player.OpponentPrefab = Prefab<OpponentViewController>().gameObject;
+            PlayGamesPlatform.Activate();
+            Social.localUser.Authenticate(ok => Assert.True(ok));
+            var room = PlayGamesPlatform.Instance.RealTime;
+            _game.CurrentMultiplayerMode = MultiplayerMode.Slave;
+            _player.LocalMultiplayerController.AcceptFriendInvite();
+            room.Join("host");
+            Set(_player, "_initialized", true);
+            Set(_player, "IsSleeping", true);
+            _player.Energy = 0;
+
+            Run(0.5f);
+            Assert.Single(Object.FindObjectsOfType<OpponentViewController>());
+            Assert.Null(_player.GetMultiplayerController());
+            var world = fastJSON.JSON.Instance.ToJSON(FactoryManager.JsonMessageFactory.BuildMessage("JM_CreateConstructions", new List<ConstructionSquare>()));
+            room.Receive("host", new[] { (byte)'J' }.Concat(System.Text.Encoding.UTF8.GetBytes(world)).ToArray());
+            Assert.NotNull(_player.GetMultiplayerController());
+        }
     }
 }

@@ -2170,7 +2170,7 @@ namespace Assets.Scripts.Models
         {
             // The multiplayer setup runs lazily on the first update after a match starts. After
             // that, each call sends the player's position and Euler rotation.
-            if (LocalMultiplayerController.LocalMpGameWasStarted && !MultiplayerReady)
+            if (LocalMultiplayerController.LocalMpGameWasStarted && !MultiplayerReady && _opponentScripts == null)
             {
                 SetupMultiplayerGame();
             }

@@ -191,15 +191,22 @@ namespace Tests
         // A prefab: kept out of the running scene until the game clones it.
         private T Prefab<T>() where T : Component => Make<T>(_prefabs);
 
-        // The panel of a furnace, lamp or well: its slots and the dialog that moves part of a stack.
-        private GameObject ConvertPanelPrefab(int inputSlots, int outputSlots)
+        // A panel of inventory slots with the dialog that moves part of a stack.
+        private T SlotsPanelPrefab<T>(int slots) where T : InventoryPanel
         {
-            var panel = Prefab<ItemConvertPanel>();
+            var panel = Prefab<T>();
             panel.Root = panel.gameObject;
-            panel.SlotsCount = inputSlots;
-            panel.OutputSlotsCount = outputSlots;
+            panel.SlotsCount = slots;
             panel.SlotItemPrefab = Prefab<InventorySlotController>().gameObject;
             panel.MoveToInvPanelPrefab = Prefab<MoveToInventoryPanel>().gameObject;
+            return panel;
+        }
+
+        // The panel of a furnace, lamp or well.
+        private GameObject ConvertPanelPrefab(int inputSlots, int outputSlots)
+        {
+            var panel = SlotsPanelPrefab<ItemConvertPanel>(inputSlots);
+            panel.OutputSlotsCount = outputSlots;
             return panel.gameObject;
         }
 
@@ -318,12 +325,7 @@ namespace Tests
         [Fact]
         public void GetAllTakesWhatFitsAndLeavesTheRestInTheBox()
         {
-            var prefab = Prefab<InventoryBoxPanel>();
-            prefab.Root = prefab.gameObject;
-            prefab.SlotsCount = 3;
-            prefab.SlotItemPrefab = Prefab<InventorySlotController>().gameObject;
-            prefab.MoveToInvPanelPrefab = Prefab<MoveToInventoryPanel>().gameObject;
-            var panel = (InventoryBoxPanel)_game.DisplayManager.ShowView(prefab.gameObject);
+            var panel = (InventoryBoxPanel)_game.DisplayManager.ShowView(SlotsPanelPrefab<InventoryBoxPanel>(3).gameObject);
             panel.Init(_game);
             var box = new InventoryBase { MaxSlotsAmount = 3 };
             box.Init(null);
@@ -398,11 +400,7 @@ namespace Tests
         // The player's bag with its diary, and the equipment panel beside it.
         private InventoryPanel BagWithDiary()
         {
-            var prefab = Prefab<InventoryPanel>();
-            prefab.Root = prefab.gameObject;
-            prefab.SlotsCount = 12;
-            prefab.SlotItemPrefab = Prefab<InventorySlotController>().gameObject;
-            prefab.MoveToInvPanelPrefab = Prefab<MoveToInventoryPanel>().gameObject;
+            var prefab = SlotsPanelPrefab<InventoryPanel>(12);
             prefab.DiaryPanel = Make<DiaryPanel>(prefab.gameObject);
             var bag = (InventoryPanel)_game.DisplayManager.ShowView(prefab.gameObject);
             bag.Init(_game);
@@ -519,6 +517,28 @@ namespace Tests
             Assert.Equal(new Vector3(12, 0, 8), Object.FindObjectOfType<Huskies>().transform.position);
         }
 
+        // A signed-in player in a Google Play room with another, hosting or invited; the player is asleep,
+        // which stops everything else that he does each frame.
+        private GooglePlayGames.BasicApi.Multiplayer.Room Match(MultiplayerMode mode, string other)
+        {
+            PlayGamesPlatform.Activate();
+            Social.localUser.Authenticate(ok => Assert.True(ok));
+            _game.CurrentMultiplayerMode = mode;
+            if (mode == MultiplayerMode.Host)
+            {
+                _player.LocalMultiplayerController.StartFriendsInvitation();
+            }
+            else
+            {
+                _player.LocalMultiplayerController.AcceptFriendInvite();
+            }
+            PlayGamesPlatform.Instance.RealTime.Join(other);
+            Set(_player, "_initialized", true);
+            Set(_player, "IsSleeping", true);
+            _player.Energy = 0;
+            return PlayGamesPlatform.Instance.RealTime;
+        }
+
         [Fact]
         public void TheHostsWorldReachesTheOtherPlayerAsItIsAndThePlayersSeeWhereEachOtherStand()
         {
@@ -540,16 +560,7 @@ namespace Tests
             _player.transform.position = new Vector3(1, 2, 3);
 
             // A match with a friend, this game hosting it.
-            PlayGamesPlatform.Activate();
-            Social.localUser.Authenticate(ok => Assert.True(ok));
-            var room = PlayGamesPlatform.Instance.RealTime;
-            _game.CurrentMultiplayerMode = MultiplayerMode.Host;
-            _player.LocalMultiplayerController.StartFriendsInvitation();
-            room.Join("friend");
-            // The host sleeps meanwhile, which stops everything else that the player does each frame.
-            Set(_player, "_initialized", true);
-            Set(_player, "IsSleeping", true);
-            _player.Energy = 0;
+            var room = Match(MultiplayerMode.Host, "friend");
             Run(0.05f);
             rock.MineResource(_game, 100);
             var placed = Make<ConstructionFoundationController>();
@@ -701,16 +712,7 @@ namespace Tests
         public void AGuestSetsTheMatchUpOnceAndIsReadyWhenTheHostsWorldHasCome()
         {
             _player.OpponentPrefab = Prefab<OpponentViewController>().gameObject;
-            PlayGamesPlatform.Activate();
-            Social.localUser.Authenticate(ok => Assert.True(ok));
-            var room = PlayGamesPlatform.Instance.RealTime;
-            _game.CurrentMultiplayerMode = MultiplayerMode.Slave;
-            _player.LocalMultiplayerController.AcceptFriendInvite();
-            room.Join("host");
-            Set(_player, "_initialized", true);
-            Set(_player, "IsSleeping", true);
-            _player.Energy = 0;
-
+            var room = Match(MultiplayerMode.Slave, "host");
             Run(0.5f);
             Assert.Single(Object.FindObjectsOfType<OpponentViewController>());
             Assert.Null(_player.GetMultiplayerController());

@@ -93,6 +93,7 @@ namespace UnityEngine
             _behaviours.Clear();
             _destroyQueue.Clear();
             _pendingLevel = null;
+            SceneBuilder = null;
             Time.Reset();
             Physics.Reset();
             Application.loadedLevelName = null;

@@ -303,7 +303,10 @@ namespace UnityEngine
 
     public class Terrain : Behaviour
     {
-        public static Terrain activeTerrain => Object.FindObjectOfType<Terrain>();
+        private static Terrain _active;
+
+        // Found once and kept while it lives, as Unity keeps its active terrain.
+        public static Terrain activeTerrain => _active != null ? _active : _active = Object.FindObjectOfType<Terrain>();
 
         // The island's ground is flat at the terrain object's height.
         public float SampleHeight(Vector3 position) => transform.position.y;

@@ -74,9 +74,9 @@ namespace Assets.Scripts.UI.InventoryControllers
 		{
 			if (_item != null)
 			{
-				// The count is truncated, so 0.99 of 10 shows 9. It only reaches the full amount
-				// at exactly 1.0.
-				AmountLabel.text = (int)(ScrollBar.value * _item.Amount) + " / " + _item.Amount;
+				// The count is rounded to the nearest item, so each minus or plus click moves it by
+				// exactly one.
+				AmountLabel.text = Mathf.RoundToInt(ScrollBar.value * _item.Amount) + " / " + _item.Amount;
 			}
 		}
 
@@ -84,7 +84,7 @@ namespace Assets.Scripts.UI.InventoryControllers
 		{
 			if (_item != null)
 			{
-				int count = (int)(ScrollBar.value * _item.Amount);
+				int count = Mathf.RoundToInt(ScrollBar.value * _item.Amount);
 				if (count > 0)
 				{
 					// Moving the whole stack: merge into a matching stackable item, swap with a

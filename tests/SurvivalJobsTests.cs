@@ -83,7 +83,6 @@ namespace Tests
 
             player.Hunger = 80;
             var health = player.Health;
-            Run("click OptionsButton", "click SaveButton");
             player.Energy = 0.01f;
             var asleep = Run("wait 1");
             Assert.True(player.IsSleeping);
@@ -92,6 +91,11 @@ namespace Tests
             hunger = player.Hunger;
             Run("wait 5");
             Assert.Equal(hunger, player.Hunger);
+
+            Assert.Contains("ContinueGameButton/Label: Continue", Run("click SaveAndExitButton", "wait 1"));
+            Assert.Contains("Root/SleepTitle: You fell asleep from exhaustion", Run("click ContinueGameButton", "wait 6"));
+            player = Player;
+            Assert.True(player.IsSleeping);
             player.Energy = 10;
             Assert.DoesNotContain("Root/SleepTitle: You fell asleep from exhaustion", Run("wait 1"));
             Assert.False(player.IsSleeping);

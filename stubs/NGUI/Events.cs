@@ -122,7 +122,8 @@ public static class UICamera
         Notify(go, "OnClick", null);
     }
 
-    // Drags one object onto another: start, a move by the distance between them, the drop on the target, the end.
+    // Drags one object onto another: start, a move by the distance between them, then the release as NGUI's camera
+    // sends it: the end of the drag and of the press, then the drop on the target.
     public static void DragAndDrop(GameObject from, GameObject to)
     {
         currentTouchObject = from;
@@ -130,9 +131,9 @@ public static class UICamera
         Notify(from, "OnDragStart", null);
         var delta = to.transform.position - from.transform.position;
         Notify(from, "OnDrag", new Vector2(delta.x, delta.y));
-        Notify(to, "OnDrop", from);
         Notify(from, "OnDragEnd", null);
         Notify(from, "OnPress", false);
+        Notify(to, "OnDrop", from);
         currentTouchObject = null;
     }
 }

@@ -250,7 +250,7 @@ namespace Assets.Scripts.Controllers
                 player.MainHud.CraftPanel.AddLearnedItems(CurrentProgress.LearnedRecipes);
 
                 var totalSeconds = difference.TotalSeconds % player.MainHud.WorldController.GetFullCycleTime();
-                if (fromCloud)
+                if (fromCloud || fromServer)
                 {
                     PlayerPrefs.SetFloat("CurrentCycleTime", CurrentProgress.CurrentCycleTime);
                 }
@@ -274,7 +274,7 @@ namespace Assets.Scripts.Controllers
 
          
 
-            if (fromCloud)
+            if (fromCloud || fromServer)
             {
                 PlayerPrefs.SetString("StartCraftTime", CurrentProgress.StartCraftTime);
                 PlayerPrefs.SetString("CurrentCraftItem", CurrentProgress.CurrentCraftItem);

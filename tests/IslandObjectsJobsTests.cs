@@ -232,7 +232,7 @@ namespace Tests
         }
 
         [Fact]
-        public void ASaveToTheServerComesBackWholeWithLoadFromServer()
+        public void ASaveComesBackWholeFromTheServerAndFromTheCloud()
         {
             PlayerPrefs.SetInt("PlayerSaveId", 3000000 + UnityEngine.Random.Range(1, 1000000));
             NewGame();
@@ -253,14 +253,23 @@ namespace Tests
             PlayerPrefs.SetInt("AmountFelledTrees", 12);
             player.MainHud.CraftController.Craft(ItemBaseFactory.GetItem("Raft"), 1);
             Assert.Contains("InfoLog/Text: Game saved", Run("click OptionsButton", "click SaveButton"));
+            Run("click OptionsButton", "click SaveCloudButton");
 
-            // A new game wipes the device's progress; the server still has it.
-            Run("click OptionsButton", "click ExitButton", "wait 1", "click NewGameButton", "click YesButton", "wait 6", "click OptionsButton", "click ExitButton", "wait 1");
+            // Each load follows a new game, which wipes the device's progress and counters.
+            string[] wipe = { "click OptionsButton", "click ExitButton", "wait 1", "click NewGameButton", "click YesButton", "wait 6", "click OptionsButton", "click ExitButton", "wait 1" };
+            Run(wipe);
             Assert.Equal(0, PlayerPrefs.GetInt("AmountDaysOnIslands", 0));
             Run("click OptionsButton", "wait 0.1", "click OtherCatButton", "click LoadFromServerButton", "wait 6");
+            AssertWhole(player);
+            Run(wipe);
+            Run("click FromCloudButton", "wait 6");
+            AssertWhole(player);
+        }
 
+        private static void AssertWhole(PlayerViewController saved)
+        {
             var loaded = Player;
-            Assert.NotSame(player, loaded);
+            Assert.NotSame(saved, loaded);
             Assert.InRange(loaded.Hunger, 41.5f, 42f);
             Assert.InRange(loaded.Thirst, 32.5f, 33f);
             Assert.Equal(7, Amount<WoodResource>(loaded.Inventory));

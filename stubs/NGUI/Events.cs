@@ -122,7 +122,8 @@ public static class UICamera
         Notify(go, "OnClick", null);
     }
 
-    // Drags one object onto another: start, a move by the distance between them, then on release, as NGUI 3 does, the end and the drop on the target.
+    // Drags one object onto another: start, a move by the distance between them, then the release as NGUI's camera
+    // sends it: the end of the drag and of the press, then the drop on the target.
     public static void DragAndDrop(GameObject from, GameObject to)
     {
         currentTouchObject = from;

@@ -1,7 +1,8 @@
 // Stand-in for NGUI's events: UICamera sends the touch messages (OnClick, OnPress, OnDrag*, OnDrop) to an object,
-// UIEventListener answers them with its delegates, EventDelegate calls a public method by name.
+// UIEventListener answers them with its delegates, EventDelegate calls a method by name with the parameters set on it.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
@@ -39,8 +40,44 @@ public class EventDelegate
 {
     public delegate void Callback();
 
+    // A value handed to the method: the object, or its field or property named by field (for a game object, the
+    // first of its components that has it), as NGUI's inspector sets it.
+    [Serializable]
+    public class Parameter
+    {
+        public UnityEngine.Object obj;
+        public string field;
+
+        public object value
+        {
+            get
+            {
+                if (obj == null || string.IsNullOrEmpty(@field))
+                {
+                    return obj;
+                }
+                var holders = obj is GameObject go ? go.GetComponents<Component>().Cast<object>() : new object[] { obj };
+                foreach (var h in holders)
+                {
+                    var p = h.GetType().GetProperty(@field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                    if (p != null)
+                    {
+                        return p.GetValue(h);
+                    }
+                    var f = h.GetType().GetField(@field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                    if (f != null)
+                    {
+                        return f.GetValue(h);
+                    }
+                }
+                return null;
+            }
+        }
+    }
+
     public MonoBehaviour target;
     public string methodName;
+    public Parameter[] parameters;
     private Callback _callback;
 
     public EventDelegate() { }
@@ -66,13 +103,21 @@ public class EventDelegate
         {
             return false;
         }
-        var m = target.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-        if (m == null)
+        // A view names the target object; the method is taken from the first of its components that has it, the
+        // named one first. Parameters the delegate does not set are passed empty, as NGUI passes them.
+        foreach (var c in new[] { target }.Concat(target.GetComponents<MonoBehaviour>()))
         {
-            throw new MissingMethodException(target.GetType().Name, methodName);
+            var m = c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+                .Where(x => x.Name == methodName).OrderBy(x => x.GetParameters().Length).FirstOrDefault();
+            if (m != null)
+            {
+                var args = m.GetParameters().Select((p, i) => parameters != null && i < parameters.Length ? parameters[i].value
+                    : p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null).ToArray();
+                m.Invoke(c, args);
+                return true;
+            }
         }
-        m.Invoke(target, null);
-        return true;
+        throw new MissingMethodException(target.GetType().Name, methodName);
     }
 
     public static void Execute(List<EventDelegate> list)

@@ -1,4 +1,5 @@
-// Stand-in for the log viewer Reporter: keeps every log line; drawing its window shows them in Shown.
+// Stand-in for the log viewer Reporter: keeps every log line; drawing its window shows them in Shown. One lives
+// through the scene loads, as the log viewer does.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -8,7 +9,17 @@ public class Reporter : MonoBehaviour
 
     public List<string> Shown { get; } = new List<string>();
 
-    private void Awake() => Application.logMessageReceived += Capture;
+    // Like the log viewer, the first one lives through scene loads and a later one (its scene laid again) goes.
+    private void Awake()
+    {
+        if (FindObjectsOfType<Reporter>().Length > 1)
+        {
+            Destroy(gameObject);
+            return;
+        }
+        DontDestroyOnLoad(gameObject);
+        Application.logMessageReceived += Capture;
+    }
 
     private void OnDestroy() => Application.logMessageReceived -= Capture;
 

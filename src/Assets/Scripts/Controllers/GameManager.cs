@@ -473,6 +473,7 @@ namespace Assets.Scripts.Controllers
 			// The visit-another-island flag is cleared on exit so the next launch loads the
 			// player's own progress.
 			PlayerPrefs.SetInt("AnotherPlayerIslands", 0);
+			ScreenshotManager.ScreenshotFinishedSaving -= ScreenshotManagerOnScreenshotFinishedSaving;
 
 			if (DbManager != null)
 			{

@@ -14,6 +14,7 @@ namespace Assets.Scripts.UI.Environment {
 
 		public override void Init(GameManager gameManager) {
 			base.Init(gameManager);
+			Hideable = true;
 			UIEventListener.Get(LockButton).onClick += OnLockClick;
 			UIEventListener.Get(UnlockButton).onClick += OnUnlockClick;
 			UIEventListener.Get(CloseButton).onClick += OnCloseClick;

@@ -1,0 +1,312 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using Assets.Scripts.Controllers;
+using Assets.Scripts.Controllers.CraftResources;
+using Assets.Scripts.Models;
+using Assets.Scripts.Models.Interactive;
+using Assets.Scripts.Models.MapConstructions;
+using Assets.Scripts.Models.MultiplayerWorld;
+using Assets.Scripts.Models.Pets;
+using Assets.Scripts.UI.Environment;
+using GooglePlayGames;
+using Host;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+namespace Tests
+{
+    // The island's other jobs, played from the start with typed lines: pets, diary and help, photos, multiplayer,
+    // the island's objects, the pause menu and the log viewer.
+    public class IslandMoreJobsTests : EngineTest, IDisposable
+    {
+        private readonly GameHost _game = new GameHost(new StringWriter());
+        private readonly List<Exception> _exceptions = new List<Exception>();
+
+        // A new game, the player on the island at its start, facing the bunker's door.
+        private static readonly string[] NewGame = { "click NewGameButton", "click YesButton", "wait 6" };
+
+        // Runs forward about ten metres, to the next object on the path from the start.
+        private static readonly string[] RunOn = { "press SprintButton", "wait 1.2", "release SprintButton", "wait 0.3" };
+
+        // A tap on the HUD's Use button: pressed for a frame and let go.
+        private static readonly string[] Use = { "press UseButton", "release UseButton", "wait 0.2" };
+
+        public IslandMoreJobsTests()
+        {
+            Engine.ScriptException += _exceptions.Add;
+            _game.Start();
+        }
+
+        void IDisposable.Dispose()
+        {
+            Engine.ScriptException -= _exceptions.Add;
+            Dispose();
+        }
+
+        // Plays the lines; a script exception at any point fails the test.
+        private string[] Run(params string[] lines)
+        {
+            foreach (var line in lines)
+            {
+                _game.Execute(line);
+            }
+            Assert.Empty(_exceptions);
+            return _game.Screen();
+        }
+
+        private string[] Run(params IEnumerable<string>[] parts) => Run(parts.SelectMany(p => p).ToArray());
+
+        private static PlayerViewController Player => GameObject.FindWithTag("Player").GetComponent<PlayerViewController>();
+
+        private static float Distance(Component a, Component b) => Vector3.Distance(a.transform.position, b.transform.position);
+
+        [Fact]
+        public void PetFoundInTheBunkerTakesCommandsAndIsCalledBack()
+        {
+            var screen = Run(NewGame.Append("click LostDog").Append("wait 2"));
+
+            var pets = Player.PetsManager;
+            Assert.True(pets.PetUnlocked);
+            Assert.Contains("PetsButton/Label: Pet", screen);
+            var pet = pets.CurrentPet;
+            Assert.InRange(Distance(pet, Player), 0f, 0.5f);
+
+            screen = Run("click PetsButton", "click Sit");
+            Assert.Equal("ToEnjoySit", pet.Animator.LastTrigger);
+            Assert.DoesNotContain("Sit/Label: Sit", screen);
+            Run(RunOn);
+            Assert.True(Distance(pet, Player) > 8, "the pet stays sitting while the player runs on");
+
+            screen = Run("click PetsButton", "click RespawnButton");
+            Assert.Contains("ConfirmDialogPanel/WarningText: Call the pet back to you?", screen);
+            Run("click YesButton");
+            Assert.InRange(Distance(pet, Player), 0f, 5f);
+            Assert.Equal("Run", pet.Animator.LastTrigger);
+            Run("wait 2");
+            Assert.InRange(Distance(pet, Player), 0f, 0.5f);
+        }
+
+        [Fact]
+        public void DeadManSearchedOnceGivesTheCameraAndTheDiaryKeepsTheCluesAndHelp()
+        {
+            Run(NewGame, RunOn, Use);
+            var screen = Run("click SearchButton");
+            Assert.Contains("PlayerMainHUD/AddedToDiaryLabel: Added to the diary", screen);
+            Assert.Equal(1, Player.Inventory.Slots.Count(s => s != null && s.Item.Name == "CameraItem"));
+            screen = Run("click SearchButton", "wait 0.6");
+            Assert.Contains("Root/Nothing: There is nothing here", screen);
+            Assert.Equal(1, Player.Inventory.Slots.Count(s => s != null && s.Item.Name == "CameraItem"));
+            Run("click CancelButton");
+
+            // The first bag of the game opens the diary; the dead men are in it now, the bunker and the portal not.
+            screen = Run("click InventoryButton", "click Menu/DeadMen");
+            Assert.Contains("DeadMen/Label: Dead men", screen);
+            Assert.DoesNotContain("Bunker/Label: Bunker", screen);
+            Assert.Contains("Diary/Description: A strange place. I should look around.", screen);
+            screen = Run("click HelpCategory", "click Topics/Fishing");
+            Assert.Contains("Pages/FishingPage: Cast a fishing rod or set a fish trap in the water.", screen);
+            Assert.DoesNotContain(screen, l => l.StartsWith("FoodPage:") || l.StartsWith("Diary/Description:"));
+            Run("click Diary/CloseButton", "click InventoryButton");
+
+            // The help screens from the pause menu go round both ways and let the player move again when closed.
+            screen = Run("click OptionsButton", "click HelpButton", "click PrevButton");
+            Assert.Contains("HelperScreenPanel/Description: Lay a foundation, then build walls, ceilings and doors on it.", screen);
+            Assert.True(Player.MoveController.Locked);
+            screen = Run("click NextButton", "click NextButton");
+            Assert.Contains("HelperScreenPanel/Description: Mine trees and rocks with an axe or a pickaxe.", screen);
+            screen = Run("click HelperScreenPanel/CloseWindowButton");
+            Assert.DoesNotContain(screen, l => l.StartsWith("HelperScreenPanel/"));
+            Assert.False(Player.MoveController.Locked);
+        }
+
+        [Fact]
+        public void CameraPhotoGoesToTheGalleryAndToFacebookAlsoInALaterGame()
+        {
+            // A second game after going back to the menu: the first game's manager is gone by then.
+            Run(NewGame.Concat(new[] { "click OptionsButton", "click ExitButton", "wait 1" }).Concat(NewGame));
+            Player.Inventory.Add(FactoryManager.ItemHolderFactory.GetItem("CameraItem", 1));
+            Run("click InventoryButton", "drag Slot_2 QuickSlot1", "click InventoryButton", "click QuickSlot1");
+
+            var screen = Run("click AttackButton");
+            Assert.Contains("GalleryButton/Label: To the gallery", screen);
+            screen = Run("click GalleryButton", "wait 1");
+            Assert.Contains("InfoLog/Text: Saved", screen);
+            Assert.Single(Directory.GetFiles(Path.Combine(DataDir, "Survival"), "MyScreenshot_*.png"));
+
+            Run("click AttackButton", "click FacebookButton", "wait 1");
+            Assert.Single(Directory.GetFiles(Path.Combine(DataDir, "facebook"), "*_Teldavo_*.png"));
+            Assert.Contains(FB.Feeds, f => f.Contains("I survive on the island!") && f.Contains("https://www.facebook.com/photo.php?fbid="));
+            Assert.DoesNotContain("GalleryButton/Label: To the gallery", Run("wait 0.1"));
+        }
+
+        private static byte[] Json(string json) => new[] { (byte)'J' }.Concat(Encoding.UTF8.GetBytes(json)).ToArray();
+
+        private static List<Dictionary<string, object>> Sent() =>
+            PlayGamesPlatform.Instance.RealTime.Sent.Where(m => m[0] == 'J')
+                .Select(m => (Dictionary<string, object>)fastJSON.JSON.Instance.Parse(Encoding.UTF8.GetString(m, 1, m.Length - 1)))
+                .ToList();
+
+        [Fact]
+        public void JoinedGameTakesTheHostsWorldAndSendsWhatThePlayerDropsAndPicksUp()
+        {
+            var screen = Run(NewGame.Concat(new[] { "click MultiplayerButton" }));
+            Assert.Contains("ShowInvitesButton/Label: Invitations", screen);
+            screen = Run("click ShowInvitesButton");
+            Assert.DoesNotContain("ShowInvitesButton/Label: Invitations", screen);
+            Assert.True(Player.LocalMultiplayerController.LocalMpGameWasStarted);
+
+            // The host's world: an item at the player's feet, a tree and a stone foundation, the constructions last.
+            var room = PlayGamesPlatform.Instance.RealTime;
+            room.Join("host");
+            room.Receive("host", Json("{\"MessageType\":\"JM_CreateWorldItem\",\"CurrentFreeId\":8,\"Items\":[{\"ItemId\":\"Stone\",\"ItemAmount\":4,\"GlobalItemId\":7,\"Durability\":0,\"PosX\":0.5,\"PosY\":0.25,\"PosZ\":1.5}]}"));
+            room.Receive("host", Json("{\"MessageType\":\"JM_CreateResourceSpawner\",\"CurrentFreeId\":4,\"Items\":[{\"GlobalItemId\":3,\"PrefabName\":\"ResourceWoods\",\"ResourceType\":0,\"Amount\":5,\"MaxMinedAmount\":3,\"MinMinedAmount\":1,\"StepMining\":true,\"SelfDestroyWhenEmpty\":true,\"PosX\":-10,\"PosY\":0,\"PosZ\":10,\"RotX\":0,\"RotY\":90,\"RotZ\":0}]}"));
+            Assert.Null(Player.GetMultiplayerController());
+            room.Receive("host", Json("{\"MessageType\":\"JM_CreateConstructions\",\"Constructions\":[{\"PosX\":-8,\"PosZ\":-8,\"Height\":1,\"IslandName\":\"SmallIsland\",\"ItemName\":\"Stone Foundation\",\"StagesList\":[]}]}"));
+            Assert.NotNull(Player.GetMultiplayerController());
+
+            var stone = WorldObjectsPool.WorldItemsPool[7];
+            Assert.Equal(("Stone", 4), (stone.ItemType, stone.Amount));
+            var tree = WorldObjectsPool.ResourceSpawnersPool[3];
+            Assert.Equal((CraftResourceType.Wood, 5, new Vector3(-10, 0, 10)), (tree.ResourceType, tree.Amount, tree.transform.position));
+            Assert.Equal("Stone Foundation", Player.GameManager.ConstructionManager.GetSquare(-8, -8).ItemName);
+            Assert.Single(Object.FindObjectsOfType<ConstructionFoundationController>(), f => f.name.StartsWith("StoneFoundation"));
+
+            // The player picks up the host's stone and drops the water: both go to the host.
+            Run("wait 0.5", "click GetItemFromGroundButton", "click InventoryButton", "drag Slot_0 DropPlace", "click InventoryButton");
+            Assert.Equal(4, Player.Inventory.GetAmountResource(typeof(Assets.Scripts.Models.Items.Resource.StoneResource)));
+            var sent = Sent();
+            Assert.Contains(sent, m => (string)m["MessageType"] == "JM_RemoveWorldItem" && ((List<object>)m["ItemIds"]).Cast<long>().SequenceEqual(new[] { 7L }));
+            var drop = sent.Single(m => (string)m["MessageType"] == "JM_CreateWorldItem");
+            var dropped = (Dictionary<string, object>)((List<object>)drop["Items"]).Single();
+            Assert.Equal(("Bottled Water", 1L), ((string)dropped["ItemId"], (long)dropped["ItemAmount"]));
+            var water = Object.FindObjectsOfType<WorldItem>().Single(w => w.ItemType == "Bottled Water");
+
+            // The host takes the water and pulls the foundation down.
+            room.Receive("host", Json("{\"MessageType\":\"JM_RemoveWorldItem\",\"ItemIds\":[" + water.GlobalId + "]}"));
+            room.Receive("host", Json("{\"MessageType\":\"JM_DestroyConstructions\",\"Constructions\":[{\"PosX\":-8,\"PosZ\":-8}]}"));
+            Run("wait 0.1");
+            Assert.DoesNotContain(Object.FindObjectsOfType<WorldItem>(), w => w.ItemType == "Bottled Water");
+            Assert.Empty(Object.FindObjectsOfType<ConstructionFoundationController>());
+        }
+
+        [Fact]
+        public void ObjectsOnTheIslandAnswerTheUseButton()
+        {
+            // The bunker's lock: its panel opens on each use.
+            var screen = Run(NewGame, Use);
+            Assert.Contains("Root/Title: Combination lock", screen);
+            screen = Run("click UnlockButton");
+            Assert.Contains("InfoLog/Text: The door is unlocked", screen);
+            Assert.DoesNotContain("Root/Title: Combination lock", screen);
+            Assert.Contains("Root/Title: Combination lock", Run(Use));
+            Run("click CloseButton");
+
+            // A slot machine put down in front of the player, as the game lays a placed one: a spin costs ten caps.
+            PlayerCaps.WriteCaps(40);
+            var machine = Object.Instantiate(Resources.Load<GameObject>(FactoryManager.ItemBaseFactory.GetItem("SlotMachine").GroundPlacementPrefab));
+            machine.transform.position = Player.DropObjectSpawnPlace.transform.position - new Vector3(0, 1.2f, 0);
+            screen = Run(Use);
+            Assert.Contains("Root/Balance: 40", screen);
+            var panel = Object.FindObjectOfType<SlotMachinePanel>();
+            screen = Run("click SpinButton");
+            Assert.True(panel.Spinning);
+            Assert.Contains("Root/Balance: 30", screen);
+            Run("wait 2.5");
+            Assert.False(panel.Spinning);
+            Assert.Contains(PlayerCaps.GetCaps(), new[] { 30, 130 });
+            Assert.Contains("Root/Balance: " + PlayerCaps.GetCaps(), Run("wait 0.1"));
+            Assert.DoesNotContain(Run(Use), l => l.StartsWith("Root/Balance"));
+            var caps = PlayerCaps.GetCaps();
+
+            // The wrecked helicopter has no fuel, and it goes into the diary.
+            screen = Run(RunOn, RunOn, Use);
+            Assert.Contains("InfoLog/Text: There is no fuel", screen);
+            Assert.True(Assets.Scripts.PlayerPrefbsManager.IsTrue("DiaryHelicopter"));
+
+            // Innos asks for a sacrifice in real money: refused here, and nothing changes.
+            screen = Run(RunOn.Concat(Use).Append("click SacrificeButton"));
+            Assert.Contains("SacrificeButton/Label: Make a sacrifice", screen);
+            Assert.Equal(caps, PlayerCaps.GetCaps());
+            Run("click CancelButton");
+        }
+
+        [Fact]
+        public void BrokenPropsGoAndACupboardGivesBackPartOfItsPlanks()
+        {
+            Run(NewGame);
+            var blow = FactoryManager.ItemHolderFactory.GetItem("Bayonet", 1);
+            IDestructibleThing cupboard = Object.FindObjectOfType<CanDestoyedItem>();
+            while (cupboard.GetHp() > 0)
+            {
+                Assert.Equal(100f, cupboard.GetMaxHp());
+                cupboard.Hit(blow);
+            }
+            Run("wait 0.1");
+            Assert.Null(Object.FindObjectOfType<CanDestoyedItem>());
+            var planks = Object.FindObjectsOfType<WorldItem>().Single(w => w.ItemType == "Wood Plank");
+            Assert.Equal((18, 0f, 43.5f), (planks.Amount, planks.transform.position.x, planks.transform.position.z));
+
+            var fence = Object.Instantiate(Resources.Load<GameObject>(FactoryManager.ItemBaseFactory.GetItem("Fence").GroundPlacementPrefab)).GetComponent<IDestructibleThing>();
+            Run("wait 0.1");
+            var crowbar = FactoryManager.ItemHolderFactory.GetItem("Crowbar", 1);
+            fence.Hit(crowbar);
+            Assert.Equal(2000f - crowbar.Item.DamagePoints, fence.GetHp());
+            Assert.Equal(2000f, fence.GetMaxHp());
+        }
+
+        [Fact]
+        public void PauseMenuSavesToTheCloudOpensShopAndChestsAndRespawns()
+        {
+            Run(NewGame);
+            var screen = Run("click OptionsButton", "click SaveCloudButton");
+            Assert.DoesNotContain("SaveCloudButton/Label: Save to the cloud", screen);
+            var cloud = Player.GameManager.GooglePlayServicesController;
+            var loaded = false;
+            cloud.LoadGame(ok => loaded = ok);
+            Assert.True(loaded);
+            Assert.Equal(PlayerPrefs.GetString("Save01"), SaveLoadManager.GetString(cloud.SaveData));
+
+            screen = Run("click OptionsButton", "click ShopButton");
+            Assert.Contains("IngameShopPanel/CurrentBalance: 0", screen);
+            Run("click IngameShopPanel/CloseButton", "click OptionsButton", "click CloseWindowButton");
+
+            // A chest costs 500 caps; what it holds lands in the bag.
+            PlayerCaps.WriteCaps(600);
+            var before = Player.Inventory.Slots.Count(s => s != null);
+            screen = Run("click OptionsButton", "click ChestsButton");
+            Assert.Contains("Open/Price: 500", screen);
+            Run("click OpenChestButton");
+            Assert.Equal(100, PlayerCaps.GetCaps());
+            Assert.NotEmpty(Object.FindObjectsOfType<ChestItem>());
+            Assert.True(Player.Inventory.Slots.Count(s => s != null) + Player.Inventory.QuickSlots.Count(s => s != null) > before + 1);
+            Run("click ChestsPanel/CancelButton");
+
+            // Respawn takes the player back to the start, once in two minutes.
+            Run(RunOn);
+            Assert.True(Player.transform.position.z > 5);
+            Run("click OptionsButton", "click RespawnButton");
+            Assert.Equal(new Vector3(0, 1, 0), Player.transform.position);
+            Run(RunOn);
+            screen = Run("click OptionsButton", "click RespawnButton");
+            Assert.Contains(screen, l => l.StartsWith("InfoLog/Text: Next respawn less in "));
+            Assert.True(Player.transform.position.z > 5);
+        }
+
+        [Fact]
+        public void LogViewerFromTheMenuSceneShowsTheIslandsLogToo()
+        {
+            var reporter = Object.FindObjectOfType<Reporter>();
+            Assert.NotNull(reporter.GetComponent<ReporterGUI>());
+            Run(NewGame.Concat(new[] { "click OptionsButton", "click ExitButton", "wait 1" }));
+
+            Assert.Same(reporter, Object.FindObjectsOfType<Reporter>().Single());
+            Assert.Contains("[Log] Analytics: session started", reporter.Shown);
+            Assert.Contains("[Log] Analytics: screen GameStart", reporter.Shown);
+            Assert.Equal(2, reporter.Shown.Count(l => l == "[Log] Analytics: session started"));
+        }
+    }
+}

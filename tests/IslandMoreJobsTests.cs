@@ -10,6 +10,9 @@ using Assets.Scripts.Models.Interactive;
 using Assets.Scripts.Models.MapConstructions;
 using Assets.Scripts.Models.MultiplayerWorld;
 using Assets.Scripts.Models.Pets;
+using Assets.Scripts.Multiplayer;
+using Assets.Scripts.Multiplayer.JsonMessages;
+using Assets.Scripts.Multiplayer.JsonMessages.InternalData;
 using Assets.Scripts.UI.Environment;
 using GooglePlayGames;
 using Host;
@@ -29,7 +32,7 @@ namespace Tests
         // A new game, the player on the island at its start, facing the bunker's door.
         private static readonly string[] NewGame = { "click NewGameButton", "click YesButton", "wait 6" };
 
-        // Runs forward about ten metres, to the next object on the path from the start.
+        // Runs forward about ten metres.
         private static readonly string[] RunOn = { "press SprintButton", "wait 1.2", "release SprintButton", "wait 0.3" };
 
         // A tap on the HUD's Use button: pressed for a frame and let go.
@@ -62,6 +65,13 @@ namespace Tests
 
         private static PlayerViewController Player => GameObject.FindWithTag("Player").GetComponent<PlayerViewController>();
 
+        // Puts the player two metres before one of the island's objects, facing it, as walking up to it does.
+        private static void StandBefore(string name)
+        {
+            var bounds = GameObject.Find("/Landmarks/" + name).GetComponent<Collider>().bounds;
+            Player.transform.position = new Vector3(bounds.center.x, 1, bounds.min.z - 2);
+        }
+
         private static float Distance(Component a, Component b) => Vector3.Distance(a.transform.position, b.transform.position);
 
         [Fact]
@@ -93,8 +103,9 @@ namespace Tests
         [Fact]
         public void DeadManSearchedOnceGivesTheCameraAndTheDiaryKeepsTheCluesAndHelp()
         {
-            Run(NewGame, RunOn, Use);
-            var screen = Run("click SearchButton");
+            Run(NewGame);
+            StandBefore("DeadMan");
+            var screen = Run(Use.Append("click SearchButton"));
             Assert.Contains("PlayerMainHUD/AddedToDiaryLabel: Added to the diary", screen);
             Assert.Equal(1, Player.Inventory.Slots.Count(s => s != null && s.Item.Name == "CameraItem"));
             screen = Run("click SearchButton", "wait 0.6");
@@ -143,7 +154,9 @@ namespace Tests
             Assert.DoesNotContain("GalleryButton/Label: To the gallery", Run("wait 0.1"));
         }
 
-        private static byte[] Json(string json) => new[] { (byte)'J' }.Concat(Encoding.UTF8.GetBytes(json)).ToArray();
+        // What the other player's game sends: a message object as JSON, after its kind.
+        private static byte[] Message(object message) =>
+            new[] { (byte)'J' }.Concat(Encoding.UTF8.GetBytes(fastJSON.JSON.Instance.ToJSON(message))).ToArray();
 
         private static List<Dictionary<string, object>> Sent() =>
             PlayGamesPlatform.Instance.RealTime.Sent.Where(m => m[0] == 'J')
@@ -151,21 +164,35 @@ namespace Tests
                 .ToList();
 
         [Fact]
-        public void JoinedGameTakesTheHostsWorldAndSendsWhatThePlayerDropsAndPicksUp()
+        public void InvitedPlayerTakesTheHostsWorldAndSendsWhatHeDropsAndPicksUp()
         {
-            var screen = Run(NewGame.Concat(new[] { "click MultiplayerButton" }));
-            Assert.Contains("ShowInvitesButton/Label: Invitations", screen);
-            screen = Run("click ShowInvitesButton");
-            Assert.DoesNotContain("ShowInvitesButton/Label: Invitations", screen);
+            // Inviting makes this game the host of a match; taking an invitation makes it the other player.
+            var screen = Run(NewGame.Concat(new[] { "click MultiplayerButton", "click InviteButton" }));
+            Assert.DoesNotContain("InviteButton/Label: Invite players", screen);
+            Assert.Equal(MultiplayerMode.Host, Player.GameManager.CurrentMultiplayerMode);
             Assert.True(Player.LocalMultiplayerController.LocalMpGameWasStarted);
+            screen = Run("click MultiplayerButton", "click ShowInvitesButton");
+            Assert.DoesNotContain("ShowInvitesButton/Label: Invitations", screen);
+            Assert.Equal(MultiplayerMode.Slave, Player.GameManager.CurrentMultiplayerMode);
 
-            // The host's world: an item at the player's feet, a tree and a stone foundation, the constructions last.
+            // The host's world: a stone, a tree and a stone foundation, the constructions last.
             var room = PlayGamesPlatform.Instance.RealTime;
             room.Join("host");
-            room.Receive("host", Json("{\"MessageType\":\"JM_CreateWorldItem\",\"CurrentFreeId\":8,\"Items\":[{\"ItemId\":\"Stone\",\"ItemAmount\":4,\"GlobalItemId\":7,\"Durability\":0,\"PosX\":0.5,\"PosY\":0.25,\"PosZ\":1.5}]}"));
-            room.Receive("host", Json("{\"MessageType\":\"JM_CreateResourceSpawner\",\"CurrentFreeId\":4,\"Items\":[{\"GlobalItemId\":3,\"PrefabName\":\"ResourceWoods\",\"ResourceType\":0,\"Amount\":5,\"MaxMinedAmount\":3,\"MinMinedAmount\":1,\"StepMining\":true,\"SelfDestroyWhenEmpty\":true,\"PosX\":-10,\"PosY\":0,\"PosZ\":10,\"RotX\":0,\"RotY\":90,\"RotZ\":0}]}"));
+            room.Receive("host", Message(new JM_CreateWorldItem { CurrentFreeId = 8, Items = new List<WorldItemCreateCommand>
+            {
+                new WorldItemCreateCommand { ItemId = "Stone", ItemAmount = 4, GlobalItemId = 7, Durability = -1, PosX = -10, PosY = 0.25f, PosZ = -8.5f }
+            } }));
+            room.Receive("host", Message(new JM_CreateResourceSpawner { CurrentFreeId = 4, Items = new List<ResourceSpawnerCreateCommand>
+            {
+                new ResourceSpawnerCreateCommand { GlobalItemId = 3, PrefabName = "ResourceWoods", ResourceType = (int)CraftResourceType.Wood, Amount = 5,
+                    MinMinedAmount = 1, MaxMinedAmount = 3, StepMining = true, SelfDestroyWhenEmpty = true, PosX = -10, PosZ = 10, RotY = 90 }
+            } }));
             Assert.Null(Player.GetMultiplayerController());
-            room.Receive("host", Json("{\"MessageType\":\"JM_CreateConstructions\",\"Constructions\":[{\"PosX\":-8,\"PosZ\":-8,\"Height\":1,\"IslandName\":\"SmallIsland\",\"ItemName\":\"Stone Foundation\",\"StagesList\":[]}]}"));
+            room.Receive("host", Message(new JM_CreateConstructions { Constructions = new List<ConstructionSquareCreateCommand>
+            {
+                new ConstructionSquareCreateCommand { PosX = -8, PosZ = -8, Height = 1, IslandName = "SmallIsland", ItemName = "Stone Foundation",
+                    StagesList = new List<Dictionary<string, string>>() }
+            } }));
             Assert.NotNull(Player.GetMultiplayerController());
 
             var stone = WorldObjectsPool.WorldItemsPool[7];
@@ -175,7 +202,8 @@ namespace Tests
             Assert.Equal("Stone Foundation", Player.GameManager.ConstructionManager.GetSquare(-8, -8).ItemName);
             Assert.Single(Object.FindObjectsOfType<ConstructionFoundationController>(), f => f.name.StartsWith("StoneFoundation"));
 
-            // The player picks up the host's stone and drops the water: both go to the host.
+            // The player picks up the host's stone by his feet and drops the water: both go to the host.
+            Player.transform.position = new Vector3(-10, 1, -10);
             Run("wait 0.5", "click GetItemFromGroundButton", "click InventoryButton", "drag Slot_0 DropPlace", "click InventoryButton");
             Assert.Equal(4, Player.Inventory.GetAmountResource(typeof(Assets.Scripts.Models.Items.Resource.StoneResource)));
             var sent = Sent();
@@ -186,8 +214,11 @@ namespace Tests
             var water = Object.FindObjectsOfType<WorldItem>().Single(w => w.ItemType == "Bottled Water");
 
             // The host takes the water and pulls the foundation down.
-            room.Receive("host", Json("{\"MessageType\":\"JM_RemoveWorldItem\",\"ItemIds\":[" + water.GlobalId + "]}"));
-            room.Receive("host", Json("{\"MessageType\":\"JM_DestroyConstructions\",\"Constructions\":[{\"PosX\":-8,\"PosZ\":-8}]}"));
+            room.Receive("host", Message(new JM_RemoveWorldItem { ItemIds = new List<int> { water.GlobalId } }));
+            room.Receive("host", Message(new JM_DestroyConstructions { Constructions = new List<ConstructionSquareDestroyCommand>
+            {
+                new ConstructionSquareDestroyCommand { PosX = -8, PosZ = -8 }
+            } }));
             Run("wait 0.1");
             Assert.DoesNotContain(Object.FindObjectsOfType<WorldItem>(), w => w.ItemType == "Bottled Water");
             Assert.Empty(Object.FindObjectsOfType<ConstructionFoundationController>());
@@ -197,7 +228,9 @@ namespace Tests
         public void ObjectsOnTheIslandAnswerTheUseButton()
         {
             // The bunker's lock: its panel opens on each use.
-            var screen = Run(NewGame, Use);
+            Run(NewGame);
+            StandBefore("Bunker/VaultLock");
+            var screen = Run(Use);
             Assert.Contains("Root/Title: Combination lock", screen);
             screen = Run("click UnlockButton");
             Assert.Contains("InfoLog/Text: The door is unlocked", screen);
@@ -205,8 +238,10 @@ namespace Tests
             Assert.Contains("Root/Title: Combination lock", Run(Use));
             Run("click CloseButton");
 
-            // A slot machine put down in front of the player, as the game lays a placed one: a spin costs ten caps.
+            // A slot machine put down in front of the player on open ground, as the game lays a placed one: a spin
+            // costs ten caps.
             PlayerCaps.WriteCaps(40);
+            Player.transform.position = new Vector3(-10, 1, -10);
             var machine = Object.Instantiate(Resources.Load<GameObject>(FactoryManager.ItemBaseFactory.GetItem("SlotMachine").GroundPlacementPrefab));
             machine.transform.position = Player.DropObjectSpawnPlace.transform.position - new Vector3(0, 1.2f, 0);
             screen = Run(Use);
@@ -223,12 +258,14 @@ namespace Tests
             var caps = PlayerCaps.GetCaps();
 
             // The wrecked helicopter has no fuel, and it goes into the diary.
-            screen = Run(RunOn, RunOn, Use);
+            StandBefore("HelicopterWreck");
+            screen = Run(Use);
             Assert.Contains("InfoLog/Text: There is no fuel", screen);
             Assert.True(Assets.Scripts.PlayerPrefbsManager.IsTrue("DiaryHelicopter"));
 
             // Innos asks for a sacrifice in real money: refused here, and nothing changes.
-            screen = Run(RunOn.Concat(Use).Append("click SacrificeButton"));
+            StandBefore("InnosShrine");
+            screen = Run(Use.Append("click SacrificeButton"));
             Assert.Contains("SacrificeButton/Label: Make a sacrifice", screen);
             Assert.Equal(caps, PlayerCaps.GetCaps());
             Run("click CancelButton");

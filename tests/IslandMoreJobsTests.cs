@@ -6,10 +6,8 @@ using System.Text;
 using Assets.Scripts.Controllers;
 using Assets.Scripts.Controllers.CraftResources;
 using Assets.Scripts.Models;
-using Assets.Scripts.Models.Interactive;
 using Assets.Scripts.Models.MapConstructions;
 using Assets.Scripts.Models.MultiplayerWorld;
-using Assets.Scripts.Models.Pets;
 using Assets.Scripts.Multiplayer;
 using Assets.Scripts.Multiplayer.JsonMessages;
 using Assets.Scripts.Multiplayer.JsonMessages.InternalData;
@@ -120,7 +118,7 @@ namespace Tests
             Assert.Contains("Diary/Description: A strange place. I should look around.", screen);
             screen = Run("click HelpCategory", "click Topics/Fishing");
             Assert.Contains("Pages/FishingPage: Cast a fishing rod or set a fish trap in the water.", screen);
-            Assert.DoesNotContain(screen, l => l.StartsWith("FoodPage:") || l.StartsWith("Diary/Description:"));
+            Assert.DoesNotContain(screen, l => l.StartsWith("Pages/FoodPage:") || l.StartsWith("Diary/Description:"));
             Run("click Diary/CloseButton", "click InventoryButton");
 
             // The help screens from the pause menu go round both ways and let the player move again when closed.
@@ -296,7 +294,7 @@ namespace Tests
         }
 
         [Fact]
-        public void PauseMenuSavesToTheCloudOpensShopAndChestsAndRespawns()
+        public void PauseMenuSavesToTheCloudShowsAchievementsOpensShopAndChestsAndRespawns()
         {
             Run(NewGame);
             var screen = Run("click OptionsButton", "click SaveCloudButton");
@@ -307,7 +305,12 @@ namespace Tests
             Assert.True(loaded);
             Assert.Equal(PlayerPrefs.GetString("Save01"), SaveLoadManager.GetString(cloud.SaveData));
 
-            screen = Run("click OptionsButton", "click ShopButton");
+            // The achievements the play reached show in the Play Games window (its log here).
+            Achievements.IncrementLumberjack(3);
+            Run("click OptionsButton", "click AchievementsButton");
+            Assert.Contains(Object.FindObjectOfType<Reporter>().Shown, l => l.StartsWith("[Log] Achievement ") && l.EndsWith(": 3 steps, 0%"));
+
+            screen = Run("click ShopButton");
             Assert.Contains("IngameShopPanel/CurrentBalance: 0", screen);
             Run("click IngameShopPanel/CloseButton", "click OptionsButton", "click CloseWindowButton");
 

@@ -236,12 +236,11 @@ namespace Tests
             Assert.Contains("Root/Title: Combination lock", Run(Use));
             Run("click CloseButton");
 
-            // A slot machine put down in front of the player on open ground, as the game lays a placed one: a spin
-            // costs ten caps.
+            // A slot machine from the bag, put down on open ground from a quick slot: a spin costs ten caps.
             PlayerCaps.WriteCaps(40);
             Player.transform.position = new Vector3(-10, 1, -10);
-            var machine = Object.Instantiate(Resources.Load<GameObject>(FactoryManager.ItemBaseFactory.GetItem("SlotMachine").GroundPlacementPrefab));
-            machine.transform.position = Player.DropObjectSpawnPlace.transform.position - new Vector3(0, 1.2f, 0);
+            Player.Inventory.Add(FactoryManager.ItemHolderFactory.GetItem("SlotMachine", 1));
+            Run("click InventoryButton", "drag Slot_2 QuickSlot1", "click InventoryButton", "click QuickSlot1", "click AttackButton", "wait 1");
             screen = Run(Use);
             Assert.Contains("Root/Balance: 40", screen);
             var panel = Object.FindObjectOfType<SlotMachinePanel>();
@@ -270,27 +269,28 @@ namespace Tests
         }
 
         [Fact]
-        public void BrokenPropsGoAndACupboardGivesBackPartOfItsPlanks()
+        public void BlowsBreakPropsAndACupboardGivesBackPartOfItsPlanks()
         {
-            Run(NewGame);
-            var blow = FactoryManager.ItemHolderFactory.GetItem("Bayonet", 1);
-            IDestructibleThing cupboard = Object.FindObjectOfType<CanDestoyedItem>();
-            while (cupboard.GetHp() > 0)
+            // The bayonet the game starts with, in the hands, against the old cupboard by the path.
+            Run(NewGame.Append("click QuickSlot0"));
+            StandBefore("OldCupboard");
+            var screen = Run("click AttackButton", "wait 1");
+            Assert.Contains("InfoLog/Text: Damaged (85/100)", screen);
+            for (var i = 0; i < 6; i++)
             {
-                Assert.Equal(100f, cupboard.GetMaxHp());
-                cupboard.Hit(blow);
+                Run("click AttackButton", "wait 1");
             }
-            Run("wait 0.1");
-            Assert.Null(Object.FindObjectOfType<CanDestoyedItem>());
+            Assert.Null(GameObject.Find("/Landmarks/OldCupboard"));
             var planks = Object.FindObjectsOfType<WorldItem>().Single(w => w.ItemType == "Wood Plank");
             Assert.Equal((18, 0f, 43.5f), (planks.Amount, planks.transform.position.x, planks.transform.position.z));
 
-            var fence = Object.Instantiate(Resources.Load<GameObject>(FactoryManager.ItemBaseFactory.GetItem("Fence").GroundPlacementPrefab)).GetComponent<IDestructibleThing>();
-            Run("wait 0.1");
-            var crowbar = FactoryManager.ItemHolderFactory.GetItem("Crowbar", 1);
-            fence.Hit(crowbar);
-            Assert.Equal(2000f - crowbar.Item.DamagePoints, fence.GetHp());
-            Assert.Equal(2000f, fence.GetMaxHp());
+            // A fence from the bag, put down and hit: it stands a long time.
+            Player.transform.position = new Vector3(-10, 1, -10);
+            Player.Inventory.Add(FactoryManager.ItemHolderFactory.GetItem("Fence", 1));
+            Run("click InventoryButton", "drag Slot_2 QuickSlot1", "click InventoryButton", "click QuickSlot1", "wait 1", "click AttackButton", "wait 1");
+            Assert.NotNull(Object.FindObjectOfType<FenceDestructible>());
+            screen = Run("click QuickSlot0", "wait 1", "click AttackButton", "wait 1");
+            Assert.Contains("InfoLog/Text: Damaged (1985/2000)", screen);
         }
 
         [Fact]

@@ -23,8 +23,6 @@ public class Crocodile : Animal {
     /// </summary>
     private float _defaultDistanceToAttack = 400f;
 
-    private string _howlSound = "wolf_howling";
-
     private GameManager _gameManager;
     
     protected override void Init() {
@@ -98,14 +96,13 @@ public class Crocodile : Animal {
             } else {
                 if (CurrentState == AnimalState.Walk) {
                     int k;
-                    // The howl only plays at the start or end of the world cycle.
+                    // The night roll only happens at the start or end of the world cycle.
                     if (_gameManager.Player.MainHud.WorldController != null &&
                         (_gameManager.Player.MainHud.WorldController._currentCycleTime > 2400f ||
                          _gameManager.Player.MainHud.WorldController._currentCycleTime < 100f)
                         ) {
                         k = Random.Range(0, 100);
                         if (k < 40) {
-                            _gameManager.SoundManager.PlaySound(_howlSound, AudioSoure);
                             // k is always below 40 here, so this always picks "Swim".
                             SetAnimationState(k >= 50 ? "Idle" : "Swim");
                         } else {

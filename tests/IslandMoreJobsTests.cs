@@ -162,16 +162,13 @@ namespace Tests
                 .ToList();
 
         [Fact]
-        public void InvitedPlayerTakesTheHostsWorldAndSendsWhatHeDropsAndPicksUp()
+        public void InvitedPlayerTakesTheHostsWorldAndSendsWhatHeDoesAndALaterHostSendsOnlyItsOwnWorld()
         {
-            // Inviting makes this game the host of a match; taking an invitation makes it the other player.
-            var screen = Run(NewGame.Concat(new[] { "click MultiplayerButton", "click InviteButton" }));
-            Assert.DoesNotContain("InviteButton/Label: Invite players", screen);
-            Assert.Equal(MultiplayerMode.Host, Player.GameManager.CurrentMultiplayerMode);
-            Assert.True(Player.LocalMultiplayerController.LocalMpGameWasStarted);
-            screen = Run("click MultiplayerButton", "click ShowInvitesButton");
+            // Taking an invitation makes this game the other player of a match.
+            var screen = Run(NewGame.Concat(new[] { "click MultiplayerButton", "click ShowInvitesButton" }));
             Assert.DoesNotContain("ShowInvitesButton/Label: Invitations", screen);
             Assert.Equal(MultiplayerMode.Slave, Player.GameManager.CurrentMultiplayerMode);
+            Assert.True(Player.LocalMultiplayerController.LocalMpGameWasStarted);
 
             // The host's world: a stone, a tree and a stone foundation, the constructions last.
             var room = PlayGamesPlatform.Instance.RealTime;
@@ -220,6 +217,17 @@ namespace Tests
             Run("wait 0.1");
             Assert.DoesNotContain(Object.FindObjectsOfType<WorldItem>(), w => w.ItemType == "Bottled Water");
             Assert.Empty(Object.FindObjectsOfType<ConstructionFoundationController>());
+
+            // A new game from the menu invites: as the host it sends its world, this island's trees and rocks and
+            // nothing of the match before.
+            screen = Run(new[] { "click OptionsButton", "click ExitButton", "wait 1" }.Concat(NewGame).Concat(new[] { "click MultiplayerButton", "click InviteButton" }));
+            Assert.DoesNotContain("InviteButton/Label: Invite players", screen);
+            Assert.Equal(MultiplayerMode.Host, Player.GameManager.CurrentMultiplayerMode);
+            var world = Sent();
+            Assert.Equal(new[] { "JM_CreateWorldItem", "JM_CreateResourceSpawner", "JM_CreateConstructions" }, world.Select(m => (string)m["MessageType"]));
+            Assert.Empty((List<object>)world[0]["Items"]);
+            Assert.Equal(Object.FindObjectsOfType<CraftResourceSpawner>().Length, ((List<object>)world[1]["Items"]).Count);
+            Assert.Empty((List<object>)world[2]["Constructions"]);
         }
 
         [Fact]

@@ -302,10 +302,11 @@ namespace Assets.Scripts.Models
 
         protected override void OnUpdate(float deltaTime)
         {
-            // Nothing runs until Init has finished, and nothing runs after death. While asleep,
-            // the stats are frozen and no input is processed.
+            // Nothing runs until Init has finished, and nothing but the match updates runs after
+            // death. While asleep, the stats are frozen and no input is processed.
             if(!_initialized)
                 return;
+            DoMultiplayerUpdate();
             if (IsDead)
                 return;
             // This check comes before base.OnUpdate and the stat drain, so a sleeping player loses
@@ -1129,13 +1130,15 @@ namespace Assets.Scripts.Models
 
                             standObj.transform.localPosition = lPos;
                             // The square returned by PlaceFoundation is linked to its controller
-                            // so that later construction-mode toggles and clears reach it. The
-                            // creation is then announced to other players.
+                            // so that later construction-mode toggles and clears reach it, and
+                            // destroying it prunes the square list. The creation is then
+                            // announced to other players.
                             var cSquare = GameManager.ConstructionManager.PlaceFoundation(lPos, constrItemInHands);
 
                             var controller = standObj.GetComponent<ConstructionFoundationController>();
                             controller.Init(cSquare, GameManager, constrItemInHands);
                             GameManager.ConstructionManager.SqToContrLink[cSquare] = controller;
+                            controller.OnDestroyAction += GameManager.ConstructionManager.RefreshMapConstructions;
                             controller.SendCreateInMPMessage();
 
                             QuickslotsPanel.ActiveSlot.Item.ChangeAmount(-1);
@@ -1860,6 +1863,13 @@ namespace Assets.Scripts.Models
                         FireWeaponController.SetCurrentWeapon(itemHolder.Item, typeof(Ammo45Acp));
                     }
                 }
+                else if (itemHolder.Item.Name == "Luger")
+                {
+                    if (QuickslotsPanel.ActiveSlot != null)
+                    {
+                        FireWeaponController.SetCurrentWeapon(itemHolder.Item, typeof(LugerAmmo));
+                    }
+                }
                 else if(itemHolder.Item.Name == "Mp44")
                 {
                     if(QuickslotsPanel.ActiveSlot != null)
@@ -2094,15 +2104,17 @@ namespace Assets.Scripts.Models
         {
             //send world items
             List<WorldItem> wItems = new List<WorldItem>(MultiplayerWorld.WorldObjectsPool.WorldItemsPool.Values); //need avoid null objects
+            wItems.RemoveAll(w => w == null);
 
-            var jWorldm = FactoryManager.JsonMessageFactory.BuildMessage("JM_CreateWorldItem", wItems, null);
+            var jWorldm = FactoryManager.JsonMessageFactory.BuildMessage("JM_CreateWorldItem", wItems, MultiplayerWorld.WorldObjectsPool.FreeId);
             var jWorlds = fastJSON.JSON.Instance.ToJSON(jWorldm);
 
             GameManager.JsonMessagesManager.SendMessageToAll(jWorlds);
             //send resource spawner
             List<CraftResourceSpawner> rSpawners = new List<CraftResourceSpawner>(MultiplayerWorld.WorldObjectsPool.ResourceSpawnersPool.Values);//need avoid null objects
+            rSpawners.RemoveAll(s => s == null);
 
-            var jResm = FactoryManager.JsonMessageFactory.BuildMessage("JM_CreateResourceSpawner", rSpawners, null);
+            var jResm = FactoryManager.JsonMessageFactory.BuildMessage("JM_CreateResourceSpawner", rSpawners, MultiplayerWorld.WorldObjectsPool.FreeResSpawnerId);
             var jRess = fastJSON.JSON.Instance.ToJSON(jResm);
 
             GameManager.JsonMessagesManager.SendMessageToAll(jRess);
@@ -2169,7 +2181,7 @@ namespace Assets.Scripts.Models
         {
             // The multiplayer setup runs lazily on the first update after a match starts. After
             // that, each call sends the player's position and Euler rotation.
-            if (LocalMultiplayerController.LocalMpGameWasStarted && !MultiplayerReady)
+            if (LocalMultiplayerController.LocalMpGameWasStarted && !MultiplayerReady && _opponentScripts == null)
             {
                 SetupMultiplayerGame();
             }

@@ -317,7 +317,7 @@ namespace Tests
             screen = Run("click OptionsButton", "click ChestsButton");
             Assert.Contains("Open/Price: 500", screen);
             Assert.DoesNotContain("ChestsButton/Label: Chests", screen);
-            Run("click ChestsPanel/CancelButton");
+            Run("click ChestsPanel/Root/CancelButton");
 
             // Respawn takes the player back to the start, once in two minutes.
             Run(RunOn);

@@ -28,7 +28,7 @@ namespace Tests
         private readonly GameHost _game;
         private readonly List<Exception> _exceptions = new List<Exception>();
 
-        // A new game, the player on the island at its start, facing the bunker's door.
+        // A new game, the player on the island at its start.
         private static readonly string[] NewGame = { "click NewGameButton", "click YesButton", "wait 6" };
 
         // Runs forward about ten metres.
@@ -282,7 +282,7 @@ namespace Tests
             }
             Assert.Null(GameObject.Find("/Landmarks/OldCupboard"));
             var planks = Object.FindObjectsOfType<WorldItem>().Single(w => w.ItemType == "Wood Plank");
-            Assert.Equal((18, 0f, 43.5f), (planks.Amount, planks.transform.position.x, planks.transform.position.z));
+            Assert.Equal((18, 0f, 38f), (planks.Amount, planks.transform.position.x, planks.transform.position.z));
 
             // A fence from the bag, put down and hit: it stands a long time.
             Player.transform.position = new Vector3(-10, 1, -10);

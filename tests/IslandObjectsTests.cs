@@ -611,7 +611,7 @@ namespace Tests
 
             Click(options.HelpButton);
             var help = Object.FindObjectOfType<UiHelperScreenView>();
-            Assert.Equal("help_description_base_resources", help.DescriptionLabel.text);
+            Assert.Equal(Localization.Get("help_description_base_resources"), help.DescriptionLabel.text);
             Assert.True(moves.Locked);
             Click(help.PrevButton);
             Assert.Equal("help_image_building_construction", help.IconSprite.spriteName);

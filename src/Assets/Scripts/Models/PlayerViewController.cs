@@ -2104,6 +2104,7 @@ namespace Assets.Scripts.Models
         {
             //send world items
             List<WorldItem> wItems = new List<WorldItem>(MultiplayerWorld.WorldObjectsPool.WorldItemsPool.Values); //need avoid null objects
+            wItems.RemoveAll(w => w == null);
 
             var jWorldm = FactoryManager.JsonMessageFactory.BuildMessage("JM_CreateWorldItem", wItems, MultiplayerWorld.WorldObjectsPool.FreeId);
             var jWorlds = fastJSON.JSON.Instance.ToJSON(jWorldm);
@@ -2111,6 +2112,7 @@ namespace Assets.Scripts.Models
             GameManager.JsonMessagesManager.SendMessageToAll(jWorlds);
             //send resource spawner
             List<CraftResourceSpawner> rSpawners = new List<CraftResourceSpawner>(MultiplayerWorld.WorldObjectsPool.ResourceSpawnersPool.Values);//need avoid null objects
+            rSpawners.RemoveAll(s => s == null);
 
             var jResm = FactoryManager.JsonMessageFactory.BuildMessage("JM_CreateResourceSpawner", rSpawners, MultiplayerWorld.WorldObjectsPool.FreeResSpawnerId);
             var jRess = fastJSON.JSON.Instance.ToJSON(jResm);

@@ -11,7 +11,7 @@ namespace Assets.Scripts.Models.MultiplayerWorld
 	{
 		public static int FreeId;
 		public static int FreeResSpawnerId;
-		public static Dictionary<int, WorldItem> WorldItemsPool;
+		public static Dictionary<int, WorldItem> WorldItemsPool = new Dictionary<int, WorldItem>();
 		public static Dictionary<int, CraftResourceSpawner> ResourceSpawnersPool;
 		public static Dictionary<int, IBaseInteractive> InteractiveObjectsPool;
 		public static Dictionary<int, ConstructionFoundationController> ConstructionFoundationsPool;

@@ -282,7 +282,7 @@ namespace Tests
             }
             Assert.Null(GameObject.Find("/Landmarks/OldCupboard"));
             var planks = Object.FindObjectsOfType<WorldItem>().Single(w => w.ItemType == "Wood Plank");
-            Assert.Equal((18, 0f, 38f), (planks.Amount, planks.transform.position.x, planks.transform.position.z));
+            Assert.Equal((18, 20f, 38f), (planks.Amount, planks.transform.position.x, planks.transform.position.z));
 
             // A fence from the bag, put down and hit: it stands a long time.
             Player.transform.position = new Vector3(-10, 1, -10);

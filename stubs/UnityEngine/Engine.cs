@@ -95,6 +95,7 @@ namespace UnityEngine
             _pendingLevel = null;
             SceneBuilder = null;
             Time.Reset();
+            Random.InitState(1);
             Physics.Reset();
             Application.loadedLevelName = null;
             Application.HasQuit = false;

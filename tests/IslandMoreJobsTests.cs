@@ -67,7 +67,7 @@ namespace Tests
         private static PlayerViewController Player => GameObject.FindWithTag("Player").GetComponent<PlayerViewController>();
 
         // Puts the player two metres before one of the island's objects, facing it, as walking up to it does (they
-        // stand beside the path ahead of the start, which the other jobs' objects take).
+        // stand along the beach ahead of where the boat lands, the path ahead of the start being the other jobs').
         private static void StandBefore(string name)
         {
             var bounds = GameObject.Find("/Landmarks/" + name).GetComponent<Collider>().bounds;
@@ -283,7 +283,7 @@ namespace Tests
             }
             Assert.Null(GameObject.Find("/Landmarks/OldCupboard"));
             var planks = Object.FindObjectsOfType<WorldItem>().Single(w => w.ItemType == "Wood Plank");
-            Assert.Equal((18, -25f, 38f), (planks.Amount, planks.transform.position.x, planks.transform.position.z));
+            Assert.Equal((18, -45f, 26f), (planks.Amount, planks.transform.position.x, planks.transform.position.z));
 
             // A fence from the bag, put down and hit: it stands a long time.
             Player.transform.position = new Vector3(-10, 1, -10);

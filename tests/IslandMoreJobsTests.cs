@@ -70,7 +70,7 @@ namespace Tests
         // stand along the beach ahead of where the boat lands, the path ahead of the start being the other jobs').
         private static void StandBefore(string name)
         {
-            var bounds = GameObject.Find("/Landmarks/" + name).GetComponent<Collider>().bounds;
+            var bounds = GameObject.Find(name.StartsWith("/") ? name : "/Landmarks/" + name).GetComponent<Collider>().bounds;
             Player.transform.position = new Vector3(bounds.center.x, 1, bounds.min.z - 2);
         }
 
@@ -262,7 +262,7 @@ namespace Tests
             Assert.True(Assets.Scripts.PlayerPrefbsManager.IsTrue("DiaryHelicopter"));
 
             // Innos asks for a sacrifice in real money: refused here, and nothing changes.
-            StandBefore("InnosShrine");
+            StandBefore("/Camp/InnosShrine");
             screen = Run(Use.Append("click SacrificeButton"));
             Assert.Contains("SacrificeButton/Label: Make a sacrifice", screen);
             Assert.Equal(caps, PlayerCaps.GetCaps());

@@ -66,10 +66,11 @@ namespace Tests
 
         private static PlayerViewController Player => GameObject.FindWithTag("Player").GetComponent<PlayerViewController>();
 
-        // Puts the player two metres before one of the island's objects, facing it, as walking up to it does.
+        // Puts the player two metres before one of the island's objects, facing it, as walking up to it does (they
+        // stand along the beach ahead of where the boat lands, the path ahead of the start being the other jobs').
         private static void StandBefore(string name)
         {
-            var bounds = GameObject.Find("/Landmarks/" + name).GetComponent<Collider>().bounds;
+            var bounds = GameObject.Find(name.StartsWith("/") ? name : "/Landmarks/" + name).GetComponent<Collider>().bounds;
             Player.transform.position = new Vector3(bounds.center.x, 1, bounds.min.z - 2);
         }
 
@@ -261,7 +262,7 @@ namespace Tests
             Assert.True(Assets.Scripts.PlayerPrefbsManager.IsTrue("DiaryHelicopter"));
 
             // Innos asks for a sacrifice in real money: refused here, and nothing changes.
-            StandBefore("InnosShrine");
+            StandBefore("/Camp/InnosShrine");
             screen = Run(Use.Append("click SacrificeButton"));
             Assert.Contains("SacrificeButton/Label: Make a sacrifice", screen);
             Assert.Equal(caps, PlayerCaps.GetCaps());
@@ -282,7 +283,7 @@ namespace Tests
             }
             Assert.Null(GameObject.Find("/Landmarks/OldCupboard"));
             var planks = Object.FindObjectsOfType<WorldItem>().Single(w => w.ItemType == "Wood Plank");
-            Assert.Equal((18, 20f, 38f), (planks.Amount, planks.transform.position.x, planks.transform.position.z));
+            Assert.Equal((18, -45f, 26f), (planks.Amount, planks.transform.position.x, planks.transform.position.z));
 
             // A fence from the bag, put down and hit: it stands a long time.
             Player.transform.position = new Vector3(-10, 1, -10);

@@ -83,6 +83,15 @@ namespace Assets.Scripts.Models.Enemies
 				Die();
 		}
 
+		/// <summary>
+		/// Walking into a tripwire sets it off on this hunter, as the player's own step does.
+		/// </summary>
+		private void OnTriggerEnter(Collider other)
+		{
+			if (CurrentState != AnimalState.Dead && other.gameObject.tag == "Tripwire")
+				other.gameObject.GetComponent<TripwireController>().ExploseHunter(_gameManager, this);
+		}
+
 		private void Die()
 		{
 			SetState(AnimalState.Dead);

@@ -1,0 +1,244 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Assets.Scripts.Controllers.CraftResources;
+using Assets.Scripts.Models;
+using Assets.Scripts.Models.Enemies;
+using Assets.Scripts.Models.Interactive;
+using Assets.Scripts.Models.Items.Resource;
+using Assets.Scripts.Models.Items.Weapon;
+using Assets.Scripts.Models.MapConstructions;
+using Host;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+namespace Tests
+{
+    // Gathering, combat, building and placing from the start, as a player goes: a new game, then a run
+    // along the path ahead to the camp's stations (Scenes/Island/8-Camp), where the HUD's buttons do the rest.
+    public class GatheringCombatBuildingTests : EngineTest, IDisposable
+    {
+        private readonly GameHost _game = new GameHost(new StringWriter());
+        private readonly List<Exception> _exceptions = new List<Exception>();
+
+        public GatheringCombatBuildingTests()
+        {
+            Engine.ScriptException += _exceptions.Add;
+            _game.Start();
+        }
+
+        void IDisposable.Dispose()
+        {
+            Engine.ScriptException -= _exceptions.Add;
+            Dispose();
+        }
+
+        // Plays the lines; a script exception at any point fails the test.
+        private string[] Run(params string[] lines)
+        {
+            foreach (var line in lines)
+            {
+                _game.Execute(line);
+            }
+            Assert.True(_exceptions.Count == 0, string.Join("\n", _exceptions));
+            return _game.Screen();
+        }
+
+        // A new game, then a run straight ahead for the seconds given (at 8 a second, 0.4 a frame).
+        private void StartAndRun(string seconds) => Run("click NewGameButton", "click YesButton", "wait 6", "press SprintButton", "wait " + seconds, "release SprintButton");
+
+        private void PickUp(int count)
+        {
+            for (var i = 0; i < count; i++)
+            {
+                Run("click GetItemFromGroundButton", "wait 0.1");
+            }
+        }
+
+        private void SaveAndContinue() =>
+            Run("click OptionsButton", "click SaveButton", "click OptionsButton", "click ExitButton", "wait 1", "click ContinueGameButton", "wait 6");
+
+        private static PlayerViewController Player => GameObject.FindWithTag("Player").GetComponent<PlayerViewController>();
+
+        private static T Find<T>(string name) where T : Component => Object.FindObjectsOfType<T>().Single(c => c.name == name);
+
+        private static int Lying<T>() => Object.FindObjectsOfType<WorldItem>().Where(w => w.Get().Item is T).Sum(w => w.Amount);
+
+        [Fact]
+        public void TheHatchetFellsTheTreeAndThePickBreaksStoneOffTheRock()
+        {
+            StartAndRun("8.65");
+            PickUp(2);
+            // The first run's inventory has opened by itself by now.
+            Run("wait 1", "drag Slot_2 QuickSlot1", "drag Slot_3 QuickSlot2", "click QuickSlot1", "wait 1.1");
+
+            var screen = Run("click AttackButton", "wait 1", "click QuickSlot2", "wait 1.1", "click AttackButton", "wait 1");
+            Assert.Contains("InfoLog/Text: This tool can't get this resource", screen);
+            Run("click QuickSlot1", "wait 1.1");
+            for (var hit = 0; hit < 4; hit++)
+            {
+                Run("click AttackButton", "wait 1");
+            }
+            Run("click QuickSlot2", "wait 1.1", "click AttackButton", "wait 1");
+
+            var player = Player;
+            Assert.Equal(4, player.Inventory.GetAmountResource(typeof(WoodResource)));
+            Assert.DoesNotContain(Object.FindObjectsOfType<CraftResourceSpawner>(), s => s.name == "CampTree");
+            var stone = player.Inventory.GetAmountResource(typeof(StoneResource));
+            Assert.InRange(stone, 1, 3);
+            Assert.Equal(30 - stone, Find<CraftResourceSpawner>("CampRock").Amount);
+        }
+
+        [Fact]
+        public void EachWeaponKillsItsAnimalTheC4BlowsTheDoorAndCarcassesBecomeLootBoxes()
+        {
+            StartAndRun("10.4");
+            // The bayonet on the rabbit beside the weapons, aimed at by the HUD's auto aim.
+            Run("click AutoAimButton", "click QuickSlot0", "wait 0.3", "click AttackButton", "wait 1");
+            PickUp(7);
+            Run("drag Slot_2 QuickSlot1", "drag Slot_4 QuickSlot2", "drag Slot_6 QuickSlot3", "drag Slot_7 QuickSlot4", "drag Slot_8 QuickSlot0", "click InventoryButton");
+            string[] next = { "click AutoAimButton", "press SprintButton", "wait 1.4", "release SprintButton", "click AutoAimButton" };
+            // The Colt on the deer, the crossbow on the boar, a grenade between the chicken and the crab.
+            Run(next.Concat(new[] { "click QuickSlot1", "wait 3.5", "click AttackButton", "wait 0.6", "click AttackButton", "wait 0.6" }).ToArray());
+            Run(next.Concat(new[] { "click QuickSlot2", "wait 1.5", "click AttackButton", "wait 1", "click AttackButton", "wait 1" }).ToArray());
+            Run(next.Concat(new[] { "click QuickSlot3", "wait 1.5", "click AttackButton", "wait 4" }).ToArray());
+            var animals = Object.FindObjectsOfType<Animal>().Where(a => Mathf.Abs(a.transform.position.x) < 5 && a.transform.position.z > 80 && a.transform.position.z < 130).ToList();
+            Assert.Equal(new[] { "Boar", "Chicken", "Crab", "Deer", "Rabbit" }, animals.Select(a => a.AnimalName).OrderBy(n => n));
+            Assert.All(animals, a => Assert.True(a.IsDead));
+            Assert.All(animals, a => Assert.Equal(a.AnimalName, a.GetComponentInChildren<InventoryBox>().Name));
+            var deer = animals.Single(a => a.AnimalName == "Deer").GetComponentInChildren<InventoryBox>().GetInventory();
+            Assert.Equal(new[] { "Meat", "Cloth", "Jir" }, deer.Slots.Where(s => s != null).Select(s => s.Item.Name));
+            Assert.Equal(12, Player.Inventory.GetAmountResource(typeof(Ammo45Acp)));
+            Assert.Equal(2, Player.Inventory.GetAmountResource(typeof(SmallBolt)));
+
+            // C4 on the shed's door.
+            Run("click AutoAimButton", "press SprintButton", "wait 1.4", "release SprintButton", "click QuickSlot4", "wait 1.5", "click AttackButton", "wait 7");
+            Assert.True(Find<RotatedDoor>("ShedDoor").C4Placed);
+            Run("wait 3");
+            Assert.DoesNotContain(Object.FindObjectsOfType<RotatedDoor>(), d => d.name == "ShedDoor");
+
+            // The tripwire before the zombie, which runs over it after the player steps back to the fox.
+            Run("press SprintButton", "wait 7.9", "release SprintButton", "click QuickSlot0", "wait 0.1", "click AttackButton", "click AutoAimButton", "wait 1.5",
+                "press SprintButton", "wait 0.4", "release SprintButton", "wait 4");
+            var zombie = Object.FindObjectsOfType<Animal>().Single(a => a.AnimalName == "Zombie");
+            Assert.True(zombie.IsDead);
+            Assert.Empty(Object.FindObjectsOfType<TripwireController>());
+            var screen = Run("click AutoAimButton", "wait 3", "press UseButton", "release UseButton", "wait 0.2");
+            Assert.True(Player.InventoryBoxPanel.IsShowing);
+            Assert.Contains("Slot_0/Name: Meat", screen);
+        }
+
+        [Fact]
+        public void FoundationWallsCeilingStairsDoorAndWindowComeBackFromTheSaveAndBreakForPartOfTheirRecipe()
+        {
+            StartAndRun("18.15");
+            PickUp(3);
+            Run("drag Slot_2 QuickSlot1", "drag Slot_3 QuickSlot2", "drag Slot_4 QuickSlot3", "click InventoryButton");
+            // The foundation lowered a whole unit by the HUD's minus button, against the cliff ahead.
+            Run("click QuickSlot1", "wait 1.1", "click MinusButton", "click MinusButton", "click MinusButton", "click MinusButton", "click MinusButton", "click AttackButton", "wait 1");
+            var manager = Player.GameManager.ConstructionManager;
+            var square = Assert.Single(manager.ConstructionSquares);
+            Assert.Equal((0, 148, 2f, "Wood Foundation"), (square.PosX, square.PosZ, square.Height, square.ItemName));
+            Assert.Equal(new Vector3(2, 2, 150), manager.SqToContrLink[square].transform.position);
+            // The wall with a door goes on the near side, reached with a jump.
+            Run("click QuickSlot2", "wait 1.1", "click JumpButton", "wait 0.2", "click AttackButton", "wait 1.5");
+
+            // The rest as the player standing on the foundation and looking at each place.
+            var player = Player;
+            player.Inventory.QuickSlots[1] = FactoryManager.ItemHolderFactory.GetItem("Wood Ceiling", 1);
+            player.Inventory.QuickSlots[2] = FactoryManager.ItemHolderFactory.GetItem("Wooden Stairs", 1);
+            player.Inventory.QuickSlots[4] = FactoryManager.ItemHolderFactory.GetItem("Wood Wall Window", 1);
+            player.QuickslotsPanel.Refresh();
+            player.LockMovement(true);
+            void PlaceLookingAt(string slot, Vector3 eye, Vector3 at)
+            {
+                player.transform.position = eye - new Vector3(0, 0.7f, 0);
+                player.MoveController.CameraPivot.LookAt(at);
+                Run("click " + slot, "wait 1.1", "click AttackButton", "wait 1");
+            }
+            PlaceLookingAt("QuickSlot1", new Vector3(2, 3.7f, 150), new Vector3(2, 6, 150.5f));
+            PlaceLookingAt("QuickSlot2", new Vector3(0.5f, 3.7f, 149.5f), new Vector3(2, 4, 150));
+            PlaceLookingAt("QuickSlot4", new Vector3(2, 3.7f, 150), new Vector3(4, 4, 150));
+            player.transform.position = new Vector3(0, 1, 146);
+            player.MoveController.CameraPivot.localRotation = Quaternion.identity;
+            player.LockMovement(false);
+
+            SaveAndContinue();
+            manager = Player.GameManager.ConstructionManager;
+            square = Assert.Single(manager.ConstructionSquares);
+            var stages = manager.SqToContrLink[square].StagesControllers;
+            Assert.Equal(2, stages.Count);
+            var parts = new[] { stages[0].DWall, stages[0].RWall, stages[0].Ceiling, stages[0].Stairs };
+            Assert.Equal(new[] { "Wood Wall Door", "Wood Wall Window", "Wood Ceiling", "Wooden Stairs" }, parts.Select(p => p.GetComponent<ConstructionPartMarker>().ConstructionItemId));
+            Assert.Equal(new[] { new Vector3(2, 4, 148), new Vector3(4, 4, 150), new Vector3(2, 6, 150), new Vector3(2, 4, 150) }, parts.Select(p => p.transform.position));
+            Assert.NotNull(stages[0].DWall.GetComponentInChildren<RotatedDoor>());
+            Assert.Single(stages[0].RWall.GetComponent<ConstructionPartMarker>().WindowPlacer.transform.Cast<Transform>());
+
+            // The crowbar breaks the door wall (80% of its 12 planks back), then the foundation with the rest.
+            Run("click QuickSlot3", "wait 1.1", "click JumpButton", "wait 0.2", "click AttackButton", "wait 1.5");
+            Assert.Null(stages[0].DWall);
+            Assert.Equal(9, Lying<WoodPlankItem>());
+            Run("click AttackButton", "wait 1.5");
+            Assert.Empty(manager.ConstructionSquares);
+            Assert.Equal(9 + 8 + 8 + 9 + 16, Lying<WoodPlankItem>());
+        }
+
+        [Fact]
+        public void PlacedObjectsStandWhereTheyWerePutAndComeBackFromTheSaveWhereTheCarriedWellWasPutDown()
+        {
+            StartAndRun("19.9");
+            PickUp(7);
+            Run("drag Slot_2 QuickSlot1", "drag Slot_3 QuickSlot2", "drag Slot_4 QuickSlot3", "drag Slot_5 QuickSlot4", "click InventoryButton");
+            void Place(string slot, string step) => Run("click " + slot, "wait 1.1", "click AttackButton", "wait 1", "press SprintButton", "wait " + step, "release SprintButton");
+            Place("QuickSlot1", "0.15");
+            Place("QuickSlot2", "0.15");
+            Place("QuickSlot3", "0.15");
+            Place("QuickSlot4", "0.15");
+            Run("click InventoryButton", "drag Slot_6 QuickSlot1", "drag Slot_7 QuickSlot2", "drag Slot_8 QuickSlot3", "click InventoryButton");
+            Place("QuickSlot1", "0.3");
+            Place("QuickSlot2", "0.15");
+            Run("click QuickSlot3", "wait 1.1", "click AttackButton", "wait 1");
+            // The well carried on with a long press of Use and put down with a short one.
+            Run("press UseButton", "wait 1.2", "release UseButton");
+            Assert.Same(Player.DropObjectSpawnPlace.transform, Find<WellInteractive>("Well(Clone)").transform.parent);
+            Run("press SprintButton", "wait 0.5", "release SprintButton", "press UseButton", "release UseButton", "wait 1");
+
+            var placed = new[] { "CampFire", "InventoryBox", "Fishtrap", "OilLamp", "Pigsty", "Furnace", "Well" };
+            var expected = new[] { 162, 164, 166, 168, 170, 173.2f, 180 }.Select(z => new Vector3(0, 0, z)).ToArray();
+            Vector3[] Positions() => placed.Select(n => Find<GroundItemController>(n + "(Clone)").transform.position).ToArray();
+            Assert.Equal(expected, Positions(), new Near());
+            Assert.All(Player.Inventory.QuickSlots.Skip(1), Assert.Null);
+
+            SaveAndContinue();
+            Assert.Equal(expected, Positions(), new Near());
+            Assert.NotNull(Find<GroundItemController>("Furnace(Clone)").GetComponent<FurnaceInteractive>());
+        }
+
+        // A hunter is set off by a tripwire as the player is: it walks into the wire and the blast kills it.
+        [Fact]
+        public void AHunterWalkingIntoATripwireIsBlownUp()
+        {
+            StartAndRun("19.9");
+            var player = Player;
+            player.Inventory.QuickSlots[1] = FactoryManager.ItemHolderFactory.GetItem("Tripwire", 1);
+            player.QuickslotsPanel.Refresh();
+            Run("click QuickSlot1", "wait 0.1", "click AttackButton");
+            var wire = Assert.Single(Object.FindObjectsOfType<TripwireController>());
+            var hunter = Object.Instantiate(Resources.Load<GameObject>("Prefabs/Enemies/ZombieHunter")).GetComponent<ZombieHunter>();
+            hunter.transform.position = new Vector3(0, 0, 168);
+            hunter.target = player.ZombieTarget;
+
+            Run("wait 4");
+            Assert.Equal(AnimalState.Dead, hunter.CurrentState);
+            Assert.False(wire);
+        }
+
+        private class Near : IEqualityComparer<Vector3>
+        {
+            public bool Equals(Vector3 a, Vector3 b) => (a - b).magnitude < 0.01f;
+            public int GetHashCode(Vector3 v) => 0;
+        }
+    }
+}

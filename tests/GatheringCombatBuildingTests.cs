@@ -159,8 +159,8 @@ namespace Tests
                 Run("click " + slot, "wait 1.1", "click AttackButton", "wait 1");
             }
             PlaceLookingAt("QuickSlot1", new Vector3(2, 3.7f, 150), new Vector3(2, 6, 150.5f));
-            PlaceLookingAt("QuickSlot2", new Vector3(0.5f, 3.7f, 149.5f), new Vector3(2, 4, 150));
-            PlaceLookingAt("QuickSlot4", new Vector3(2, 3.7f, 150), new Vector3(4, 4, 150));
+            PlaceLookingAt("QuickSlot2", new Vector3(0.5f, 3.7f, 148.5f), new Vector3(2, 4, 149));
+            PlaceLookingAt("QuickSlot4", new Vector3(3.2f, 3.7f, 149.2f), new Vector3(4.5f, 4, 150));
             player.transform.position = new Vector3(0, 1, 146);
             player.MoveController.CameraPivot.localRotation = Quaternion.identity;
             player.LockMovement(false);
@@ -180,7 +180,8 @@ namespace Tests
             Run("click QuickSlot3", "wait 1.1", "click JumpButton", "wait 0.2", "click AttackButton", "wait 1.5");
             Assert.Null(stages[0].DWall);
             Assert.Equal(9, Lying<WoodPlankItem>());
-            Run("click AttackButton", "wait 1.5");
+            // The foundation's top is above the eyes: the swing lands in a jump.
+            Run("click AttackButton", "wait 0.25", "click JumpButton", "wait 1.5");
             Assert.Empty(manager.ConstructionSquares);
             Assert.Equal(9 + 8 + 8 + 9 + 16, Lying<WoodPlankItem>());
         }

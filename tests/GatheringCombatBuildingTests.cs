@@ -16,8 +16,9 @@ using Object = UnityEngine.Object;
 
 namespace Tests
 {
-    // Gathering, combat, building and placing from the start, as a player goes: a new game, then a run
-    // along the path ahead to the camp's stations (Scenes/Island/8-Camp), where the HUD's buttons do the rest.
+    // Gathering, combat, building and placing from the start, as a player goes: a new game, then a run along
+    // the path ahead to the stations in the wilds past the lake (Scenes/Island/8-Wilds), where the HUD's buttons
+    // do the rest.
     public class GatheringCombatBuildingTests : EngineTest, IDisposable
     {
         private readonly GameHost _game = new GameHost(new StringWriter());
@@ -69,7 +70,7 @@ namespace Tests
         [Fact]
         public void TheHatchetFellsTheTreeAndThePickBreaksStoneOffTheRock()
         {
-            StartAndRun("8.65");
+            StartAndRun("13.65");
             PickUp(2);
             // The first run's inventory has opened by itself by now.
             Run("wait 1", "drag Slot_2 QuickSlot1", "drag Slot_3 QuickSlot2", "click QuickSlot1", "wait 1.1");
@@ -94,7 +95,7 @@ namespace Tests
         [Fact]
         public void EachWeaponKillsItsAnimalTheC4BlowsTheDoorAndCarcassesBecomeLootBoxes()
         {
-            StartAndRun("10.4");
+            StartAndRun("21.4");
             // The bayonet on the rabbit beside the weapons, aimed at by the HUD's auto aim.
             Run("click AutoAimButton", "click QuickSlot0", "wait 0.3", "click AttackButton", "wait 1");
             PickUp(7);
@@ -104,7 +105,7 @@ namespace Tests
             Run(next.Concat(new[] { "click QuickSlot1", "wait 3.5", "click AttackButton", "wait 0.6", "click AttackButton", "wait 0.6" }).ToArray());
             Run(next.Concat(new[] { "click QuickSlot2", "wait 1.5", "click AttackButton", "wait 1", "click AttackButton", "wait 1" }).ToArray());
             Run(next.Concat(new[] { "click QuickSlot3", "wait 1.5", "click AttackButton", "wait 4" }).ToArray());
-            var animals = Object.FindObjectsOfType<Animal>().Where(a => Mathf.Abs(a.transform.position.x) < 5 && a.transform.position.z > 80 && a.transform.position.z < 130).ToList();
+            var animals = Object.FindObjectsOfType<Animal>().Where(a => Mathf.Abs(a.transform.position.x) < 5 && a.transform.position.z > 165 && a.transform.position.z < 220).ToList();
             Assert.Equal(new[] { "Boar", "Chicken", "Crab", "Deer", "Rabbit" }, animals.Select(a => a.AnimalName).OrderBy(n => n));
             Assert.All(animals, a => Assert.True(a.IsDead));
             Assert.All(animals, a => Assert.Equal(a.AnimalName, a.GetComponentInChildren<InventoryBox>().Name));
@@ -120,7 +121,7 @@ namespace Tests
             Assert.DoesNotContain(Object.FindObjectsOfType<RotatedDoor>(), d => d.name == "ShedDoor");
 
             // The tripwire before the zombie, which runs over it after the player steps back to the fox.
-            Run("press SprintButton", "wait 7.9", "release SprintButton", "click QuickSlot0", "wait 0.1", "click AttackButton", "click AutoAimButton", "wait 1.5",
+            Run("press SprintButton", "wait 3.65", "release SprintButton", "click QuickSlot0", "wait 0.1", "click AttackButton", "click AutoAimButton", "wait 1.5",
                 "press SprintButton", "wait 0.4", "release SprintButton", "wait 4");
             var zombie = Object.FindObjectsOfType<Animal>().Single(a => a.AnimalName == "Zombie");
             Assert.True(zombie.IsDead);
@@ -133,15 +134,15 @@ namespace Tests
         [Fact]
         public void FoundationWallsCeilingStairsDoorAndWindowComeBackFromTheSaveAndBreakForPartOfTheirRecipe()
         {
-            StartAndRun("18.15");
+            StartAndRun("15.65");
             PickUp(3);
             Run("drag Slot_2 QuickSlot1", "drag Slot_3 QuickSlot2", "drag Slot_4 QuickSlot3", "click InventoryButton");
             // The foundation lowered a whole unit by the HUD's minus button, against the cliff ahead.
             Run("click QuickSlot1", "wait 1.1", "click MinusButton", "click MinusButton", "click MinusButton", "click MinusButton", "click MinusButton", "click AttackButton", "wait 1");
             var manager = Player.GameManager.ConstructionManager;
             var square = Assert.Single(manager.ConstructionSquares);
-            Assert.Equal((0, 148, 2f, "Wood Foundation"), (square.PosX, square.PosZ, square.Height, square.ItemName));
-            Assert.Equal(new Vector3(2, 2, 150), manager.SqToContrLink[square].transform.position);
+            Assert.Equal((0, 128, 2f, "Wood Foundation"), (square.PosX, square.PosZ, square.Height, square.ItemName));
+            Assert.Equal(new Vector3(2, 2, 130), manager.SqToContrLink[square].transform.position);
             // The wall with a door goes on the near side, reached with a jump.
             Run("click QuickSlot2", "wait 1.1", "click JumpButton", "wait 0.2", "click AttackButton", "wait 1.5");
 
@@ -158,10 +159,10 @@ namespace Tests
                 player.MoveController.CameraPivot.LookAt(at);
                 Run("click " + slot, "wait 1.1", "click AttackButton", "wait 1");
             }
-            PlaceLookingAt("QuickSlot1", new Vector3(2, 3.7f, 150), new Vector3(2, 6, 150.5f));
-            PlaceLookingAt("QuickSlot2", new Vector3(0.5f, 3.7f, 148.5f), new Vector3(2, 4, 149));
-            PlaceLookingAt("QuickSlot4", new Vector3(3.2f, 3.7f, 149.2f), new Vector3(4.5f, 4, 150));
-            player.transform.position = new Vector3(0, 1, 146);
+            PlaceLookingAt("QuickSlot1", new Vector3(2, 3.7f, 130), new Vector3(2, 6, 130.5f));
+            PlaceLookingAt("QuickSlot2", new Vector3(0.5f, 3.7f, 128.5f), new Vector3(2, 4, 129));
+            PlaceLookingAt("QuickSlot4", new Vector3(3.2f, 3.7f, 129.2f), new Vector3(4.5f, 4, 130));
+            player.transform.position = new Vector3(0, 1, 126);
             player.MoveController.CameraPivot.localRotation = Quaternion.identity;
             player.LockMovement(false);
 
@@ -172,7 +173,7 @@ namespace Tests
             Assert.Equal(2, stages.Count);
             var parts = new[] { stages[0].DWall, stages[0].RWall, stages[0].Ceiling, stages[0].Stairs };
             Assert.Equal(new[] { "Wood Wall Door", "Wood Wall Window", "Wood Ceiling", "Wooden Stairs" }, parts.Select(p => p.GetComponent<ConstructionPartMarker>().ConstructionItemId));
-            Assert.Equal(new[] { new Vector3(2, 4, 148), new Vector3(4, 4, 150), new Vector3(2, 6, 150), new Vector3(2, 4, 150) }, parts.Select(p => p.transform.position));
+            Assert.Equal(new[] { new Vector3(2, 4, 128), new Vector3(4, 4, 130), new Vector3(2, 6, 130), new Vector3(2, 4, 130) }, parts.Select(p => p.transform.position));
             Assert.NotNull(stages[0].DWall.GetComponentInChildren<RotatedDoor>());
             Assert.Single(stages[0].RWall.GetComponent<ConstructionPartMarker>().WindowPlacer.transform.Cast<Transform>());
 
@@ -189,7 +190,7 @@ namespace Tests
         [Fact]
         public void PlacedObjectsStandWhereTheyWerePutAndComeBackFromTheSaveWhereTheCarriedWellWasPutDown()
         {
-            StartAndRun("19.9");
+            StartAndRun("17.4");
             PickUp(7);
             Run("drag Slot_2 QuickSlot1", "drag Slot_3 QuickSlot2", "drag Slot_4 QuickSlot3", "drag Slot_5 QuickSlot4", "click InventoryButton");
             void Place(string slot, string step) => Run("click " + slot, "wait 1.1", "click AttackButton", "wait 1", "press SprintButton", "wait " + step, "release SprintButton");
@@ -198,7 +199,7 @@ namespace Tests
             Place("QuickSlot3", "0.15");
             Place("QuickSlot4", "0.15");
             Run("click InventoryButton", "drag Slot_6 QuickSlot1", "drag Slot_7 QuickSlot2", "drag Slot_8 QuickSlot3", "click InventoryButton");
-            Place("QuickSlot1", "0.3");
+            Place("QuickSlot1", "0.5");
             Place("QuickSlot2", "0.15");
             Run("click QuickSlot3", "wait 1.1", "click AttackButton", "wait 1");
             // The well carried on with a long press of Use and put down with a short one.
@@ -207,7 +208,7 @@ namespace Tests
             Run("press SprintButton", "wait 0.5", "release SprintButton", "press UseButton", "release UseButton", "wait 1");
 
             var placed = new[] { "CampFire", "InventoryBox", "Fishtrap", "OilLamp", "Pigsty", "Furnace", "Well" };
-            var expected = new[] { 162, 164, 166, 168, 170, 173.2f, 180 }.Select(z => new Vector3(0, 0, z)).ToArray();
+            var expected = new[] { 142, 144, 146, 148, 150, 154.8f, 161.6f }.Select(z => new Vector3(0, 0, z)).ToArray();
             Vector3[] Positions() => placed.Select(n => Find<GroundItemController>(n + "(Clone)").transform.position).ToArray();
             Assert.Equal(expected, Positions(), new Near());
             Assert.All(Player.Inventory.QuickSlots.Skip(1), Assert.Null);
@@ -221,14 +222,14 @@ namespace Tests
         [Fact]
         public void AHunterWalkingIntoATripwireIsBlownUp()
         {
-            StartAndRun("19.9");
+            StartAndRun("17.4");
             var player = Player;
             player.Inventory.QuickSlots[1] = FactoryManager.ItemHolderFactory.GetItem("Tripwire", 1);
             player.QuickslotsPanel.Refresh();
             Run("click QuickSlot1", "wait 0.1", "click AttackButton");
             var wire = Assert.Single(Object.FindObjectsOfType<TripwireController>());
             var hunter = Object.Instantiate(Resources.Load<GameObject>("Prefabs/Enemies/ZombieHunter")).GetComponent<ZombieHunter>();
-            hunter.transform.position = new Vector3(0, 0, 168);
+            hunter.transform.position = new Vector3(0, 0, 148);
             hunter.target = player.ZombieTarget;
 
             Run("wait 4");

@@ -219,7 +219,7 @@ namespace Tests
             var world = Sent();
             Assert.Equal(new[] { "JM_CreateWorldItem", "JM_CreateResourceSpawner", "JM_CreateConstructions" }, world.Select(m => (string)m["MessageType"]));
             Assert.Empty((List<object>)world[0]["Items"]);
-            Assert.Equal(Object.FindObjectsOfType<CraftResourceSpawner>().Length, ((List<object>)world[1]["Items"]).Count);
+            Assert.Equal(WorldObjectsPool.ResourceSpawnersPool.Values.Count(s => s != null), ((List<object>)world[1]["Items"]).Count);
             Assert.Empty((List<object>)world[2]["Constructions"]);
         }
 

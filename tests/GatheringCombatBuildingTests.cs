@@ -86,10 +86,10 @@ namespace Tests
 
             var player = Player;
             Assert.Equal(4, player.Inventory.GetAmountResource(typeof(WoodResource)));
-            Assert.DoesNotContain(Object.FindObjectsOfType<CraftResourceSpawner>(), s => s.name == "CampTree");
+            Assert.DoesNotContain(Object.FindObjectsOfType<CraftResourceSpawner>(), s => s.name == "ResourceYoungTree(Clone)");
             var stone = player.Inventory.GetAmountResource(typeof(StoneResource));
             Assert.InRange(stone, 1, 3);
-            Assert.Equal(30 - stone, Find<CraftResourceSpawner>("CampRock").Amount);
+            Assert.Equal(20 - stone, Object.FindObjectsOfType<CraftResourceSpawner>().Single(s => s.transform.position.z == 112.8f).Amount);
         }
 
         [Fact]

@@ -218,6 +218,23 @@ namespace Tests
             Assert.NotNull(Find<GroundItemController>("Furnace(Clone)").GetComponent<FurnaceInteractive>());
         }
 
+        // The bow shoots from its draw's animation events: an arrow an Attack, each taking the bow's damage off the deer.
+        [Fact]
+        public void TheBowShootsTheDeerTwiceAnArrowAShot()
+        {
+            StartAndRun("22.75");
+            PickUp(2);
+            var screen = Run("wait 1", "drag Slot_2 QuickSlot1", "click InventoryButton", "click QuickSlot1", "wait 1.1", "click AutoAimButton", "wait 0.3", "click AttackButton", "wait 0.5");
+            var deer = Object.FindObjectsOfType<Animal>().Single(a => a.AnimalName == "Deer" && a.transform.position.z > 180);
+            Assert.Equal((30f, 4), (deer.Health, Player.Inventory.GetAmountResource(typeof(Arrow))));
+            var arrow = Object.FindObjectOfType<ArrowController>().transform.position;
+            Run("wait 0.1");
+            Assert.NotEqual(arrow, Object.FindObjectOfType<ArrowController>().transform.position);
+            Run("wait 0.5", "click AttackButton", "wait 1");
+            Assert.True(deer.IsDead);
+            Assert.Equal(3, Player.Inventory.GetAmountResource(typeof(Arrow)));
+        }
+
         // A hunter is set off by a tripwire as the player is: it walks into the wire and the blast kills it.
         [Fact]
         public void AHunterWalkingIntoATripwireIsBlownUp()

@@ -294,11 +294,15 @@ namespace UnityEngine
         public float length = 1;
     }
 
+    // Plays the clips its view declares on game time: each event calls its function on the object's scripts at
+    // its time, and the clip ends at its length. A clip that the view doesn't declare plays with no events.
     public class Animation : Behaviour
     {
         private readonly Dictionary<string, AnimationState> _states = new Dictionary<string, AnimationState>();
+        private float _time;
 
         public AnimationClip clip { get; set; }
+        public List<AnimationClip> Clips = new List<AnimationClip>();
         public string Playing { get; private set; }
         public bool isPlaying => Playing != null;
 
@@ -310,7 +314,29 @@ namespace UnityEngine
         public bool Play(string name)
         {
             Playing = name;
+            _time = 0;
             return true;
+        }
+
+        private void Update()
+        {
+            var played = Clips.FirstOrDefault(c => c.name == Playing);
+            if (played == null)
+            {
+                return;
+            }
+            var from = _time;
+            _time += Time.deltaTime;
+            var end = _time >= played.length;
+            var due = played.events.Where(e => e.time >= from && (e.time < _time || end)).ToList();
+            if (end)
+            {
+                Playing = null;
+            }
+            foreach (var e in due)
+            {
+                gameObject.SendMessage(e.functionName);
+            }
         }
 
         public void Stop() => Playing = null;
@@ -327,7 +353,17 @@ namespace UnityEngine
         public void CrossFade(string name) => Play(name);
     }
 
-    public class AnimationClip : Object { }
+    public class AnimationClip : Object
+    {
+        public float length;
+        public AnimationEvent[] events = new AnimationEvent[0];
+    }
+
+    public class AnimationEvent
+    {
+        public float time;
+        public string functionName;
+    }
 
     public class Camera : Behaviour
     {

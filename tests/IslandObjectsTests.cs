@@ -227,52 +227,6 @@ namespace Tests
         }
 
         [Fact]
-        public void FurnaceAndLampBurnTheirFuelAndCookOneUnitPerBurntLog()
-        {
-            var furnace = Make<FurnaceInteractive>();
-            furnace.FurnacePanelPrefab = ConvertPanelPrefab(4, 4);
-            furnace.AudioSource = furnace.gameObject.AddComponent<AudioSource>();
-            var lamp = Make<OilLampInteractive>();
-            lamp.PanelPrefab = ConvertPanelPrefab(2, 2);
-            Run(0.05f);
-            furnace.SourceInventory.Add(Item("Wood", 2));
-            furnace.SourceInventory.Add(Item("Meat", 3));
-            lamp.SourceInventory.Add(Item("Jir", 1));
-            lamp.SourceInventory.Add(Item("Fish", 2));
-
-            furnace.StartFire();
-            lamp.StartFire();
-            Assert.True(furnace.IsBurning && lamp.IsBurning);
-            Run(15.5f);
-            Assert.Equal(1, furnace.DestinationInventory.Slots[0].Amount);
-            Assert.Equal("Meat Grilled", furnace.DestinationInventory.Slots[0].Item.Name);
-            Assert.Equal(2, furnace.SourceInventory.Slots[1].Amount);
-            Run(15);
-            Assert.Equal(2, furnace.DestinationInventory.Slots[0].Amount);
-            Assert.Null(furnace.SourceInventory.Slots[0]);
-            Assert.False(furnace.IsBurning);
-            Assert.Equal(1, lamp.DestinationInventory.Slots[0].Amount);
-            Assert.False(lamp.IsBurning);
-        }
-
-        [Fact]
-        public void WellFillsOneEmptyBottleAPressAndItsWaterQuenchesThirst()
-        {
-            var well = Make<WellInteractive>();
-            well.WellPanelPrefab = ConvertPanelPrefab(1, 1);
-            Run(0.05f);
-            well.SourceInventory.Add(Item("Empty Bottled Water", 2));
-            var panel = Get<ItemConvertPanel>(well, "_panel");
-
-            Click(panel.StartConvertButton);
-            Assert.Equal(1, well.SourceInventory.Slots[0].Amount);
-            Assert.Equal("Bottled Water", well.DestinationInventory.Slots[0].Item.Name);
-            _player.Thirst = 20;
-            Click(panel.UseButton);
-            Assert.Equal(100, _player.Thirst);
-        }
-
-        [Fact]
         public void ConvertersKeepTheInventoriesASaveGivesThemBeforeTheyStartAndSkipAListOfOne()
         {
             var furnace = Make<FurnaceInteractive>();

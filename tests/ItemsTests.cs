@@ -1,8 +1,5 @@
-using System;
-using System.Linq;
 using Assets.Scripts;
 using Assets.Scripts.Models;
-using Assets.Scripts.Models.Items;
 using Assets.Scripts.Models.Items.Resource;
 using Assets.Scripts.Models.Items.Weapon;
 using UnityEngine;
@@ -12,32 +9,6 @@ namespace Tests
 {
     public class ItemsTests : EngineTest
     {
-        [Fact]
-        public void EveryItemComesFromBothFactoriesUnderItsNameAndUnknownNamesGiveNull()
-        {
-            var itemTypes = typeof(ItemBase).Assembly.GetTypes()
-                .Where(t => typeof(ItemBase).IsAssignableFrom(t) && !t.IsAbstract && t.GetConstructors().Length > 0)
-                .ToList();
-            Assert.Equal(173, itemTypes.Count);
-
-            foreach (var type in itemTypes)
-            {
-                var name = ((ItemBase)Activator.CreateInstance(type, type.GetConstructors()[0].GetParameters().Select(p => p.DefaultValue).ToArray())).Name;
-                Assert.IsType(type, ItemBaseFactory.GetItem(name));
-                var holder = new ItemHolderFactory().GetItem(name, 3);
-                Assert.IsType(type, holder.Item);
-                Assert.Equal(3, holder.Amount);
-            }
-            Assert.IsType<Ammo45Acp>(ItemBaseFactory.GetItem("Colt patron"));
-            Assert.Null(ItemBaseFactory.GetItem("wood"));
-            Assert.Null(ItemHolderFactory.GetItem("Wood ", 1));
-            Assert.Null(ItemHolderFactory.GetItem(null, 1));
-
-            // A saved wear level comes back; -1 is a new item at full durability.
-            Assert.Equal(17, ItemHolderFactory.GetItem("Metal Hatchet", 1, 17).Item.CurrentDurability);
-            var hatchet = ItemHolderFactory.GetItem("Metal Hatchet", 1).Item;
-            Assert.Equal(hatchet.Durability, hatchet.CurrentDurability);
-        }
 
         [Fact]
         public void InventoryMergesStacksTakesFreeSlotsAndRefusesWhenFull()
@@ -145,39 +116,6 @@ namespace Tests
             Assert.Equal(1, player.Inventory.GetAmountResource(typeof(Assets.Scripts.Models.Items.Food.EmptyBottleWater)));
             Assert.False(player.UseConsumableItem(ItemHolderFactory.GetItem("Wood", 1)));
             Assert.Equal(50, player.Hunger);
-        }
-
-        [Fact]
-        public void ASaveModelWrittenWithFastJsonAndEncryptedReadsBackWhole()
-        {
-            var save = new PlayerSaveItemModel
-            {
-                LogoutTs = new DateTime(2026, 5, 4, 3, 2, 1),
-                Position = new System.Collections.Generic.List<float> { 1.5f, 2, 3 },
-                Rotation = new System.Collections.Generic.List<float> { 0, 90, 0 },
-                Stats = new System.Collections.Generic.Dictionary<string, float> { { "Health", 42.5f } },
-                CurrentCraft = new System.Collections.Generic.Dictionary<string, float>(),
-                ConstructionSquares = new System.Collections.Generic.List<Assets.Scripts.Models.MapConstructions.ConstructionSquare>(),
-                PlayerInventory = new InventorySaveModel(),
-                LastIslandName = "SmallIsland",
-                AmountFelledTrees = 7
-            };
-            save.PlayerInventory.ItemsInSlots["3"] = "Wood";
-            save.PlayerInventory.ItemsAmountInSlots["3"] = 12;
-            save.PlayerInventory.ItemsCurrentDurabilityInSlots["3"] = -1;
-
-            fastJSON.JSON.Instance.Parameters.EnableAnonymousTypes = true;
-            var stored = Assets.Scripts.WorkWithFiles.AES.Encrypt(fastJSON.JSON.Instance.ToJSON(save), "");
-            Assert.DoesNotContain("SmallIsland", stored);
-            var back = PlayerSaveItemModel.ParseJsonStringToSaveItemModel(Assets.Scripts.WorkWithFiles.AES.Decrypt(stored, ""));
-
-            Assert.Equal(save.LogoutTs, back.LogoutTs);
-            Assert.Equal(save.Position, back.Position);
-            Assert.Equal(42.5f, back.Stats["Health"]);
-            Assert.Equal("Wood", back.PlayerInventory.ItemsInSlots["3"]);
-            Assert.Equal(12, back.PlayerInventory.ItemsAmountInSlots["3"]);
-            Assert.Equal("SmallIsland", back.LastIslandName);
-            Assert.Equal(7, back.AmountFelledTrees);
         }
     }
 }

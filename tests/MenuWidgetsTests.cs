@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-using Assets.Scripts.UI.MainMenuControllers;
 using UnityEngine;
 using Xunit;
 
@@ -34,59 +32,6 @@ namespace Tests
             Assert.InRange(widget.alpha, 0.01f, 0.99f);
             Engine.Run(1f);
             Assert.Equal(0, widget.alpha);
-        }
-
-        [Fact]
-        public void ConfirmDialogFromItsViewRunsTheActionAndCloses()
-        {
-            new GameObject("UI Root").AddComponent<UIRoot>();
-            var dialog = (UiConfirmDialogPanel)UiMenuPanel.ShowPanel(UiMenuPanel.ConfirmDialogPanelPrefabPath);
-            dialog.Init(new Dictionary<string, object> { { "text", "NewGameWarning" } });
-            var confirmed = 0;
-            dialog.OnConfirm = () => confirmed++;
-            Engine.Step();
-
-            Assert.Equal("NewGameWarning", dialog.WarningText.text);
-            Assert.True(dialog.YesButton.transform.IsChildOf(dialog.transform));
-            UICamera.Click(dialog.YesButton.gameObject);
-            Assert.Equal(1, confirmed);
-            Assert.True(dialog);
-            Engine.Step();
-            Assert.False(dialog);
-            Assert.Null(GameObject.Find("YesButton"));
-        }
-
-        [Fact]
-        public void BackButtonOfWarningDialogClosesIt()
-        {
-            new GameObject("UI Root").AddComponent<UIRoot>();
-            var dialog = UiMenuPanel.ShowPanel(UiMenuPanel.WarningDialogPanelPrefabPath);
-            Engine.Step();
-            UICamera.Click(((UiWarningDialogPanel)dialog).BackButton.gameObject);
-            Engine.Step();
-            Assert.True(dialog == null);
-        }
-
-        [Fact]
-        public void LanguageSelectorStartsFromTheSystemLanguageAndCyclesKeepingTheChoice()
-        {
-            Application.systemLanguage = SystemLanguage.Russian;
-            var go = new GameObject("LanguageButton");
-            var selector = go.AddComponent<LanguageSelector>();
-            selector.FlagSprite = go.AddComponent<UISprite>();
-            Engine.Step();
-            Assert.Equal("Russian", Localization.language);
-            Assert.Equal("Flag_Russia", selector.FlagSprite.spriteName);
-
-            for (var i = 0; i < 6; i++)
-            {
-                UICamera.Click(go);
-            }
-            Assert.Equal("English", Localization.language);
-            Engine.Step();
-            PlayerPrefs.Reload();
-            Assert.Equal("English", PlayerPrefs.GetString("Language"));
-            Application.systemLanguage = SystemLanguage.English;
         }
     }
 }

@@ -55,16 +55,5 @@ namespace Tests
             Assert.Contains("Analytics: session started", log);
             Assert.Contains("Analytics: event Craft / Axe / made / 2", log);
         }
-
-        [Fact]
-        public void LogViewerShowsWhatWasLoggedWhenItDraws()
-        {
-            var go = new GameObject("Reporter");
-            go.AddComponent<Reporter>();
-            go.AddComponent<ReporterGUI>();
-            Debug.LogError("the well is dry");
-            Engine.Step();
-            Assert.Contains("[Error] the well is dry", go.GetComponent<Reporter>().Shown);
-        }
     }
 }

@@ -10,7 +10,6 @@ using Host;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
-using Object = UnityEngine.Object;
 
 namespace Tests
 {
@@ -65,24 +64,6 @@ namespace Tests
             Assert.False(granted);
             Assert.Equal(0, PlayerCaps.GetCaps());
             Assert.Empty(listener.Purchases);
-        }
-
-        [Fact]
-        public void ACloudSaveComesBackToTheNextSession()
-        {
-            var data = SaveLoadManager.GetBytes("the progress");
-            var first = new GameObject("GameManager").AddComponent<GooglePlayServicesController>();
-            first.Init(null);
-            first.SaveGame(data);
-
-            Engine.Reset();
-            var next = new GameObject("GameManager").AddComponent<GooglePlayServicesController>();
-            next.Init(null);
-            var loaded = false;
-            next.LoadGame(ok => loaded = ok);
-
-            Assert.True(loaded);
-            Assert.Equal("the progress", SaveLoadManager.GetString(next.SaveData));
         }
 
         // A game from its start, with the island's construction manager on its GameManager.

@@ -1,5 +1,6 @@
 // Plays the engine's part: lays the scenes' root objects, runs the frame loop, and turns typed lines into
-// touches (click, press, release, drag), waits and looks at the screen. Tests run the game through it too.
+// touches (click, press, release, drag), waits, looks at the screen and opens the log viewer. Tests run the game
+// through it too.
 using System;
 using System.IO;
 using System.Linq;
@@ -79,11 +80,14 @@ namespace Host
                         _out.WriteLine(text);
                     }
                     break;
+                case "log":
+                    Log();
+                    break;
                 case "quit":
                     Application.Quit();
                     break;
                 default:
-                    _out.WriteLine("unknown command: " + parts[0] + " (click, press, release, drag, wait, screen, quit)");
+                    _out.WriteLine("unknown command: " + parts[0] + " (click, press, release, drag, wait, screen, log, quit)");
                     break;
             }
             Engine.Step();
@@ -120,6 +124,18 @@ namespace Host
                 _out.WriteLine("nothing shown is called " + name);
             }
             return found?.gameObject;
+        }
+
+        // The gesture that opens the log viewer: it draws its window, and the last lines it shows are printed.
+        private void Log()
+        {
+            var reporter = Object.FindObjectOfType<Reporter>();
+            reporter.SendMessage("OnGUI");
+            _out.WriteLine("Log viewer (" + reporter.Shown.Count + " lines):");
+            foreach (var text in reporter.Shown.TakeLast(20))
+            {
+                _out.WriteLine(text);
+            }
         }
 
         // The texts of the labels that show: active, enabled and not faded out.

@@ -339,9 +339,11 @@ namespace Tests
             Run(NewGame.Concat(new[] { "click OptionsButton", "click ExitButton", "wait 1" }));
 
             Assert.Same(reporter, Object.FindObjectsOfType<Reporter>().Single());
-            Assert.Contains("[Log] Analytics: session started", reporter.Shown);
-            Assert.Contains("[Log] Analytics: screen GameStart", reporter.Shown);
-            Assert.Equal(2, reporter.Shown.Count(l => l == "[Log] Analytics: session started"));
+            Run("log");
+            var log = _output.ToString().Split(Environment.NewLine);
+            var shown = log.SkipWhile(l => !l.StartsWith("Log viewer (")).Skip(1).ToArray();
+            Assert.Contains("[Log] Analytics: screen GameStart", shown);
+            Assert.Equal(2, shown.Count(l => l == "[Log] Analytics: session started"));
         }
     }
 }

@@ -131,11 +131,17 @@ namespace Tests
             StartGame();
             Assert.Contains("NewGameButton/Label: Новая игра", _game.Screen());
             Assert.Equal("Flag_Russia", _game.Find("LanguageButton").GetComponent<UISprite>().spriteName);
-            Assert.Contains("NewGameButton/Label: menu-new_game", Run("click LanguageButton"));
+            Assert.Contains("NewGameButton/Label: Nuova partita", Run("click LanguageButton"));
             Assert.Equal("Flag_Italy", _game.Find("LanguageButton").GetComponent<UISprite>().spriteName);
 
-            var screen = Run("click LanguageButton", "click LanguageButton", "click LanguageButton", "click LanguageButton", "click LanguageButton");
-            Assert.Contains("NewGameButton/Label: New game", screen);
+            // Each language's About text, then on to the next: German, French, Spanish, Turkish and back to English.
+            var abouts = new[] { "Un gioco di", "Ein Überlebensspiel:", "Un jeu de survie", "Un juego de", "Bir hayatta kalma" };
+            var newGames = new[] { "Neues Spiel", "Nouvelle partie", "Nueva partida", "Yeni oyun", "New game" };
+            for (var i = 0; i < newGames.Length; i++)
+            {
+                Assert.Contains(Run("click AboutButton"), l => l.StartsWith("AboutPanel/AboutText: " + abouts[i]));
+                Assert.Contains("NewGameButton/Label: " + newGames[i], Run("click BackButton", "click LanguageButton"));
+            }
             Assert.Equal("English", PlayerPrefs.GetString("Language"));
         }
 

@@ -73,6 +73,9 @@ namespace Host
                         _out.WriteLine("usage: wait SECONDS");
                     }
                     break;
+                case "swipe":
+                    Swipe(parts);
+                    break;
                 case "screen":
                     foreach (var text in Screen())
                     {
@@ -83,7 +86,7 @@ namespace Host
                     Application.Quit();
                     break;
                 default:
-                    _out.WriteLine("unknown command: " + parts[0] + " (click, press, release, drag, wait, screen, quit)");
+                    _out.WriteLine("unknown command: " + parts[0] + " (click, press, release, drag, swipe, wait, screen, quit)");
                     break;
             }
             Engine.Step();
@@ -101,6 +104,34 @@ namespace Host
             {
                 touch(go);
             }
+        }
+
+        // A finger on the screen (pixels from the bottom left): down at X1 Y1, the next frame at X2 Y2, held
+        // there for SECONDS, then lifted; a frame for each of its Input.touches.
+        private void Swipe(string[] parts)
+        {
+            var n = parts.Skip(1).Select(p => float.TryParse(p, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var v) ? v : float.NaN).ToArray();
+            if (n.Length != 5 || n.Any(float.IsNaN))
+            {
+                _out.WriteLine("usage: swipe X1 Y1 X2 Y2 SECONDS");
+                return;
+            }
+            var from = new Vector2(n[0], n[1]);
+            var to = new Vector2(n[2], n[3]);
+            Finger(TouchPhase.Began, from, Vector2.zero);
+            Finger(TouchPhase.Moved, to, to - from);
+            for (var i = (int)Math.Round(n[4] / Engine.FrameStep); i > 0; i--)
+            {
+                Finger(TouchPhase.Stationary, to, Vector2.zero);
+            }
+            Finger(TouchPhase.Ended, to, Vector2.zero);
+            Input.touches = new Touch[0];
+        }
+
+        private static void Finger(TouchPhase phase, Vector2 at, Vector2 delta)
+        {
+            Input.touches = new[] { new Touch { phase = phase, position = at, deltaPosition = delta } };
+            Engine.Step();
         }
 
         // A name, or a path of names from any visible object ("InventoryPanel/Slot3"), among what is shown;

@@ -26,9 +26,12 @@ namespace UnityEngine
 
         protected Bounds World(Vector3 center, Vector3 size)
         {
-            var s = transform.lossyScale;
-            var abs = new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z));
-            return new Bounds(transform.TransformPoint(center), Vector3.Scale(abs, size));
+            // The world-axis box around the turned box, as Unity's bounds.
+            var e = Vector3.Scale(transform.lossyScale, size);
+            var r = transform.rotation;
+            Vector3 x = r * new Vector3(e.x, 0, 0), y = r * new Vector3(0, e.y, 0), z = r * new Vector3(0, 0, e.z);
+            var abs = new Vector3(Math.Abs(x.x) + Math.Abs(y.x) + Math.Abs(z.x), Math.Abs(x.y) + Math.Abs(y.y) + Math.Abs(z.y), Math.Abs(x.z) + Math.Abs(y.z) + Math.Abs(z.z));
+            return new Bounds(transform.TransformPoint(center), abs);
         }
     }
 

@@ -144,27 +144,22 @@ namespace Tests
             Assert.Equal((0, 128, 2f, "Wood Foundation"), (square.PosX, square.PosZ, square.Height, square.ItemName));
             Assert.Equal(new Vector3(2, 2, 130), manager.SqToContrLink[square].transform.position);
             // The wall with a door goes on the near side, reached with a jump.
-            Run("click QuickSlot2", "wait 1.1", "click JumpButton", "wait 0.2", "click AttackButton", "wait 1.5");
+            void PlaceInAJump(string slot) => Run("click " + slot, "wait 1.1", "click JumpButton", "wait 0.2", "click AttackButton", "wait 1.5");
+            PlaceInAJump("QuickSlot2");
 
-            // The rest as the player standing on the foundation and looking at each place.
+            // The rest from a step inside the foundation, by swipes: a look up for the ceiling, then a turn to the
+            // right for the stairs and the window, each in a jump; then back out.
             var player = Player;
             player.Inventory.QuickSlots[1] = FactoryManager.ItemHolderFactory.GetItem("Wood Ceiling", 1);
             player.Inventory.QuickSlots[2] = FactoryManager.ItemHolderFactory.GetItem("Wooden Stairs", 1);
             player.Inventory.QuickSlots[4] = FactoryManager.ItemHolderFactory.GetItem("Wood Wall Window", 1);
             player.QuickslotsPanel.Refresh();
-            player.LockMovement(true);
-            void PlaceLookingAt(string slot, Vector3 eye, Vector3 at)
-            {
-                player.transform.position = eye - new Vector3(0, 0.7f, 0);
-                player.MoveController.CameraPivot.LookAt(at);
-                Run("click " + slot, "wait 1.1", "click AttackButton", "wait 1");
-            }
-            PlaceLookingAt("QuickSlot1", new Vector3(2, 3.7f, 130), new Vector3(2, 6, 130.5f));
-            PlaceLookingAt("QuickSlot2", new Vector3(0.5f, 3.7f, 128.5f), new Vector3(2, 4, 129));
-            PlaceLookingAt("QuickSlot4", new Vector3(3.2f, 3.7f, 129.2f), new Vector3(4.5f, 4, 130));
-            player.transform.position = new Vector3(0, 1, 126);
-            player.MoveController.CameraPivot.localRotation = Quaternion.identity;
-            player.LockMovement(false);
+            Run("swipe 300 300 320 400 0.6", "swipe 900 300 900 348 0");
+            PlaceInAJump("QuickSlot1");
+            Run("swipe 900 348 972 300 0");
+            PlaceInAJump("QuickSlot2");
+            PlaceInAJump("QuickSlot4");
+            Run("swipe 972 300 900 300 0", "wait 2", "swipe 300 300 300 200 0.6");
 
             SaveAndContinue();
             manager = Player.GameManager.ConstructionManager;

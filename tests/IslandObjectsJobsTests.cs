@@ -294,10 +294,10 @@ namespace Tests
                 db.Open();
                 new MySqlCommand("delete from game_saves", db).ExecuteNonQuery();
             }
-            // Another player's island, saved to the server under its own id, with a furnace and a raft home.
+            // Another player's island, saved to the server under its own id, with a furnace and, off to the left, a raft home.
             PlayerPrefs.SetInt("PlayerSaveId", 4000001);
             NewGame();
-            foreach (var (name, at) in new[] { ("Furnace", new Vector3(8, 0, 9)), ("Raft", new Vector3(5, 0, 8)) })
+            foreach (var (name, at) in new[] { ("Furnace", new Vector3(8, 0, 9)), ("Raft", new Vector3(-4, 0, 5)) })
             {
                 var placed = Object.Instantiate(Resources.Load<GameObject>("Prefabs/GroundItems/" + name));
                 placed.transform.position = at;
@@ -331,7 +331,7 @@ namespace Tests
             Assert.Equal(new Vector3(8, 0, 9), Object.FindObjectOfType<FurnaceInteractive>().transform.position);
             Assert.Equal(1, PlayerPrefs.GetInt("AmountRobbedIslands"));
 
-            Run(Use.Concat(new[] { "click TravelButton", "wait 6" }).ToArray());
+            Run(new[] { "swipe 772 360 700 360 0", "wait 2", "swipe 300 300 300 400 1.2" }.Concat(Use).Concat(new[] { "click TravelButton", "wait 6" }).ToArray());
             Assert.Equal(0, PlayerPrefs.GetInt("AnotherPlayerIslands"));
             Assert.Equal(48f, Player.transform.position.z, 0);
             Assert.Null(Object.FindObjectOfType<FurnaceInteractive>());

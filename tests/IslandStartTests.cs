@@ -71,6 +71,15 @@ namespace Tests
         }
 
         [Fact]
+        public void ASwipeOnTheRightTurnsThePlayerAroundAndOneOnTheLeftWalksHimBackToTheStart()
+        {
+            Run("click NewGameButton", "click YesButton", "wait 6", "press SprintButton", "wait 1", "release SprintButton", "swipe 700 360 844 360 0", "wait 3");
+            Assert.InRange(Player.transform.eulerAngles.y, 179f, 181f);
+            Run("swipe 300 300 300 400 2.15");
+            Assert.True(Vector3.Distance(new Vector3(0, 1, 0), Player.transform.position) < 0.1f);
+        }
+
+        [Fact]
         public void ContinueAfterASaveLoadsTheSaveBack()
         {
             Run("click NewGameButton", "click YesButton", "wait 6");

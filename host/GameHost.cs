@@ -1,6 +1,6 @@
 // Plays the engine's part: lays the scenes' root objects, runs the frame loop, and turns typed lines into
-// touches (click, press, release, drag, swipe), waits, looks at the screen and opens the log viewer. Tests run the game
-// through it too.
+// touches (click, press, release, drag, swipe), waits, looks at the screen and opens the log viewer. Tests run
+// the game through it too.
 using System;
 using System.IO;
 using System.Linq;

@@ -16,9 +16,7 @@ namespace Facebook
 
     public enum HttpMethod
     {
-        GET,
-        POST,
-        DELETE
+        POST
     }
 }
 
@@ -38,8 +36,6 @@ public class FBResult
 public static class FB
 {
     private static int _nextId = 1000;
-
-    public static bool IsInitialized { get; private set; }
     public static bool IsLoggedIn { get; private set; }
     public static string UserId { get; private set; } = "";
 
@@ -48,7 +44,6 @@ public static class FB
 
     public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHideUnity = null)
     {
-        IsInitialized = true;
         onInitComplete?.Invoke();
     }
 

@@ -15,8 +15,6 @@ namespace UnityEngine.SocialPlatforms
     public interface ILocalUser
     {
         bool authenticated { get; }
-        string id { get; }
-        string userName { get; }
         void Authenticate(Action<bool> callback);
     }
 
@@ -34,8 +32,6 @@ namespace UnityEngine.SocialPlatforms
     {
         public ILocalUser localUser => this;
         public bool authenticated => false;
-        public string id => "0";
-        public string userName => "";
         public void Authenticate(Action<bool> callback) => callback?.Invoke(false);
         public void ReportProgress(string achievementId, double progress, Action<bool> callback) => callback?.Invoke(false);
         public void ReportScore(long score, string board, Action<bool> callback) => callback?.Invoke(false);
@@ -61,8 +57,6 @@ namespace UnityEngine
         public static ILocalUser localUser => Active.localUser;
         public static void ReportProgress(string achievementId, double progress, Action<bool> callback) => Active.ReportProgress(achievementId, progress, callback);
         public static void ReportScore(long score, string board, Action<bool> callback) => Active.ReportScore(score, board, callback);
-        public static void ShowAchievementsUI() => Active.ShowAchievementsUI();
-        public static void ShowLeaderboardUI() => Active.ShowLeaderboardUI();
     }
 }
 
@@ -92,8 +86,6 @@ namespace GooglePlayGames
 
         public ILocalUser localUser => this;
         public bool authenticated => _authenticated;
-        public string id => authenticated ? "local" : "0";
-        public string userName => authenticated ? Environment.UserName : "";
 
         public void Authenticate(Action<bool> callback)
         {

@@ -9,23 +9,17 @@ namespace GooglePlayGames.BasicApi.SavedGame
     public enum SavedGameRequestStatus
     {
         Success = 1,
-        TimeoutError = -1,
-        InternalError = -2,
-        AuthenticationError = -3,
-        BadInputError = -4
+        AuthenticationError = -3
     }
 
     public enum DataSource
     {
-        ReadCacheOrNetwork,
-        ReadNetworkOnly
+        ReadCacheOrNetwork
     }
 
     public enum ConflictResolutionStrategy
     {
-        UseLongestPlaytime,
-        UseOriginal,
-        UseUnmerged
+        UseLongestPlaytime
     }
 
     public interface ISavedGameMetadata
@@ -33,10 +27,7 @@ namespace GooglePlayGames.BasicApi.SavedGame
         string Filename { get; }
     }
 
-    public struct SavedGameMetadataUpdate
-    {
-        public string Description;
-    }
+    public struct SavedGameMetadataUpdate { }
 
     public interface ISavedGameClient
     {

@@ -13,11 +13,8 @@ public class UIEventListener : MonoBehaviour
     public delegate void VectorDelegate(GameObject go, Vector2 delta);
     public delegate void ObjectDelegate(GameObject go, GameObject obj);
 
-    public object parameter;
     public VoidDelegate onClick;
-    public VoidDelegate onDoubleClick;
     public BoolDelegate onPress;
-    public BoolDelegate onHover;
     public VoidDelegate onDragStart;
     public VectorDelegate onDrag;
     public VoidDelegate onDragEnd;
@@ -26,9 +23,7 @@ public class UIEventListener : MonoBehaviour
     public static UIEventListener Get(GameObject go) => go.GetComponent<UIEventListener>() ?? go.AddComponent<UIEventListener>();
 
     private void OnClick() => onClick?.Invoke(gameObject);
-    private void OnDoubleClick() => onDoubleClick?.Invoke(gameObject);
     private void OnPress(bool isPressed) => onPress?.Invoke(gameObject, isPressed);
-    private void OnHover(bool isOver) => onHover?.Invoke(gameObject, isOver);
     private void OnDragStart() => onDragStart?.Invoke(gameObject);
     private void OnDrag(Vector2 delta) => onDrag?.Invoke(gameObject, delta);
     private void OnDragEnd() => onDragEnd?.Invoke(gameObject);
@@ -38,8 +33,6 @@ public class UIEventListener : MonoBehaviour
 [Serializable]
 public class EventDelegate
 {
-    public delegate void Callback();
-
     // A value handed to the method: the object, or its field or property named by field (for a game object, the
     // first of its components that has it), as NGUI's inspector sets it.
     [Serializable]
@@ -78,27 +71,9 @@ public class EventDelegate
     public MonoBehaviour target;
     public string methodName;
     public Parameter[] parameters;
-    private Callback _callback;
-
-    public EventDelegate() { }
-
-    public EventDelegate(Callback call) { _callback = call; }
-
-    public EventDelegate(MonoBehaviour target, string methodName)
-    {
-        this.target = target;
-        this.methodName = methodName;
-    }
-
-    public bool isValid => _callback != null || target != null && !string.IsNullOrEmpty(methodName);
 
     public bool Execute()
     {
-        if (_callback != null)
-        {
-            _callback();
-            return true;
-        }
         if (target == null || !target.isActiveAndEnabled)
         {
             return false;
@@ -131,27 +106,11 @@ public class EventDelegate
             d?.Execute();
         }
     }
-
-    public static EventDelegate Add(List<EventDelegate> list, Callback callback)
-    {
-        var d = new EventDelegate(callback);
-        list.Add(d);
-        return d;
-    }
-
-    public static void Set(List<EventDelegate> list, Callback callback)
-    {
-        list.Clear();
-        Add(list, callback);
-    }
 }
 
 // Sends what a touch does to the object under it, as NGUI's camera does; the host calls it for typed input.
 public static class UICamera
 {
-    public static GameObject hoveredObject;
-    public static GameObject currentTouchObject;
-
     public static void Notify(GameObject go, string funcName, object obj)
     {
         if (go != null && go.activeInHierarchy)
@@ -171,7 +130,6 @@ public static class UICamera
     // sends it: the end of the drag and of the press, then the drop on the target.
     public static void DragAndDrop(GameObject from, GameObject to)
     {
-        currentTouchObject = from;
         Notify(from, "OnPress", true);
         Notify(from, "OnDragStart", null);
         var delta = to.transform.position - from.transform.position;
@@ -179,6 +137,5 @@ public static class UICamera
         Notify(from, "OnDragEnd", null);
         Notify(from, "OnPress", false);
         Notify(to, "OnDrop", from);
-        currentTouchObject = null;
     }
 }

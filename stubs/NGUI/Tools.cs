@@ -56,12 +56,6 @@ public static class NGUITools
         }
         Object.Destroy(obj);
     }
-
-    public static void SetActive(GameObject go, bool state) => go?.SetActive(state);
-
-    public static bool GetActive(GameObject go) => go != null && go.activeInHierarchy;
-
-    public static void BringForward(GameObject go) { }
 }
 
 public static class Localization
@@ -81,21 +75,6 @@ public static class Localization
             _column = Array.IndexOf(_languages, value);
             UIRoot.Broadcast("OnLocalize");
         }
-    }
-
-    public static string[] knownLanguages
-    {
-        get
-        {
-            Load();
-            return _languages;
-        }
-    }
-
-    public static bool Exists(string key)
-    {
-        Load();
-        return _rows.ContainsKey(key);
     }
 
     public static string Get(string key)
@@ -204,20 +183,9 @@ public static class Localization
 public abstract class UITweener : MonoBehaviour
 {
     public float duration = 1;
-    public float delay;
     public List<EventDelegate> onFinished = new List<EventDelegate>();
     private float _factor;
     private int _direction = 1;
-
-    public float tweenFactor
-    {
-        get => _factor;
-        set
-        {
-            _factor = Mathf.Clamp01(value);
-            Apply(_factor);
-        }
-    }
 
     protected abstract void Apply(float factor);
 
@@ -240,12 +208,6 @@ public abstract class UITweener : MonoBehaviour
     {
         _direction = forward ? 1 : -1;
         enabled = true;
-    }
-
-    public void ResetToBeginning()
-    {
-        _factor = _direction > 0 ? 0 : 1;
-        Apply(_factor);
     }
 
     protected static T Begin<T>(GameObject go, float duration) where T : UITweener

@@ -30,7 +30,6 @@ public class UIWidget : UIRect
     public Color color = Color.white;
     public int width = 100;
     public int height = 100;
-    public int depth;
 
     public override float alpha
     {
@@ -50,13 +49,11 @@ public class UILabel : UIWidget
     public Color effectColor = Color.black;
     public Color gradientTop = Color.white;
     public Color gradientBottom = Color.white;
-    public int fontSize = 16;
 }
 
 public class UIBasicSprite : UIWidget
 {
     public float fillAmount = 1;
-    public bool invert;
 }
 
 public class UISprite : UIBasicSprite
@@ -64,15 +61,9 @@ public class UISprite : UIBasicSprite
     public string spriteName = "";
 }
 
-public class UITexture : UIBasicSprite
-{
-    public Texture mainTexture;
-}
-
 public class UIPanel : UIRect
 {
     private float _alpha = 1;
-    public int depth;
 
     public override float alpha
     {
@@ -85,7 +76,6 @@ public class UIRoot : MonoBehaviour
 {
     public static List<UIRoot> list = new List<UIRoot>();
 
-    public int manualHeight = 720;
     public float pixelSizeAdjustment => 1;
 
     private void OnEnable() => list.Add(this);
@@ -145,9 +135,6 @@ public class UIGrid : MonoBehaviour
             i++;
         }
     }
-
-    public List<Transform> GetChildList() =>
-        transform.Cast<Transform>().Where(t => !hideInactive || t.gameObject.activeSelf).ToList();
 }
 
 public class UIScrollView : MonoBehaviour
@@ -163,7 +150,6 @@ public class UIDragScrollView : MonoBehaviour
 public class UIScrollBar : MonoBehaviour
 {
     private float _value;
-    public float barSize = 0.1f;
     public List<EventDelegate> onChange = new List<EventDelegate>();
 
     public float value

@@ -17,10 +17,7 @@ namespace UnityEngine.Advertisements
 
     public static class Advertisement
     {
-        public static bool isInitialized => true;
         public static bool IsReady() => true;
-        public static bool IsReady(string placementId) => true;
-        public static void Show() => Show(null, null);
 
         public static void Show(string placementId, ShowOptions options)
         {

@@ -9,24 +9,18 @@ namespace UnityEngine
 {
     public enum RuntimePlatform
     {
-        WindowsEditor,
         LinuxPlayer,
-        Android,
-        IPhonePlayer
+        Android
     }
 
     public enum SystemLanguage
     {
-        Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian,
-        Faroese, Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian, Japanese, Korean,
-        Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian,
-        Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown
+        English, French, German, Italian, Russian, Spanish, Turkish
     }
 
     public enum LogType
     {
         Error,
-        Assert,
         Warning,
         Log,
         Exception
@@ -39,14 +33,9 @@ namespace UnityEngine
         public static event LogCallback logMessageReceived;
 
         public static string loadedLevelName { get; internal set; }
-        public static int loadedLevel => Engine.Levels.IndexOf(loadedLevelName);
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
-        public static bool isMobilePlatform => false;
-        public static bool isEditor => false;
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
         public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
-        public static string version => "1.0";
         public static bool HasQuit { get; internal set; }
         public static event Action Quitting;
 
@@ -63,16 +52,12 @@ namespace UnityEngine
 
         public static void LoadLevel(string name) => Engine.LoadLevel(name);
 
-        public static void LoadLevel(int index) => Engine.LoadLevel(Engine.Levels[index]);
-
         public static void Quit()
         {
             PlayerPrefs.Save();
             HasQuit = true;
             Quitting?.Invoke();
         }
-
-        public static void OpenURL(string url) => Debug.Log("OpenURL " + url);
 
         internal static void Log(string message, string stack, LogType type) => logMessageReceived?.Invoke(message, stack, type);
     }
@@ -82,13 +67,8 @@ namespace UnityEngine
         public static TextWriter Output { get; set; } = Console.Error;
 
         public static void Log(object message) => Write(LogType.Log, message);
-        public static void Log(object message, Object context) => Write(LogType.Log, message);
-        public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args));
         public static void LogWarning(object message) => Write(LogType.Warning, message);
-        public static void LogWarning(object message, Object context) => Write(LogType.Warning, message);
         public static void LogError(object message) => Write(LogType.Error, message);
-        public static void LogError(object message, Object context) => Write(LogType.Error, message);
-        public static void LogErrorFormat(string format, params object[] args) => Write(LogType.Error, string.Format(format, args));
         public static void LogException(Exception e) => Write(LogType.Exception, e);
 
         private static void Write(LogType type, object message)
@@ -130,12 +110,6 @@ namespace UnityEngine
         public static bool HasKey(string key) => Values.ContainsKey(key);
 
         public static void DeleteKey(string key) => _dirty |= Values.Remove(key);
-
-        public static void DeleteAll()
-        {
-            Values.Clear();
-            _dirty = true;
-        }
 
         public static int GetInt(string key) => GetInt(key, 0);
 
@@ -186,7 +160,6 @@ namespace UnityEngine
     // The Java bridge exists only on an Android device; as in the editor, using it elsewhere throws.
     public class AndroidJavaObject
     {
-        public AndroidJavaObject(string className, params object[] args) => throw new PlatformNotSupportedException("AndroidJavaObject needs Android");
         protected AndroidJavaObject() { }
         public T Call<T>(string methodName, params object[] args) => throw new PlatformNotSupportedException("AndroidJavaObject needs Android");
         public T GetStatic<T>(string fieldName) => throw new PlatformNotSupportedException("AndroidJavaObject needs Android");

@@ -1,5 +1,5 @@
 // Stand-in for Unity's rendering, audio, animation, camera, input and settings: each keeps the state that the
-// code sets and reads, and draws or plays nothing. An Animator remembers its triggers and parameters.
+// code sets and reads, and draws or plays nothing. An Animator remembers the last trigger set.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,39 +9,13 @@ namespace UnityEngine
     public class Renderer : Component
     {
         public bool enabled { get; set; } = true;
-        public Material material { get; set; } = new Material();
-        public Material sharedMaterial { get => material; set => material = value; }
-        public Material[] materials { get; set; } = new Material[0];
-        public Bounds bounds => new Bounds(transform.position, transform.lossyScale);
     }
 
     public class MeshRenderer : Renderer { }
 
-    public class SkinnedMeshRenderer : Renderer { }
-
-    public class LineRenderer : Renderer { }
-
-    public class MeshFilter : Component
-    {
-        public Mesh mesh { get; set; }
-        public Mesh sharedMesh { get; set; }
-    }
-
-    public class Mesh : Object { }
-
-    public class Shader : Object
-    {
-        public static Shader Find(string name) => new Shader { name = name };
-    }
-
     public class Material : Object
     {
-        private readonly Dictionary<string, Color> _colors = new Dictionary<string, Color>();
-        public Color color { get; set; } = Color.white;
-        public Texture mainTexture { get; set; }
-        public Shader shader { get; set; }
-        public void SetColor(string property, Color c) => _colors[property] = c;
-        public Color GetColor(string property) => _colors.TryGetValue(property, out var c) ? c : Color.white;
+        public void SetColor(string property, Color c) { }
     }
 
     public class Texture : Object
@@ -52,9 +26,7 @@ namespace UnityEngine
 
     public enum TextureFormat
     {
-        RGB24,
-        RGBA32,
-        ARGB32
+        RGB24
     }
 
     public class Texture2D : Texture
@@ -80,9 +52,6 @@ namespace UnityEngine
                 _pixels[i] = Color.black;
             }
         }
-
-        public void SetPixel(int x, int y, Color c) => _pixels[y * width + x] = c;
-        public Color GetPixel(int x, int y) => _pixels[y * width + x];
         public void Apply() { }
 
         // A PNG of the pixels: signature, header, one stored (uncompressed) zlib block of RGB rows, end.
@@ -143,29 +112,9 @@ namespace UnityEngine
         }
     }
 
-    public class Sprite : Object { }
+    public class GUITexture : Behaviour { }
 
-    public class GUITexture : Behaviour
-    {
-        public Texture texture { get; set; }
-        public Color color { get; set; } = Color.white;
-        public Rect pixelInset { get; set; }
-    }
-
-    public enum LightType
-    {
-        Spot,
-        Directional,
-        Point
-    }
-
-    public class Light : Behaviour
-    {
-        public Color color { get; set; } = Color.white;
-        public float intensity { get; set; } = 1;
-        public float range { get; set; } = 10;
-        public LightType type { get; set; } = LightType.Point;
-    }
+    public class Light : Behaviour { }
 
     public struct GradientColorKey
     {
@@ -202,88 +151,39 @@ namespace UnityEngine
     {
         public static Color ambientLight { get; set; } = Color.white;
         public static float ambientIntensity { get; set; } = 1;
-        public static bool fog { get; set; }
-        public static Color fogColor { get; set; }
-        public static Material skybox { get; set; }
     }
 
     public class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-        public int Emitted { get; private set; }
-        public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
-        public void Emit(int count) => Emitted += count;
+        public void Play() { }
+        public void Stop() { }
     }
 
-    public class AudioClip : Object
-    {
-        public float length => 1;
-    }
+    public class AudioClip : Object { }
 
     public class AudioSource : Behaviour
     {
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1;
-        public float pitch { get; set; } = 1;
-        public bool loop { get; set; }
-        public bool mute { get; set; }
-        public bool playOnAwake { get; set; } = true;
-        public bool isPlaying { get; private set; }
 
         // What was played, newest last: nothing is heard, but the code's choices can be read.
         public List<AudioClip> Played { get; } = new List<AudioClip>();
 
-        public void Play()
-        {
-            isPlaying = clip != null;
-            Played.Add(clip);
-        }
-
-        public void Play(ulong delay) => Play();
+        public void Play() => Played.Add(clip);
         public void PlayOneShot(AudioClip c) => Played.Add(c);
-        public void PlayOneShot(AudioClip c, float volumeScale) => Played.Add(c);
-        public void Stop() => isPlaying = false;
-        public void Pause() => isPlaying = false;
+        public void Stop() { }
     }
 
-    public class AudioListener : Behaviour
-    {
-        public static float volume { get; set; } = 1;
-    }
+    public class AudioListener : Behaviour { }
 
     public class Animator : Behaviour
     {
-        private readonly HashSet<string> _triggers = new HashSet<string>();
-        private readonly Dictionary<string, object> _values = new Dictionary<string, object>();
-
-        public float speed { get; set; } = 1;
-        public bool applyRootMotion { get; set; }
-
-        // The triggers set and not yet reset, and the last one set.
-        public IReadOnlyCollection<string> Triggers => _triggers;
+        // The last trigger set: nothing animates, but the code's choices can be read.
         public string LastTrigger { get; private set; }
 
-        public void SetTrigger(string name)
-        {
-            _triggers.Add(name);
-            LastTrigger = name;
-        }
-
-        public void ResetTrigger(string name) => _triggers.Remove(name);
-        public void SetBool(string name, bool v) => _values[name] = v;
-        public bool GetBool(string name) => _values.TryGetValue(name, out var v) && (bool)v;
-        public void SetFloat(string name, float v) => _values[name] = v;
-        public float GetFloat(string name) => _values.TryGetValue(name, out var v) ? (float)v : 0;
-        public void SetInteger(string name, int v) => _values[name] = v;
-        public int GetInteger(string name) => _values.TryGetValue(name, out var v) ? (int)v : 0;
-        public void Play(string state) => LastTrigger = state;
-
-        public void Rebind()
-        {
-            _triggers.Clear();
-            _values.Clear();
-        }
+        public void SetTrigger(string name) => LastTrigger = name;
+        public void ResetTrigger(string name) { }
+        public void Rebind() { }
     }
 
     public class AnimationState
@@ -370,9 +270,7 @@ namespace UnityEngine
         public static Camera main => Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.CompareTag("MainCamera")) ?? Object.FindObjectOfType<Camera>();
 
         public float farClipPlane { get; set; } = 1000;
-        public float nearClipPlane { get; set; } = 0.3f;
         public float fieldOfView { get; set; } = 60;
-        public float depth { get; set; }
 
         // The view looks along the camera's forward; a viewport point off the centre turns the ray by the field of view.
         public Ray ViewportPointToRay(Vector3 p)
@@ -382,20 +280,12 @@ namespace UnityEngine
             var local = new Vector3((p.x - 0.5f) * 2 * half * aspect, (p.y - 0.5f) * 2 * half, 1);
             return new Ray(transform.position, transform.rotation * local);
         }
-
-        public Ray ScreenPointToRay(Vector3 p) => ViewportPointToRay(new Vector3(p.x / Screen.width, p.y / Screen.height, 0));
     }
 
     public static class Screen
     {
         public static int width { get; set; } = 1280;
         public static int height { get; set; } = 720;
-        public static int sleepTimeout { get; set; }
-    }
-
-    public static class SleepTimeout
-    {
-        public const int NeverSleep = -1;
     }
 
     public static class QualitySettings
@@ -404,15 +294,12 @@ namespace UnityEngine
         private static int _level = 3;
         public static int GetQualityLevel() => _level;
         public static void SetQualityLevel(int level) => _level = Mathf.Clamp(level, 0, names.Length - 1);
-        public static void SetQualityLevel(int level, bool applyExpensiveChanges) => SetQualityLevel(level);
     }
 
     public static class SystemInfo
     {
         public static int systemMemorySize => 4096;
         public static bool supportsShadows => true;
-        public static string deviceUniqueIdentifier => Environment.MachineName;
-        public static string deviceModel => "Headless";
     }
 
     public enum TouchPhase
@@ -435,17 +322,12 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None,
         Space,
-        Escape,
-        Return,
         W,
         A,
         S,
         D,
         E,
-        Q,
-        F,
         I,
         Alpha1,
         Alpha2,
@@ -462,7 +344,6 @@ namespace UnityEngine
     {
         private static readonly HashSet<KeyCode> _held = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> _down = new HashSet<KeyCode>();
-        private static readonly Dictionary<string, float> _axes = new Dictionary<string, float>();
 
         public static Touch[] touches { get; set; } = new Touch[0];
         public static int touchCount => touches.Length;
@@ -471,24 +352,8 @@ namespace UnityEngine
         public static Touch GetTouch(int index) => touches[index];
         public static bool GetKeyDown(KeyCode key) => _down.Contains(key);
         public static bool GetKey(KeyCode key) => _held.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => false;
         public static bool GetMouseButton(int button) => _held.Contains(button == 0 ? KeyCode.Mouse0 : KeyCode.Mouse1);
         public static bool GetMouseButtonDown(int button) => _down.Contains(button == 0 ? KeyCode.Mouse0 : KeyCode.Mouse1);
-        public static float GetAxis(string axis) => _axes.TryGetValue(axis, out var v) ? v : 0;
-
-        public static void SetKey(KeyCode key, bool held)
-        {
-            if (held && _held.Add(key))
-            {
-                _down.Add(key);
-            }
-            else if (!held)
-            {
-                _held.Remove(key);
-            }
-        }
-
-        public static void SetAxis(string axis, float value) => _axes[axis] = value;
 
         // Called after each frame: a key counts as just pressed for one frame.
         public static void EndFrame() => _down.Clear();
@@ -499,10 +364,7 @@ namespace UnityEngine
 {
     public class WWWForm
     {
-        public Dictionary<string, string> Fields { get; } = new Dictionary<string, string>();
         public Dictionary<string, byte[]> Files { get; } = new Dictionary<string, byte[]>();
-
-        public void AddField(string name, string value) => Fields[name] = value;
 
         public void AddBinaryData(string name, byte[] contents, string fileName = null, string mimeType = null) =>
             Files[fileName ?? name] = contents;

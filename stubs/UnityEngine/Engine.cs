@@ -44,10 +44,6 @@ namespace UnityEngine
             Broadcast("Update");
             foreach (var m in Live().OfType<MonoBehaviour>())
             {
-                RunInvocations(m);
-            }
-            foreach (var m in Live().OfType<MonoBehaviour>())
-            {
                 foreach (var c in m.Coroutines.ToList())
                 {
                     if (c.Ready())
@@ -157,26 +153,6 @@ namespace UnityEngine
                 {
                     Messages.Send(b, message, null);
                 }
-            }
-        }
-
-        private static void RunInvocations(MonoBehaviour m)
-        {
-            if (m.Destroyed || !m.gameObject.activeInHierarchy)
-            {
-                return;
-            }
-            foreach (var inv in m.Invocations.Where(i => i.Time <= Time.time).ToList())
-            {
-                if (inv.Repeat > 0)
-                {
-                    inv.Time += inv.Repeat;
-                }
-                else
-                {
-                    m.Invocations.Remove(inv);
-                }
-                Messages.Send(m, inv.Method, null);
             }
         }
 
@@ -303,20 +279,6 @@ namespace UnityEngine
             Debug.LogException(e);
             ScriptException?.Invoke(e);
         }
-
-        internal class Invocation
-        {
-            public readonly string Method;
-            public float Time;
-            public readonly float Repeat;
-
-            public Invocation(string method, float time, float repeat)
-            {
-                Method = method;
-                Time = time;
-                Repeat = repeat;
-            }
-        }
     }
 
     // Calls a script's message methods (Awake, Update, OnClick, ...) by name, whatever their access.
@@ -390,8 +352,6 @@ namespace UnityEngine
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
 
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
-
     public sealed class Coroutine : YieldInstruction
     {
         private readonly MonoBehaviour _owner;
@@ -401,13 +361,10 @@ namespace UnityEngine
         private Coroutine _waitFor;
         internal bool WaitEndOfFrame;
         internal bool Finished;
-        internal string MethodName;
-        internal readonly IEnumerator Routine;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             _owner = owner;
-            Routine = routine;
             if (routine != null)
             {
                 _stack.Push(routine);
@@ -496,7 +453,6 @@ namespace UnityEngine
         public static float fixedDeltaTime { get; set; } = Engine.FrameStep;
         public static float timeScale { get; set; } = 1;
         public static float realtimeSinceStartup { get; private set; }
-        public static float timeSinceLevelLoad => time;
         public static int frameCount { get; private set; }
 
         internal static void Advance(float step)

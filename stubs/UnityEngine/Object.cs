@@ -20,8 +20,6 @@ namespace UnityEngine
             set => _name = value;
         }
 
-        public int GetInstanceID() => _id;
-
         public static implicit operator bool(Object o) => !IsDead(o);
 
         private static bool IsDead(Object o) => ReferenceEquals(o, null) || o.Destroyed;
@@ -41,8 +39,6 @@ namespace UnityEngine
         public override string ToString() => $"{name} ({GetType().Name})";
 
         public static void Destroy(Object obj) => Engine.QueueDestroy(obj, 0);
-        public static void Destroy(Object obj, float delay) => Engine.QueueDestroy(obj, delay);
-        public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
 
         public static void DontDestroyOnLoad(Object obj)
         {
@@ -79,30 +75,14 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null, null, null);
 
-        public static T Instantiate<T>(T original, Transform parent) where T : Object =>
-            (T)Cloner.Clone(original, null, null, parent);
-
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
             (T)Cloner.Clone(original, position, rotation, null);
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
-            (T)Cloner.Clone(original, position, rotation, parent);
     }
 
     public enum SendMessageOptions
     {
         RequireReceiver,
         DontRequireReceiver
-    }
-
-    public enum PrimitiveType
-    {
-        Sphere,
-        Capsule,
-        Cylinder,
-        Cube,
-        Plane,
-        Quad
     }
 
     public sealed class GameObject : Object
@@ -127,20 +107,11 @@ namespace UnityEngine
             }
         }
 
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (var t in components)
-            {
-                AddComponent(t);
-            }
-        }
-
         public Transform transform => (Transform)Components[0];
         public GameObject gameObject => this;
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
         public bool activeSelf => _activeSelf;
-        public bool isStatic { get; set; }
 
         public bool activeInHierarchy
         {
@@ -156,8 +127,6 @@ namespace UnityEngine
                 return !IsAsset;
             }
         }
-
-        public bool CompareTag(string t) => tag == t;
 
         public void SetActive(bool value)
         {
@@ -208,8 +177,6 @@ namespace UnityEngine
 
         public Component GetComponent(Type type) => Components.FirstOrDefault(c => !c.Destroyed && type.IsInstanceOfType(c));
 
-        public Component GetComponent(string type) => Components.FirstOrDefault(c => !c.Destroyed && c.GetType().Name == type);
-
         public T[] GetComponents<T>() => Components.Where(c => !c.Destroyed).OfType<T>().ToArray();
 
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
@@ -252,10 +219,6 @@ namespace UnityEngine
         }
 
         public void SendMessage(string method) => SendMessage(method, null, SendMessageOptions.RequireReceiver);
-
-        public void SendMessage(string method, object value) => SendMessage(method, value, SendMessageOptions.RequireReceiver);
-
-        public void SendMessage(string method, SendMessageOptions options) => SendMessage(method, null, options);
 
         public void SendMessage(string method, object value, SendMessageOptions options)
         {
@@ -304,25 +267,8 @@ namespace UnityEngine
 
         public static GameObject FindWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
 
-        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
-
         public static GameObject[] FindGameObjectsWithTag(string tag) =>
             Engine.SceneObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
-
-        public static GameObject CreatePrimitive(PrimitiveType type)
-        {
-            var go = new GameObject(type.ToString());
-            go.AddComponent<MeshRenderer>();
-            if (type == PrimitiveType.Sphere)
-            {
-                go.AddComponent<SphereCollider>();
-            }
-            else
-            {
-                go.AddComponent<BoxCollider>();
-            }
-            return go;
-        }
     }
 
     public class Component : Object
@@ -346,18 +292,12 @@ namespace UnityEngine
 
         public bool CompareTag(string t) => gameObject.tag == t;
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => gameObject.GetComponent(type);
-        public Component GetComponent(string type) => gameObject.GetComponent(type);
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
         public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
-        public T GetComponentInChildren<T>(bool includeInactive) => gameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>() => gameObject.GetComponentsInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive) => gameObject.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
         public void SendMessage(string method) => gameObject.SendMessage(method);
-        public void SendMessage(string method, object value) => gameObject.SendMessage(method, value);
-        public void SendMessage(string method, object value, SendMessageOptions options) => gameObject.SendMessage(method, value, options);
-        public void SendMessage(string method, SendMessageOptions options) => gameObject.SendMessage(method, options);
         public void BroadcastMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.DontRequireReceiver) =>
             gameObject.BroadcastMessage(method, value, options);
     }
@@ -433,9 +373,6 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         internal readonly List<Coroutine> Coroutines = new List<Coroutine>();
-        internal readonly List<Engine.Invocation> Invocations = new List<Engine.Invocation>();
-
-        public bool useGUILayout { get; set; } = true;
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
@@ -452,13 +389,7 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(string method) => StartCoroutine(method, null);
 
-        public Coroutine StartCoroutine(string method, object value)
-        {
-            var routine = (IEnumerator)Messages.Call(this, method, value);
-            var c = StartCoroutine(routine);
-            c.MethodName = method;
-            return c;
-        }
+        public Coroutine StartCoroutine(string method, object value) => StartCoroutine((IEnumerator)Messages.Call(this, method, value));
 
         public void StopCoroutine(Coroutine routine)
         {
@@ -469,22 +400,6 @@ namespace UnityEngine
             }
         }
 
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (var c in Coroutines.Where(c => c.Routine == routine).ToList())
-            {
-                StopCoroutine(c);
-            }
-        }
-
-        public void StopCoroutine(string method)
-        {
-            foreach (var c in Coroutines.Where(c => c.MethodName == method).ToList())
-            {
-                StopCoroutine(c);
-            }
-        }
-
         public void StopAllCoroutines()
         {
             foreach (var c in Coroutines.ToList())
@@ -492,19 +407,6 @@ namespace UnityEngine
                 StopCoroutine(c);
             }
         }
-
-        public void Invoke(string method, float time) => Invocations.Add(new Engine.Invocation(method, Time.time + time, -1));
-
-        public void InvokeRepeating(string method, float time, float repeatRate) =>
-            Invocations.Add(new Engine.Invocation(method, Time.time + time, repeatRate));
-
-        public void CancelInvoke() => Invocations.Clear();
-
-        public void CancelInvoke(string method) => Invocations.RemoveAll(i => i.Method == method);
-
-        public bool IsInvoking(string method) => Invocations.Any(i => i.Method == method);
-
-        public static void print(object message) => Debug.Log(message);
     }
 
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
@@ -524,25 +426,4 @@ namespace UnityEngine
     {
         public SpaceAttribute(float height) { }
     }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public class RangeAttribute : Attribute
-    {
-        public RangeAttribute(float min, float max) { }
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public class TooltipAttribute : Attribute
-    {
-        public TooltipAttribute(string text) { }
-    }
-
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public class RequireComponent : Attribute
-    {
-        public RequireComponent(Type type) { }
-    }
-
-    [AttributeUsage(AttributeTargets.Class)]
-    public class ExecuteInEditMode : Attribute { }
 }

@@ -18,11 +18,8 @@ namespace UnityEngine
         }
 
         public bool isTrigger { get; set; }
-        public Rigidbody attachedRigidbody => gameObject.GetComponentInParent<Rigidbody>();
         public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
         internal bool Live => !Destroyed && _enabled && gameObject.activeInHierarchy;
-
-        public Vector3 ClosestPoint(Vector3 p) => bounds.ClosestPoint(p);
 
         protected Bounds World(Vector3 center, Vector3 size)
         {
@@ -54,8 +51,6 @@ namespace UnityEngine
         public override Bounds bounds => World(center, new Vector3(radius * 2, Math.Max(height, radius * 2), radius * 2));
     }
 
-    public class MeshCollider : BoxCollider { }
-
     public class TerrainCollider : Collider
     {
         public override Bounds bounds => new Bounds(new Vector3(0, -0.5f, 0), new Vector3(1e6f, 1, 1e6f));
@@ -65,7 +60,6 @@ namespace UnityEngine
     {
         public bool isGrounded { get; private set; }
         public Vector3 velocity { get; private set; }
-        public float stepOffset { get; set; } = 0.3f;
 
         public CollisionFlags Move(Vector3 motion)
         {
@@ -80,20 +74,12 @@ namespace UnityEngine
             transform.position = pos;
             return isGrounded ? CollisionFlags.Below : CollisionFlags.None;
         }
-
-        public bool SimpleMove(Vector3 speed)
-        {
-            Move((speed + Physics.gravity) * Time.deltaTime);
-            return isGrounded;
-        }
     }
 
     [Flags]
     public enum CollisionFlags
     {
         None = 0,
-        Sides = 1,
-        Above = 2,
         Below = 4
     }
 
@@ -101,8 +87,7 @@ namespace UnityEngine
     {
         Force,
         Acceleration,
-        Impulse,
-        VelocityChange
+        Impulse
     }
 
     public class Rigidbody : Component
@@ -111,8 +96,6 @@ namespace UnityEngine
         public bool useGravity { get; set; } = true;
         public float mass { get; set; } = 1;
         public Vector3 velocity { get; set; }
-        public Vector3 angularVelocity { get; set; }
-        public bool detectCollisions { get; set; } = true;
 
         public void AddForce(Vector3 force) => AddForce(force, ForceMode.Force);
 
@@ -155,7 +138,7 @@ namespace UnityEngine
                 var other = hit != null && hit.bounds.Contains(to + velocity.normalized * 0.01f) ? hit : null;
                 velocity = Vector3.zero;
                 transform.position = to;
-                gameObject.SendMessage("OnCollisionEnter", new Collision(other, Vector3.up), SendMessageOptions.DontRequireReceiver);
+                gameObject.SendMessage("OnCollisionEnter", new Collision(Vector3.up), SendMessageOptions.DontRequireReceiver);
                 return;
             }
             transform.position = to;
@@ -164,50 +147,29 @@ namespace UnityEngine
 
     public struct ContactPoint
     {
-        public Vector3 point;
         public Vector3 normal;
     }
 
     public class Collision
     {
-        public Collision(Collider collider, Vector3 normal)
+        public Collision(Vector3 normal)
         {
-            this.collider = collider;
-            contacts = new[] { new ContactPoint { normal = normal, point = collider != null ? collider.transform.position : Vector3.zero } };
+            contacts = new[] { new ContactPoint { normal = normal } };
         }
 
-        public Collider collider { get; }
-        public GameObject gameObject => collider?.gameObject;
-        public Transform transform => collider?.transform;
         public ContactPoint[] contacts { get; }
-        public Vector3 relativeVelocity => Vector3.zero;
     }
 
     public class ControllerColliderHit
     {
         public Collider collider { get; internal set; }
-        public GameObject gameObject => collider?.gameObject;
-        public Vector3 point { get; internal set; }
-        public Vector3 normal { get; internal set; }
     }
 
     public struct RaycastHit
     {
         public Collider collider { get; internal set; }
         public Vector3 point { get; internal set; }
-        public Vector3 normal { get; internal set; }
         public float distance { get; internal set; }
-        public Transform transform => collider?.transform;
-        public Rigidbody rigidbody => collider?.attachedRigidbody;
-    }
-
-    public struct LayerMask
-    {
-        public int value;
-        public static implicit operator int(LayerMask m) => m.value;
-        public static implicit operator LayerMask(int v) => new LayerMask { value = v };
-        public static int NameToLayer(string name) => name == "Default" ? 0 : -1;
-        public static int GetMask(params string[] names) => names.Aggregate(0, (m, n) => m | 1 << Math.Max(0, NameToLayer(n)));
     }
 
     public static class Physics
@@ -220,16 +182,8 @@ namespace UnityEngine
 
         internal static IEnumerable<Collider> All() => Object.FindObjectsOfType<Collider>().Where(c => c.Live);
 
-        public static bool Raycast(Vector3 origin, Vector3 direction) => Raycast(origin, direction, out _, float.PositiveInfinity);
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) => Raycast(origin, direction, out _, maxDistance);
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit) => Raycast(origin, direction, out hit, float.PositiveInfinity);
-
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance, int layerMask = DefaultRaycastLayers) =>
             Raycast(new Ray(origin, direction), out hit, maxDistance, layerMask);
-
-        public static bool Raycast(Ray ray, out RaycastHit hit) => Raycast(ray, out hit, float.PositiveInfinity);
 
         public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance, int layerMask = DefaultRaycastLayers)
         {
@@ -241,7 +195,7 @@ namespace UnityEngine
                 if (c.bounds.IntersectRay(ray, out var d) && d <= maxDistance && d < best)
                 {
                     best = d;
-                    hit = new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d), normal = -ray.direction };
+                    hit = new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d) };
                 }
             }
             return hit.collider != null;
@@ -250,7 +204,7 @@ namespace UnityEngine
         public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity) =>
             All().Where(c => !c.isTrigger && !c.bounds.Contains(ray.origin)).Select(c => (c, ok: c.bounds.IntersectRay(ray, out var d), d))
                 .Where(x => x.ok && x.d <= maxDistance).OrderBy(x => x.d)
-                .Select(x => new RaycastHit { collider = x.c, distance = x.d, point = ray.GetPoint(x.d), normal = -ray.direction }).ToArray();
+                .Select(x => new RaycastHit { collider = x.c, distance = x.d, point = ray.GetPoint(x.d) }).ToArray();
 
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers) =>
             All().Where(c => (layerMask & 1 << c.gameObject.layer) != 0 && (c.bounds.ClosestPoint(position) - position).sqrMagnitude <= radius * radius).ToArray();

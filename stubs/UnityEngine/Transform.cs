@@ -7,7 +7,6 @@ namespace UnityEngine
 {
     public enum Space
     {
-        World,
         Self
     }
 
@@ -27,12 +26,7 @@ namespace UnityEngine
         }
 
         public Transform root => _parent == null ? this : _parent.root;
-        public int childCount => Children.Count;
-        public Transform GetChild(int index) => Children[index];
         public IEnumerator GetEnumerator() => Children.ToList().GetEnumerator();
-        public int GetSiblingIndex() => _parent == null ? 0 : _parent.Children.IndexOf(this);
-
-        public void SetParent(Transform newParent) => SetParent(newParent, true);
 
         public void SetParent(Transform newParent, bool worldPositionStays)
         {
@@ -98,9 +92,6 @@ namespace UnityEngine
             set => rotation = Quaternion.LookRotation(value);
         }
 
-        public Vector3 right => rotation * Vector3.right;
-        public Vector3 up => rotation * Vector3.up;
-
         public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
 
         public Vector3 InverseTransformPoint(Vector3 p)
@@ -111,11 +102,6 @@ namespace UnityEngine
         }
 
         public Vector3 TransformDirection(Vector3 d) => rotation * d;
-        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
-
-        public void Translate(Vector3 d) => Translate(d, Space.Self);
-
-        public void Translate(Vector3 d, Space space) => position += space == Space.Self ? rotation * d : d;
 
         public void Rotate(Vector3 euler) => Rotate(euler, Space.Self);
 
@@ -131,8 +117,6 @@ namespace UnityEngine
                 rotation = q * rotation;
             }
         }
-
-        public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
 
         public void LookAt(Transform target) => LookAt(target.position);
 
@@ -161,16 +145,6 @@ namespace UnityEngine
                 }
             }
             return t;
-        }
-
-        public Transform FindChild(string path) => Find(path);
-
-        public void DetachChildren()
-        {
-            foreach (var c in Children.ToList())
-            {
-                c.parent = null;
-            }
         }
 
         public bool IsChildOf(Transform other)

@@ -10,54 +10,31 @@ namespace UnityEngine.Purchasing
     public enum ProductType
     {
         Consumable,
-        NonConsumable,
-        Subscription
+        NonConsumable
     }
 
-    public enum InitializationFailureReason
-    {
-        PurchasingUnavailable,
-        NoProductsAvailable,
-        AppNotKnown
-    }
+    public enum InitializationFailureReason { }
 
     public enum PurchaseFailureReason
     {
-        PurchasingUnavailable,
-        ExistingPurchasePending,
-        ProductUnavailable,
-        SignatureInvalid,
-        UserCancelled,
-        PaymentDeclined,
-        Unknown
+        PaymentDeclined
     }
 
     public enum PurchaseProcessingResult
     {
-        Complete,
-        Pending
+        Complete
     }
 
     public class ProductDefinition
     {
-        public ProductDefinition(string id, ProductType type)
-        {
-            this.id = id;
-            this.type = type;
-        }
+        public ProductDefinition(string id) { this.id = id; }
 
         public string id { get; }
-        public string storeSpecificId => id;
-        public ProductType type { get; }
     }
 
     public class ProductMetadata
     {
         public string localizedPriceString { get; internal set; } = "";
-        public string localizedTitle { get; internal set; } = "";
-        public string localizedDescription { get; internal set; } = "";
-        public string isoCurrencyCode { get; internal set; } = "";
-        public decimal localizedPrice { get; internal set; }
     }
 
     public class Product
@@ -66,10 +43,7 @@ namespace UnityEngine.Purchasing
 
         public ProductDefinition definition { get; }
         public ProductMetadata metadata { get; } = new ProductMetadata();
-        public bool availableToPurchase => true;
         public string receipt { get; internal set; }
-        public string transactionID { get; internal set; }
-        public bool hasReceipt => !string.IsNullOrEmpty(receipt);
     }
 
     public class ProductCollection
@@ -78,7 +52,6 @@ namespace UnityEngine.Purchasing
 
         internal ProductCollection(IEnumerable<Product> products) { _products = products.ToList(); }
 
-        public Product[] all => _products.ToArray();
         public Product WithID(string id) => _products.FirstOrDefault(p => p.definition.id == id);
     }
 
@@ -87,7 +60,6 @@ namespace UnityEngine.Purchasing
         ProductCollection products { get; }
         void InitiatePurchase(Product product);
         void InitiatePurchase(string productId);
-        void ConfirmPendingPurchase(Product product);
     }
 
     public interface IExtensionProvider { }
@@ -121,7 +93,7 @@ namespace UnityEngine.Purchasing
 
         public ConfigurationBuilder AddProduct(string id, ProductType type)
         {
-            Products.Add(new ProductDefinition(id, type));
+            Products.Add(new ProductDefinition(id));
             return this;
         }
     }
@@ -136,7 +108,6 @@ namespace UnityEngine.Purchasing
         private class Store : IStoreController
         {
             private readonly IStoreListener _listener;
-            private int _transactions;
 
             public Store(IStoreListener listener, IEnumerable<Product> products)
             {
@@ -161,11 +132,8 @@ namespace UnityEngine.Purchasing
                     return;
                 }
                 product.receipt = receipt;
-                product.transactionID = "T" + ++_transactions;
                 _listener.ProcessPurchase(new PurchaseEventArgs(product));
             }
-
-            public void ConfirmPendingPurchase(Product product) { }
         }
     }
 

@@ -11,8 +11,6 @@ namespace fastJSON
     public sealed class JSONParameters
     {
         public bool EnableAnonymousTypes;
-        public bool UseExtensions = true;
-        public bool SerializeNullValues = true;
     }
 
     public sealed class JSON

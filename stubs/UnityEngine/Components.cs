@@ -1,5 +1,6 @@
 // Stand-in for Unity's rendering, audio, animation, camera, input and settings: each keeps the state that the
-// code sets and reads, and draws or plays nothing. An Animator remembers the last trigger set.
+// code sets and reads, and draws or plays nothing. An Animator remembers the last trigger set; an Animation calls
+// the events of the clips its view declares.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -47,7 +47,8 @@ namespace Tests
             return _game.Screen();
         }
 
-        // A new game, then a run straight ahead for the seconds given (at 8 a second, 0.4 a frame).
+        // A new game, then a run straight ahead for the seconds given (at 8 a second, 0.4 a frame; half that swimming
+        // across the lake, from 50 to 100 m).
         private void StartAndRun(string seconds) => Run("click NewGameButton", "click YesButton", "wait 6", "press SprintButton", "wait " + seconds, "release SprintButton");
 
         private void PickUp(int count)
@@ -70,7 +71,7 @@ namespace Tests
         [Fact]
         public void TheHatchetFellsTheTreeAndThePickBreaksStoneOffTheRock()
         {
-            StartAndRun("13.65");
+            StartAndRun("19.95");
             PickUp(2);
             // The first run's inventory has opened by itself by now.
             Run("wait 1", "drag Slot_2 QuickSlot1", "drag Slot_3 QuickSlot2", "click QuickSlot1", "wait 1.1");
@@ -95,7 +96,8 @@ namespace Tests
         [Fact]
         public void EachWeaponKillsItsAnimalTheC4BlowsTheDoorAndCarcassesBecomeLootBoxes()
         {
-            StartAndRun("21.4");
+            StartAndRun("19.95");
+            Run("wait 2", "press SprintButton", "wait 7.7", "release SprintButton");
             // The bayonet on the rabbit beside the weapons, aimed at by the HUD's auto aim.
             Run("click AutoAimButton", "click QuickSlot0", "wait 0.3", "click AttackButton", "wait 1");
             PickUp(7);
@@ -134,7 +136,7 @@ namespace Tests
         [Fact]
         public void FoundationWallsCeilingStairsDoorAndWindowComeBackFromTheSaveAndBreakForPartOfTheirRecipe()
         {
-            StartAndRun("15.65");
+            StartAndRun("21.95");
             PickUp(3);
             Run("drag Slot_2 QuickSlot1", "drag Slot_3 QuickSlot2", "drag Slot_4 QuickSlot3", "click InventoryButton");
             // The foundation lowered a whole unit by the HUD's minus button, against the cliff ahead.
@@ -190,7 +192,7 @@ namespace Tests
         [Fact]
         public void PlacedObjectsStandWhereTheyWerePutAndComeBackFromTheSaveWhereTheCarriedWellWasPutDown()
         {
-            StartAndRun("17.4");
+            StartAndRun("23.7");
             PickUp(7);
             Run("drag Slot_2 QuickSlot1", "drag Slot_3 QuickSlot2", "drag Slot_4 QuickSlot3", "drag Slot_5 QuickSlot4", "click InventoryButton");
             void Place(string slot, string step) => Run("click " + slot, "wait 1.1", "click AttackButton", "wait 1", "press SprintButton", "wait " + step, "release SprintButton");
@@ -222,7 +224,7 @@ namespace Tests
         [Fact]
         public void AHunterWalkingIntoATripwireIsBlownUp()
         {
-            StartAndRun("17.4");
+            StartAndRun("23.7");
             var player = Player;
             player.Inventory.QuickSlots[1] = FactoryManager.ItemHolderFactory.GetItem("Tripwire", 1);
             player.QuickslotsPanel.Refresh();

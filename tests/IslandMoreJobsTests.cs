@@ -6,6 +6,7 @@ using System.Text;
 using Assets.Scripts.Controllers;
 using Assets.Scripts.Controllers.CraftResources;
 using Assets.Scripts.Models;
+using Assets.Scripts.Models.Interactive;
 using Assets.Scripts.Models.MapConstructions;
 using Assets.Scripts.Models.MultiplayerWorld;
 using Assets.Scripts.Multiplayer;
@@ -292,6 +293,23 @@ namespace Tests
             Assert.NotNull(Object.FindObjectOfType<FenceDestructible>());
             screen = Run("click QuickSlot0", "wait 1", "click AttackButton", "wait 1");
             Assert.Contains("InfoLog/Text: Damaged (1985/2000)", screen);
+        }
+
+        [Fact]
+        public void ShelterCraftedFromTheSuppliesIsPutDownAndBrokenByBlows()
+        {
+            // The wood and the cloth lying at the start make a shelter, put down ahead from a quick slot.
+            Run(NewGame, Enumerable.Repeat(new[] { "click GetItemFromGroundButton", "wait 0.2" }, 7).SelectMany(l => l));
+            Run("click CraftButton", "click Construction", "click CraftSlot#1", "wait 61", "click CraftButton",
+                "drag Slot_2 QuickSlot1", "click InventoryButton", "click QuickSlot1", "wait 1", "click AttackButton", "wait 1");
+            var shelter = Object.FindObjectOfType<ShelterInteractive>();
+            Assert.Contains("InfoLog/Text: Damaged (485/500)", Run("click QuickSlot0", "wait 1", "click AttackButton", "wait 1"));
+            for (var i = 0; i < 33; i++)
+            {
+                Run("click AttackButton", "wait 1");
+            }
+            Assert.NotNull(shelter);
+            Assert.False(shelter);
         }
 
         [Fact]

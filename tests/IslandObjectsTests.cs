@@ -346,17 +346,6 @@ namespace Tests
         }
 
         [Fact]
-        public void ShelterTakesItsStartingStrengthAsItsMaximum()
-        {
-            var shelter = Make<ShelterInteractive>();
-            shelter.StrengthPoints = 300;
-            Run(0.05f);
-            shelter.Hit(Item("Stone Hatchet", 1));
-            Assert.Equal(300, shelter.GetMaxHp());
-            Assert.True(shelter.GetHp() < 300);
-        }
-
-        [Fact]
         public void PenCellsShowTheirPigsCountAndEachPigsOwnAge()
         {
             var panelPrefab = Prefab<FarmPanel>();

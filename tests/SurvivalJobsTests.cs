@@ -53,11 +53,11 @@ namespace Tests
         private PlayerViewController NewGameWithSupplies()
         {
             Run("click NewGameButton", "click YesButton", "wait 16");
-            for (var i = 0; i < 5; i++)
+            for (var i = 0; i < 7; i++)
             {
                 Run("click GetItemFromGroundButton", "wait 0.2");
             }
-            Assert.Equal("Bottled Water 1,CoffeePack 1,Wood 10,Stone 3,Cap 1,Toadstool 1,ZebraRugRecipe 1,-,-,-,-,-", Bag(Player.Inventory));
+            Assert.Equal("Bottled Water 1,CoffeePack 1,Wood 30,Stone 3,Cap 1,Toadstool 1,ZebraRugRecipe 1,Cloth 10,-,-,-,-", Bag(Player.Inventory));
             return Player;
         }
 
@@ -73,12 +73,14 @@ namespace Tests
             Assert.Equal(energy - 0.5f, player.Energy, 1);
             Assert.Equal(player.Hunger / 100, player.MainHud.HungerStateSprite.fillAmount, 2);
 
-            player.IsUnderWater = true;
-            Run("wait 22");
+            // Into the lake ahead (from 50 m), swimming at half speed under water there, then across it and ashore.
+            Run("press SprintButton", "wait 7", "release SprintButton", "wait 22");
+            Assert.InRange(player.transform.position.z, 53f, 54f);
+            Assert.True(player.IsUnderWater);
             Assert.Equal(0f, player.O2Level);
-            Assert.InRange(player.Health, 93f, 97f);
-            player.IsUnderWater = false;
-            Run("wait 10");
+            Assert.InRange(player.Health, 90f, 92f);
+            Run("press SprintButton", "wait 13", "release SprintButton", "wait 10");
+            Assert.False(player.IsUnderWater);
             Assert.Equal(100f, player.O2Level);
 
             player.Hunger = 80;
@@ -164,8 +166,8 @@ namespace Tests
         public void ItemsMoveSwapMergeSplitDropAndArePickedUp()
         {
             var player = NewGameWithSupplies();
-            var screen = Run("drag Slot_0 Slot_1", "drag Slot_2 Slot_7", "drag Slot_3 QuickSlot1", "drag QuickSlot0 Slot_3");
-            Assert.Equal("CoffeePack 1,Bottled Water 1,-,Bayonet 1,Cap 1,Toadstool 1,ZebraRugRecipe 1,Wood 10,-,-,-,-", Bag(player.Inventory));
+            var screen = Run("drag Slot_0 Slot_1", "drag Slot_2 Slot_8", "drag Slot_3 QuickSlot1", "drag QuickSlot0 Slot_3");
+            Assert.Equal("CoffeePack 1,Bottled Water 1,-,Bayonet 1,Cap 1,Toadstool 1,ZebraRugRecipe 1,Cloth 10,Wood 30,-,-,-", Bag(player.Inventory));
             Assert.Contains("QuickSlot1/Name: Stone", screen);
             Assert.DoesNotContain(screen, l => l.StartsWith("DraggableItem"));
 
@@ -178,20 +180,20 @@ namespace Tests
             var box = Run("click InventoryButton", "press UseButton", "release UseButton", "wait 0.2");
             Assert.Contains("Root/BoxTitle: Box", box);
             Assert.Contains("Root/InventoryTitle: Inventory", box);
-            var split = Run("drag InventoryPanel/Root/Slots/Slot_7 InventoryBoxPanel/Root/Slots/Slot_0",
+            var split = Run("drag InventoryPanel/Root/Slots/Slot_8 InventoryBoxPanel/Root/Slots/Slot_0",
                 "click MoveToInventoryPanel/Root/MinusButton", "click MoveToInventoryPanel/Root/MinusButton", "click MoveToInventoryPanel/Root/MinusButton");
-            Assert.Contains("Root/Amount: 7 / 10", split);
+            Assert.Contains("Root/Amount: 27 / 30", split);
             Run("click OkButton");
             var boxInventory = player.InventoryBoxPanel.Slots[0].Inventory;
-            Assert.Equal(3, player.Inventory.Slots[7].Amount);
-            Assert.Equal("Wood 7,-,-,-,-,-,-,-", Bag(boxInventory));
+            Assert.Equal(3, player.Inventory.Slots[8].Amount);
+            Assert.Equal("Wood 27,-,-,-,-,-,-,-", Bag(boxInventory));
 
-            Run("drag InventoryPanel/Root/Slots/Slot_7 InventoryBoxPanel/Root/Slots/Slot_0", "click OkButton");
-            Assert.Null(player.Inventory.Slots[7]);
-            Assert.Equal("Wood 10,-,-,-,-,-,-,-", Bag(boxInventory));
-            var back = Run("drag InventoryBoxPanel/Root/Slots/Slot_0 InventoryPanel/Root/Slots/Slot_8", "click MoveToInventoryPanel/Root/PlusButton", "click OkButton");
-            Assert.Equal("Wood 10", Bag(player.Inventory).Split(',')[8]);
-            Assert.Contains("Slot_8/Amount: 10", back);
+            Run("drag InventoryPanel/Root/Slots/Slot_8 InventoryBoxPanel/Root/Slots/Slot_0", "click OkButton");
+            Assert.Null(player.Inventory.Slots[8]);
+            Assert.Equal("Wood 30,-,-,-,-,-,-,-", Bag(boxInventory));
+            var back = Run("drag InventoryBoxPanel/Root/Slots/Slot_0 InventoryPanel/Root/Slots/Slot_9", "click MoveToInventoryPanel/Root/PlusButton", "click OkButton");
+            Assert.Equal("Wood 30", Bag(player.Inventory).Split(',')[9]);
+            Assert.Contains("Slot_9/Amount: 30", back);
         }
 
         [Fact]
@@ -241,7 +243,7 @@ namespace Tests
             Assert.DoesNotContain("CraftSlot/Name: Plank", tools);
             Run("click CraftSlot#1", "wait 9");
             Assert.Equal("Small Stone Hatchet", player.CurrentCraftItem);
-            Assert.Equal(8, player.Inventory.GetAmountResource(typeof(Assets.Scripts.Models.Items.Resource.WoodResource)));
+            Assert.Equal(28, player.Inventory.GetAmountResource(typeof(Assets.Scripts.Models.Items.Resource.WoodResource)));
             Assert.Equal(0, player.Inventory.GetAmountResource(typeof(Assets.Scripts.Models.Items.Resource.StoneResource)));
             Run("wait 1.5");
             Assert.Equal("Small Stone Hatchet", player.Inventory.Slots[3].Item.Name);
@@ -253,12 +255,12 @@ namespace Tests
 
             Run("click Resource", "click CraftSlot#1/PlusButton", "click CraftSlot#1", "wait 1");
             Assert.Equal("Wood Plank", player.CurrentCraftItem);
-            Assert.Equal(4, player.Inventory.GetAmountResource(typeof(Assets.Scripts.Models.Items.Resource.WoodResource)));
+            Assert.Equal(24, player.Inventory.GetAmountResource(typeof(Assets.Scripts.Models.Items.Resource.WoodResource)));
             Run("click CraftButton", "click OptionsButton", "click SaveButton", "click OptionsButton", "click ExitButton", "wait 1");
             Run("click ContinueGameButton", "wait 6", "wait 4");
             var loaded = Player;
             Assert.Equal(2, loaded.Inventory.Slots.Where(s => s != null && s.Item.Name == "Wood Plank").Sum(s => s.Amount));
-            Assert.Equal(4, loaded.Inventory.GetAmountResource(typeof(Assets.Scripts.Models.Items.Resource.WoodResource)));
+            Assert.Equal(24, loaded.Inventory.GetAmountResource(typeof(Assets.Scripts.Models.Items.Resource.WoodResource)));
             Assert.Equal(string.Empty, loaded.CurrentCraftItem);
             Assert.Contains("CraftSlot/Name: Zebra rug", Run("click CraftButton", "click Decor"));
         }

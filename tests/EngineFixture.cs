@@ -16,6 +16,7 @@ namespace Tests
         {
             Directory.CreateDirectory(DataDir);
             Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
+            Environment.SetEnvironmentVariable("GAME_ROOM_DIR", Path.Combine(DataDir, "room"));
             Engine.Reset();
             PlayerPrefs.Reload();
             Localization.Reload();

@@ -1,18 +1,15 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Text;
 using Assets.Scripts.Controllers;
 using Assets.Scripts.Controllers.CraftResources;
 using Assets.Scripts.Models;
-using Assets.Scripts.Models.MapConstructions;
 using Assets.Scripts.Models.MultiplayerWorld;
 using Assets.Scripts.Multiplayer;
-using Assets.Scripts.Multiplayer.JsonMessages;
-using Assets.Scripts.Multiplayer.JsonMessages.InternalData;
 using Assets.Scripts.UI.Environment;
-using GooglePlayGames;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -145,82 +142,66 @@ namespace Tests
             Assert.DoesNotContain("GalleryButton/Label: To the gallery", Run("wait 0.1"));
         }
 
-        // What the other player's game sends: a message object as JSON, after its kind.
-        private static byte[] Message(object message) =>
-            new[] { (byte)'J' }.Concat(Encoding.UTF8.GetBytes(fastJSON.JSON.Instance.ToJSON(message))).ToArray();
-
-        private static List<Dictionary<string, object>> Sent() =>
-            PlayGamesPlatform.Instance.RealTime.Sent.Where(m => m[0] == 'J')
-                .Select(m => (Dictionary<string, object>)fastJSON.JSON.Instance.Parse(Encoding.UTF8.GetString(m, 1, m.Length - 1)))
-                .ToList();
-
         [Fact]
-        public void InvitedPlayerTakesTheHostsWorldAndSendsWhatHeDoesAndALaterHostSendsOnlyItsOwnWorld()
+        public void TwoGamesPlayTogetherTheGuestTakingTheHostsWorldAndEachSeeingWhatTheOtherDropsAndPicksUp()
         {
-            // Taking an invitation makes this game the other player of a match.
-            var screen = Run(NewGame.Concat(new[] { "click MultiplayerButton", "click ShowInvitesButton" }));
-            Assert.DoesNotContain("ShowInvitesButton/Label: Invitations", screen);
-            Assert.Equal(MultiplayerMode.Slave, Player.GameManager.CurrentMultiplayerMode);
-            Assert.True(Player.LocalMultiplayerController.LocalMpGameWasStarted);
-
-            // The host's world: a stone, a tree and a stone foundation, the constructions last.
-            var room = PlayGamesPlatform.Instance.RealTime;
-            room.Join("host");
-            room.Receive("host", Message(new JM_CreateWorldItem { CurrentFreeId = 8, Items = new List<WorldItemCreateCommand>
+            // The other game, a second host with its own data folder in the same room: it drops its water, places a
+            // wooden foundation at the building site and invites from the HUD's Multiplayer panel.
+            var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Host.dll")) { RedirectStandardInput = true, RedirectStandardOutput = true };
+            start.Environment["GAME_DATA_DIR"] = Path.Combine(DataDir, "other");
+            using var other = Process.Start(start);
+            var output = new StringBuilder();
+            other.OutputDataReceived += (_, e) => { lock (output) output.AppendLine(e.Data); };
+            other.BeginOutputReadLine();
+            void Other(params string[] lines) => Array.ForEach(lines, other.StandardInput.WriteLine);
+            string Shown() { lock (output) return output.ToString(); }
+            // Both games play on until the condition holds, for some 30 seconds at most; the other game shows its screen.
+            void Until(Func<bool> condition, string mine = "wait 0.2")
             {
-                new WorldItemCreateCommand { ItemId = "Stone", ItemAmount = 4, GlobalItemId = 7, Durability = -1, PosX = -10, PosY = 0.25f, PosZ = -8.5f }
-            } }));
-            room.Receive("host", Message(new JM_CreateResourceSpawner { CurrentFreeId = 4, Items = new List<ResourceSpawnerCreateCommand>
+                for (var i = 0; i < 100 && !condition(); i++)
+                {
+                    Other("screen");
+                    Run(mine);
+                    System.Threading.Thread.Sleep(200);
+                }
+                Assert.True(condition());
+            }
+            try
             {
-                new ResourceSpawnerCreateCommand { GlobalItemId = 3, PrefabName = "ResourceWoods", ResourceType = (int)CraftResourceType.Wood, Amount = 5,
-                    MinMinedAmount = 1, MaxMinedAmount = 3, StepMining = true, SelfDestroyWhenEmpty = true, PosX = -10, PosZ = 10, RotY = 90 }
-            } }));
-            Assert.Null(Player.GetMultiplayerController());
-            room.Receive("host", Message(new JM_CreateConstructions { Constructions = new List<ConstructionSquareCreateCommand>
+                Other(NewGame.Concat(new[] { "click InventoryButton", "drag Slot_0 DropPlace", "click InventoryButton", "press SprintButton", "wait 15.65",
+                    "release SprintButton", "click GetItemFromGroundButton", "wait 0.1", "click GetItemFromGroundButton", "wait 0.1", "click GetItemFromGroundButton",
+                    "wait 0.1", "drag Slot_0 QuickSlot1", "click InventoryButton", "click QuickSlot1", "wait 1.1", "click AttackButton", "wait 1",
+                    "click MultiplayerButton", "click InviteButton" }).ToArray());
+
+                // This game takes the invitation once it is there, and gets the host's world.
+                Run(NewGame.Append("click MultiplayerButton"));
+                Until(() => Player.LocalMultiplayerController.LocalMpGameWasStarted, "click ShowInvitesButton");
+                Until(() => Player.GetMultiplayerController() != null);
+                Assert.Equal(MultiplayerMode.Slave, Player.GameManager.CurrentMultiplayerMode);
+                Assert.Contains(WorldObjectsPool.WorldItemsPool.Values, w => w && w.ItemType == "Bottled Water");
+                var spawners = WorldObjectsPool.ResourceSpawnersPool.Values.Where(s => s).ToList();
+                Assert.Contains(spawners, s => s.ResourceType == CraftResourceType.Wood);
+                Assert.Contains(spawners, s => s.ResourceType == CraftResourceType.Stone);
+                Assert.Equal(spawners.Count, Object.FindObjectsOfType<CraftResourceSpawner>().Length);
+                Assert.Equal("Wood Foundation", Player.GameManager.ConstructionManager.GetSquare(0, 128).ItemName);
+
+                // What one drops shows in the other's world, and what the host picks up goes from both.
+                Run("click InventoryButton", "drag Slot_1 DropPlace", "click InventoryButton");
+                Until(() => Shown().Contains("InfoLog/Text: Dropped: Coffee"));
+                Other("click InventoryButton", "drag Slot_3 DropPlace", "click InventoryButton");
+                Until(() => WorldObjectsPool.WorldItemsPool.Values.Any(w => w.ItemType == "Crowbar"));
+                Other("wait 1", "click GetItemFromGroundButton");
+                Until(() => WorldObjectsPool.WorldItemsPool.Values.All(w => w.ItemType != "Crowbar"));
+                Other("quit");
+                Assert.True(other.WaitForExit(10000));
+            }
+            finally
             {
-                new ConstructionSquareCreateCommand { PosX = -8, PosZ = -8, Height = 1, IslandName = "SmallIsland", ItemName = "Stone Foundation",
-                    StagesList = new List<Dictionary<string, string>>() }
-            } }));
-            Assert.NotNull(Player.GetMultiplayerController());
-
-            var stone = WorldObjectsPool.WorldItemsPool[7];
-            Assert.Equal(("Stone", 4), (stone.ItemType, stone.Amount));
-            var tree = WorldObjectsPool.ResourceSpawnersPool[3];
-            Assert.Equal((CraftResourceType.Wood, 5, new Vector3(-10, 0, 10)), (tree.ResourceType, tree.Amount, tree.transform.position));
-            Assert.Equal("Stone Foundation", Player.GameManager.ConstructionManager.GetSquare(-8, -8).ItemName);
-            Assert.Single(Object.FindObjectsOfType<ConstructionFoundationController>(), f => f.name.StartsWith("StoneFoundation"));
-
-            // The player picks up the host's stone by his feet and drops the water: both go to the host.
-            Player.transform.position = new Vector3(-10, 1, -10);
-            Run("wait 0.5", "click GetItemFromGroundButton", "click InventoryButton", "drag Slot_0 DropPlace", "click InventoryButton");
-            Assert.Equal(4, Player.Inventory.GetAmountResource(typeof(Assets.Scripts.Models.Items.Resource.StoneResource)));
-            var sent = Sent();
-            Assert.Contains(sent, m => (string)m["MessageType"] == "JM_RemoveWorldItem" && ((List<object>)m["ItemIds"]).Cast<long>().SequenceEqual(new[] { 7L }));
-            var drop = sent.Single(m => (string)m["MessageType"] == "JM_CreateWorldItem");
-            var dropped = (Dictionary<string, object>)((List<object>)drop["Items"]).Single();
-            Assert.Equal(("Bottled Water", 1L), ((string)dropped["ItemId"], (long)dropped["ItemAmount"]));
-            var water = Object.FindObjectsOfType<WorldItem>().Single(w => w.ItemType == "Bottled Water");
-
-            // The host takes the water and pulls the foundation down.
-            room.Receive("host", Message(new JM_RemoveWorldItem { ItemIds = new List<int> { water.GlobalId } }));
-            room.Receive("host", Message(new JM_DestroyConstructions { Constructions = new List<ConstructionSquareDestroyCommand>
-            {
-                new ConstructionSquareDestroyCommand { PosX = -8, PosZ = -8 }
-            } }));
-            Run("wait 0.1");
-            Assert.DoesNotContain(Object.FindObjectsOfType<WorldItem>(), w => w.ItemType == "Bottled Water");
-            Assert.Empty(Object.FindObjectsOfType<ConstructionFoundationController>());
-
-            // A new game from the menu invites: as the host it sends its world, this island's trees and rocks and
-            // nothing of the match before.
-            screen = Run(new[] { "click OptionsButton", "click ExitButton", "wait 1" }.Concat(NewGame).Concat(new[] { "click MultiplayerButton", "click InviteButton" }));
-            Assert.DoesNotContain("InviteButton/Label: Invite players", screen);
-            Assert.Equal(MultiplayerMode.Host, Player.GameManager.CurrentMultiplayerMode);
-            var world = Sent();
-            Assert.Equal(new[] { "JM_CreateWorldItem", "JM_CreateResourceSpawner", "JM_CreateConstructions" }, world.Select(m => (string)m["MessageType"]));
-            Assert.Empty((List<object>)world[0]["Items"]);
-            Assert.Equal(WorldObjectsPool.ResourceSpawnersPool.Values.Count(s => s != null), ((List<object>)world[1]["Items"]).Count);
-            Assert.Empty((List<object>)world[2]["Constructions"]);
+                if (!other.HasExited)
+                {
+                    other.Kill();
+                }
+            }
         }
 
         [Fact]

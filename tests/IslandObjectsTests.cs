@@ -527,12 +527,13 @@ namespace Tests
             if (mode == MultiplayerMode.Host)
             {
                 _player.LocalMultiplayerController.StartFriendsInvitation();
+                PlayGamesPlatform.Instance.RealTime.Join(other);
             }
             else
             {
+                PlayGamesPlatform.Instance.RealTime.Join(other);
                 _player.LocalMultiplayerController.AcceptFriendInvite();
             }
-            PlayGamesPlatform.Instance.RealTime.Join(other);
             Set(_player, "_initialized", true);
             Set(_player, "IsSleeping", true);
             _player.Energy = 0;
@@ -654,6 +655,7 @@ namespace Tests
             Assert.True(hud.MultiplayerPanel.IsShowing);
             Click(hud.MultiplayerPanel.InviteButton);
             Assert.Equal(MultiplayerMode.Host, _game.CurrentMultiplayerMode);
+            PlayGamesPlatform.Instance.RealTime.Join("friend");
             Assert.True(_player.LocalMultiplayerController.LocalMpGameWasStarted);
             Assert.False(hud.MultiplayerPanel.IsShowing);
             Run(0.05f);

@@ -2095,8 +2095,8 @@ namespace Assets.Scripts.Models
             }
             else if (GameManager.CurrentMultiplayerMode == MultiplayerMode.Slave)
             {
-
-
+                // The host's world takes the place of this island's own.
+                ClearWorldInfo();
             }
         }
 

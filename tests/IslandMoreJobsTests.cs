@@ -169,7 +169,7 @@ namespace Tests
             }
             try
             {
-                Other(NewGame.Concat(new[] { "click InventoryButton", "drag Slot_0 DropPlace", "click InventoryButton", "press SprintButton", "wait 15.65",
+                Other(NewGame.Concat(new[] { "click InventoryButton", "drag Slot_0 DropPlace", "click InventoryButton", "press SprintButton", "wait 21.95",
                     "release SprintButton", "click GetItemFromGroundButton", "wait 0.1", "click GetItemFromGroundButton", "wait 0.1", "click GetItemFromGroundButton",
                     "wait 0.1", "drag Slot_0 QuickSlot1", "click InventoryButton", "click QuickSlot1", "wait 1.1", "click AttackButton", "wait 1",
                     "click MultiplayerButton", "click InviteButton" }).ToArray());

@@ -1,6 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Assets.Scripts.Controllers.CraftResources;
 using Assets.Scripts.Models;
@@ -9,7 +7,6 @@ using Assets.Scripts.Models.Interactive;
 using Assets.Scripts.Models.Items.Resource;
 using Assets.Scripts.Models.Items.Weapon;
 using Assets.Scripts.Models.MapConstructions;
-using Host;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -19,34 +16,8 @@ namespace Tests
     // Gathering, combat, building and placing from the start, as a player goes: a new game, then a run along
     // the path ahead to the stations in the wilds past the lake (Scenes/Island/8-Wilds), where the HUD's buttons
     // do the rest.
-    public class GatheringCombatBuildingTests : EngineTest, IDisposable
+    public class GatheringCombatBuildingTests : HostTest
     {
-        private readonly GameHost _game = new GameHost(new StringWriter());
-        private readonly List<Exception> _exceptions = new List<Exception>();
-
-        public GatheringCombatBuildingTests()
-        {
-            Engine.ScriptException += _exceptions.Add;
-            _game.Start();
-        }
-
-        void IDisposable.Dispose()
-        {
-            Engine.ScriptException -= _exceptions.Add;
-            Dispose();
-        }
-
-        // Plays the lines; a script exception at any point fails the test.
-        private string[] Run(params string[] lines)
-        {
-            foreach (var line in lines)
-            {
-                _game.Execute(line);
-            }
-            Assert.True(_exceptions.Count == 0, string.Join("\n", _exceptions));
-            return _game.Screen();
-        }
-
         // A new game, then a run straight ahead for the seconds given (at 8 a second, 0.4 a frame; half that swimming
         // across the lake, from 50 to 100 m).
         private void StartAndRun(string seconds) => Run("click NewGameButton", "click YesButton", "wait 6", "press SprintButton", "wait " + seconds, "release SprintButton");
@@ -61,8 +32,6 @@ namespace Tests
 
         private void SaveAndContinue() =>
             Run("click OptionsButton", "click SaveButton", "click OptionsButton", "click ExitButton", "wait 1", "click ContinueGameButton", "wait 6");
-
-        private static PlayerViewController Player => GameObject.FindWithTag("Player").GetComponent<PlayerViewController>();
 
         private static T Find<T>(string name) where T : Component => Object.FindObjectsOfType<T>().Single(c => c.name == name);
 

@@ -1,18 +1,42 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
+using Assets.Scripts.Models;
 using Host;
 using UnityEngine;
 using Xunit;
 
 namespace Tests
 {
-    // Runs the game from its start, as a player does: typed lines in, the screen's labels out.
-    public class HostTests : EngineTest
+    // Runs the game from its start, as a player does: typed lines in, the screen's labels out. A script exception or
+    // a tap on nothing shown fails the test; what the game logs is kept.
+    public abstract class HostTest : EngineTest
     {
         protected readonly StringWriter Output = new StringWriter();
-        protected readonly GameHost Game;
+        protected readonly List<Exception> Exceptions = new List<Exception>();
+        protected readonly List<string> Logged = new List<string>();
+        protected GameHost Game;
 
-        public HostTests()
+        protected HostTest()
         {
+            Engine.ScriptException += Exceptions.Add;
+            Application.logMessageReceived += OnLog;
+            StartGame();
+        }
+
+        public override void Dispose()
+        {
+            Engine.ScriptException -= Exceptions.Add;
+            Application.logMessageReceived -= OnLog;
+            base.Dispose();
+        }
+
+        private void OnLog(string text, string stack, LogType type) => Logged.Add(text);
+
+        // A fresh start of the game on the same data folder.
+        protected void StartGame()
+        {
+            PlayerPrefs.Reload();
             Game = new GameHost(Output);
             Game.Start();
         }
@@ -23,18 +47,11 @@ namespace Tests
             {
                 Game.Execute(line);
             }
+            Assert.True(Exceptions.Count == 0, string.Join("\n", Exceptions));
+            Assert.DoesNotContain("nothing shown is called", Output.ToString());
             return Game.Screen();
         }
 
-        [Fact]
-        public void BootShowsTheMainMenuButtons()
-        {
-            var screen = Game.Screen();
-            Assert.Contains("NewGameButton/Label: New game", screen);
-            Assert.Contains("ContinueGameButton/Label: Continue", screen);
-            Assert.Contains("ExitButton/Label: Exit", screen);
-            Assert.Equal("English", Localization.language);
-            Assert.Equal(QualitySettings.GetQualityLevel(), PlayerPrefs.GetInt("VideoQualityLevel"));
-        }
+        protected static PlayerViewController Player => GameObject.FindWithTag("Player").GetComponent<PlayerViewController>();
     }
 }

@@ -11,7 +11,6 @@ using Assets.Scripts.Models.Interactive;
 using Assets.Scripts.Models.MultiplayerWorld;
 using Assets.Scripts.Multiplayer;
 using Assets.Scripts.UI.Environment;
-using Host;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -20,12 +19,8 @@ namespace Tests
 {
     // The island's other jobs, played from the start with typed lines: pets, diary and help, photos, multiplayer,
     // the island's objects, the pause menu and the log viewer.
-    public class IslandMoreJobsTests : EngineTest, IDisposable
+    public class IslandMoreJobsTests : HostTest
     {
-        private readonly StringWriter _output = new StringWriter();
-        private readonly GameHost _game;
-        private readonly List<Exception> _exceptions = new List<Exception>();
-
         // A new game, the player on the island at its start.
         private static readonly string[] NewGame = { "click NewGameButton", "click YesButton", "wait 6" };
 
@@ -35,34 +30,7 @@ namespace Tests
         // A tap on the HUD's Use button: pressed for a frame and let go.
         private static readonly string[] Use = { "press UseButton", "release UseButton", "wait 0.2" };
 
-        public IslandMoreJobsTests()
-        {
-            Engine.ScriptException += _exceptions.Add;
-            _game = new GameHost(_output);
-            _game.Start();
-        }
-
-        void IDisposable.Dispose()
-        {
-            Engine.ScriptException -= _exceptions.Add;
-            Dispose();
-        }
-
-        // Plays the lines; a script exception at any point, or a tap on nothing shown, fails the test.
-        private string[] Run(params string[] lines)
-        {
-            foreach (var line in lines)
-            {
-                _game.Execute(line);
-            }
-            Assert.Empty(_exceptions);
-            Assert.DoesNotContain("nothing shown is called", _output.ToString());
-            return _game.Screen();
-        }
-
-        private string[] Run(params IEnumerable<string>[] parts) => Run(parts.SelectMany(p => p).ToArray());
-
-        private static PlayerViewController Player => GameObject.FindWithTag("Player").GetComponent<PlayerViewController>();
+        private string[] Run(params IEnumerable<string>[] parts) => base.Run(parts.SelectMany(p => p).ToArray());
 
         // Puts the player two metres before one of the island's objects, facing it, as walking up to it does (they
         // stand along the beach ahead of where the boat lands, the path ahead of the start being the other jobs').
@@ -339,7 +307,7 @@ namespace Tests
 
             Assert.Same(reporter, Object.FindObjectsOfType<Reporter>().Single());
             Run("log");
-            var log = _output.ToString().Split(Environment.NewLine);
+            var log = Output.ToString().Split(Environment.NewLine);
             var shown = log.SkipWhile(l => !l.StartsWith("Log viewer (")).Skip(1).ToArray();
             Assert.Contains("[Log] Analytics: screen GameStart", shown);
             Assert.Equal(2, shown.Count(l => l == "[Log] Analytics: session started"));

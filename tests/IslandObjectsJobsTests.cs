@@ -1,16 +1,12 @@
 using System;
-using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Assets.Scripts.Models;
 using Assets.Scripts.Models.Animals;
 using Assets.Scripts.Models.Interactive;
-using Assets.Scripts.Models.Items;
 using Assets.Scripts.Models.Items.Food;
 using Assets.Scripts.Models.Items.Resource;
 using Assets.Scripts.Models.MapConstructions;
 using Assets.Scripts.Multiplayer.JsonMessages;
-using Host;
 using MySql.Data.MySqlClient;
 using UnityEngine;
 using Xunit;
@@ -20,41 +16,8 @@ namespace Tests
 {
     // The island's objects from a new game, as a player goes: the camp's supplies beside the path ahead
     // (host/Scenes/Island/8-Camp), put down from a quick slot and used with the HUD's Use button.
-    public class IslandObjectsJobsTests : EngineTest, IDisposable
+    public class IslandObjectsJobsTests : HostTest
     {
-        private readonly GameHost _game = new GameHost(new StringWriter());
-        private readonly List<Exception> _exceptions = new List<Exception>();
-        private readonly List<string> _log = new List<string>();
-
-        public IslandObjectsJobsTests()
-        {
-            Engine.ScriptException += _exceptions.Add;
-            Application.logMessageReceived += OnLog;
-            _game.Start();
-        }
-
-        void IDisposable.Dispose()
-        {
-            Engine.ScriptException -= _exceptions.Add;
-            Application.logMessageReceived -= OnLog;
-            Dispose();
-        }
-
-        private void OnLog(string text, string stack, LogType type) => _log.Add(text);
-
-        // Plays the lines; a script exception at any point fails the test.
-        private string[] Run(params string[] lines)
-        {
-            foreach (var line in lines)
-            {
-                _game.Execute(line);
-            }
-            Assert.Empty(_exceptions);
-            return _game.Screen();
-        }
-
-        private static PlayerViewController Player => GameObject.FindWithTag("Player").GetComponent<PlayerViewController>();
-
         // A new game, past the first run's inventory hint (it opens the bag 15 s in), with the bag closed.
         private void NewGame()
         {
@@ -210,8 +173,8 @@ namespace Tests
             Assert.Equal(2, Amount<BottledWater>(Player.Inventory));
             Run("click DollarsCategory", "click DollarsItem500/BuyButton", "click HelpButton0", "click CloseButton");
             Assert.Equal(2, Amount<BottledWater>(Player.Inventory));
-            Assert.Contains("Purchase failed: buy_0, PaymentDeclined", _log);
-            Assert.Contains("Purchase failed: help_0, PaymentDeclined", _log);
+            Assert.Contains("Purchase failed: buy_0, PaymentDeclined", Logged);
+            Assert.Contains("Purchase failed: help_0, PaymentDeclined", Logged);
 
             Run("click ChestsButton", "click OpenChestButton");
             Run(Enumerable.Repeat("click AdsButton", 17).Concat(new[] { "click CloseButton" }).ToArray());
@@ -222,12 +185,12 @@ namespace Tests
             Assert.True(Player.Inventory.Slots.Count(s => s != null) > before);
 
             Run("click CancelButton", "click StarterPackButton", "click BuyButton");
-            Assert.Contains("Purchase failed: starter_pack, PaymentDeclined", _log);
+            Assert.Contains("Purchase failed: starter_pack, PaymentDeclined", Logged);
             Assert.Equal(0, PlayerPrefs.GetInt("starter_pack", 0));
             Run("click CancelButton");
             Run(Walk(5.1f));
             Assert.Contains("SacrificeButton/Label: Make a sacrifice", Run(Use.Concat(new[] { "wait 0.1", "click SacrificeButton" }).ToArray()));
-            Assert.Contains("Purchase failed: sacrifice_innos, PaymentDeclined", _log);
+            Assert.Contains("Purchase failed: sacrifice_innos, PaymentDeclined", Logged);
             Assert.Equal(10, PlayerCaps.GetCaps());
         }
 

@@ -1,8 +1,4 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using Assets.Scripts.Controllers;
 using Assets.Scripts.Controllers.CraftResources;
 using Assets.Scripts.Models;
 using Assets.Scripts.UI.Craft;
@@ -14,36 +10,8 @@ using Object = UnityEngine.Object;
 namespace Tests
 {
     // The island's start from the menu, as a player goes: a new game, then a save and Continue.
-    public class IslandStartTests : EngineTest, IDisposable
+    public class IslandStartTests : HostTest
     {
-        private readonly GameHost _game = new GameHost(new StringWriter());
-        private readonly List<Exception> _exceptions = new List<Exception>();
-
-        public IslandStartTests()
-        {
-            Engine.ScriptException += _exceptions.Add;
-            _game.Start();
-        }
-
-        void IDisposable.Dispose()
-        {
-            Engine.ScriptException -= _exceptions.Add;
-            Dispose();
-        }
-
-        // Plays the lines; a script exception at any point of the start fails the test.
-        private string[] Run(params string[] lines)
-        {
-            foreach (var line in lines)
-            {
-                _game.Execute(line);
-            }
-            Assert.Empty(_exceptions);
-            return _game.Screen();
-        }
-
-        private static PlayerViewController Player => GameObject.FindWithTag("Player").GetComponent<PlayerViewController>();
-
         [Fact]
         public void NewGameLoadsTheIslandWithStarterItemsHudPanelsAndWorld()
         {

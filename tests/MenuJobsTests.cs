@@ -12,48 +12,20 @@ using Object = UnityEngine.Object;
 namespace Tests
 {
     // The main menu's jobs, run from the start with typed lines as a player does.
-    public class MenuJobsTests : EngineTest
+    public class MenuJobsTests : HostTest
     {
-        private readonly StringWriter _output = new StringWriter();
-        private readonly List<string> _log = new List<string>();
-        private readonly List<Exception> _errors = new List<Exception>();
-        private GameHost _game;
-
-        public MenuJobsTests()
-        {
-            Application.logMessageReceived += OnLog;
-            Engine.ScriptException += _errors.Add;
-            StartGame();
-        }
-
-        public override void Dispose()
-        {
-            Application.logMessageReceived -= OnLog;
-            Engine.ScriptException -= _errors.Add;
-            base.Dispose();
-        }
-
-        private void OnLog(string text, string stack, LogType type) => _log.Add(text);
-
-        // A fresh start of the game on the same data folder.
-        private void StartGame()
-        {
-            PlayerPrefs.Reload();
-            _game = new GameHost(_output);
-            _game.Start();
-        }
-
-        private string[] Run(params string[] lines)
-        {
-            foreach (var line in lines)
-            {
-                _game.Execute(line);
-            }
-            Assert.Empty(_errors);
-            return _game.Screen();
-        }
-
         private static GameManager GameManager => Object.FindObjectOfType<GameManager>();
+
+        [Fact]
+        public void BootShowsTheMainMenuButtons()
+        {
+            var screen = Game.Screen();
+            Assert.Contains("NewGameButton/Label: New game", screen);
+            Assert.Contains("ContinueGameButton/Label: Continue", screen);
+            Assert.Contains("ExitButton/Label: Exit", screen);
+            Assert.Equal("English", Localization.language);
+            Assert.Equal(QualitySettings.GetQualityLevel(), PlayerPrefs.GetInt("VideoQualityLevel"));
+        }
 
         [Fact]
         public void NewGameAfterTheWarningClearsTheProgressAndLoadsSmallIsland()
@@ -92,7 +64,7 @@ namespace Tests
             PlayerPrefs.SetInt("VideoQualityLevel", 3);
             PlayerPrefs.SetInt("PlayerSaveId", 4242);
             Run("click OptionsButton", "wait 0.1");
-            Assert.Contains("SettingsScrollBar/AmountLabel: 3 / 5", _game.Screen());
+            Assert.Contains("SettingsScrollBar/AmountLabel: 3 / 5", Game.Screen());
 
             Run("click SettingsScrollBar#1/LowerButton", "click SettingsScrollBar#2/LowerButton",
                 "click AudioCatButton", "click SettingsScrollBar#1/LowerButton",
@@ -116,7 +88,7 @@ namespace Tests
             var audio = Run("click AudioCatButton", "wait 0.1");
             Assert.Contains("SettingsScrollBar/AmountLabel: 98 / 100", audio);
             Run("click OtherCatButton");
-            Assert.False(_game.Find("ZombieHunterObject/CheckBox").GetComponent<UISprite>().enabled);
+            Assert.False(Game.Find("ZombieHunterObject/CheckBox").GetComponent<UISprite>().enabled);
 
             Run("click LoadFromServerButton");
             Assert.Equal("SmallIsland", Application.loadedLevelName);
@@ -129,10 +101,10 @@ namespace Tests
             Assert.Contains("NewGameButton/Label: Новая игра", Run("click LanguageButton"));
 
             StartGame();
-            Assert.Contains("NewGameButton/Label: Новая игра", _game.Screen());
-            Assert.Equal("Flag_Russia", _game.Find("LanguageButton").GetComponent<UISprite>().spriteName);
+            Assert.Contains("NewGameButton/Label: Новая игра", Game.Screen());
+            Assert.Equal("Flag_Russia", Game.Find("LanguageButton").GetComponent<UISprite>().spriteName);
             Assert.Contains("NewGameButton/Label: Nuova partita", Run("click LanguageButton"));
-            Assert.Equal("Flag_Italy", _game.Find("LanguageButton").GetComponent<UISprite>().spriteName);
+            Assert.Equal("Flag_Italy", Game.Find("LanguageButton").GetComponent<UISprite>().spriteName);
 
             // Each language's About text, then on to the next: German, French, Spanish, Turkish and back to English.
             var abouts = new[] { "Un gioco di", "Ein Überlebensspiel:", "Un jeu de survie", "Un juego de", "Bir hayatta kalma" };
@@ -170,7 +142,7 @@ namespace Tests
             Assert.DoesNotContain("MainCategory/Label: Main", shop);
 
             shop = Run("click DollarsItem12000/BuyButton");
-            Assert.Contains("Purchase failed: buy_4, PaymentDeclined", _log);
+            Assert.Contains("Purchase failed: buy_4, PaymentDeclined", Logged);
             Assert.Equal(0, PlayerCaps.GetCaps());
             Assert.Contains("IngameShopPanel/CurrentBalance: 0", shop);
             Assert.DoesNotContain("IngameShopPanel/CurrentBalance: 0", Run("click CloseButton"));
@@ -184,8 +156,8 @@ namespace Tests
 
             StartGame();
             Run("click AchievementsButton", "click LeaderboardButton");
-            Assert.Contains("Achievement YOUR_LUMBERJACK_ACHIEVEMENT_ID: 3 steps, 0%", _log);
-            Assert.Contains("Leaderboard YOUR_AMOUNT_FELLED_TREES_LEADERBOARD_ID: 12", _log);
+            Assert.Contains("Achievement YOUR_LUMBERJACK_ACHIEVEMENT_ID: 3 steps, 0%", Logged);
+            Assert.Contains("Leaderboard YOUR_AMOUNT_FELLED_TREES_LEADERBOARD_ID: 12", Logged);
         }
 
         [Fact]
@@ -240,7 +212,7 @@ namespace Tests
         public void ExitStopsTheGame()
         {
             Run("click ExitButton");
-            Assert.True(_game.Finished);
+            Assert.True(Game.Finished);
             Assert.True(File.Exists(Path.Combine(DataDir, "prefs.json")));
         }
     }

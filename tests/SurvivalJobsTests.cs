@@ -1,13 +1,8 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Assets.Scripts.Controllers;
 using Assets.Scripts.Controllers.World;
 using Assets.Scripts.Models;
 using Assets.Scripts.Models.Enemies;
-using Assets.Scripts.UI.Craft;
-using Host;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -15,37 +10,8 @@ using Object = UnityEngine.Object;
 namespace Tests
 {
     // The island's survival jobs (14-18) played from a new game through the host, as a player goes.
-    public class SurvivalJobsTests : EngineTest, IDisposable
+    public class SurvivalJobsTests : HostTest
     {
-        private readonly GameHost _game = new GameHost(new StringWriter());
-        private readonly List<Exception> _exceptions = new List<Exception>();
-
-        public SurvivalJobsTests()
-        {
-            Engine.ScriptException += _exceptions.Add;
-            UnityEngine.Random.InitState(1);
-            _game.Start();
-        }
-
-        void IDisposable.Dispose()
-        {
-            Engine.ScriptException -= _exceptions.Add;
-            Dispose();
-        }
-
-        // Plays the lines; a script exception fails the test.
-        private string[] Run(params string[] lines)
-        {
-            foreach (var line in lines)
-            {
-                _game.Execute(line);
-            }
-            Assert.Empty(_exceptions);
-            return _game.Screen();
-        }
-
-        private static PlayerViewController Player => GameObject.FindWithTag("Player").GetComponent<PlayerViewController>();
-
         private static string Bag(InventoryBase inventory) =>
             string.Join(",", inventory.Slots.Select(s => s == null ? "-" : s.Item.Name + " " + s.Amount));
 

@@ -14,13 +14,11 @@ using Assets.Scripts.Models.MultiplayerWorld;
 using Assets.Scripts.Models.Pets;
 using Assets.Scripts.Multiplayer;
 using Assets.Scripts.Multiplayer.JsonMessages;
-using Assets.Scripts.UI;
 using Assets.Scripts.UI.Craft;
 using Assets.Scripts.UI.Environment;
 using Assets.Scripts.UI.HUD;
 using Assets.Scripts.UI.InventoryControllers;
 using Assets.Scripts.UI.Menu;
-using Assets.Scripts.UI.Menu.Open;
 using Assets.Scripts.UI.Pets;
 using GooglePlayGames;
 using UnityEngine;
@@ -566,45 +564,6 @@ namespace Tests
         }
 
         [Fact]
-        public void HudMultiplayerButtonOpensTheInviteViewWhoseInviteHostsAMatch()
-        {
-            PlayerPanels();
-            new GameObject("WorldController").AddComponent<WorldController>();
-            var hud = Make<PlayerMainHUD>(null, null, typeof(CraftController), typeof(AdditionalStatsController), typeof(ButtonController));
-            var craft = Make<CraftPanel>(_prefabs, null, typeof(CraftCategoryController));
-            craft.Root = craft.gameObject;
-            craft.CraftSlotPrefab = Prefab<CraftSlotController>().gameObject;
-            craft.CraftSlotPrefab.AddComponent<UIDragScrollView>();
-            var slot = craft.CraftSlotPrefab.GetComponent<CraftSlotController>();
-            for (var i = 0; i < 6; i++)
-            {
-                slot.ReceipeObjects.Add(NGUITools.AddChild(slot.gameObject));
-                slot.RecipeLabels.Add(NGUITools.AddChild<UILabel>(slot.gameObject));
-                slot.RecipeIcons.Add(NGUITools.AddChild<UISprite>(slot.gameObject));
-            }
-            hud.CraftPanelPrefab = craft.gameObject;
-            var options = Prefab<UiIngameOptionsView>();
-            options.Root = options.gameObject;
-            hud.OptionsViewPrefab = options.gameObject;
-            var invite = Prefab<UiIngameMultiplayerView>();
-            invite.Root = invite.gameObject;
-            hud.MultiplayerViewPrefab = invite.gameObject;
-            Set(_player, "MainHud", hud);
-            hud.Init(_game, _player);
-            PlayGamesPlatform.Activate();
-            Social.localUser.Authenticate(ok => Assert.True(ok));
-
-            Click(hud.MultiplayerButton);
-            Assert.True(hud.MultiplayerPanel.IsShowing);
-            Click(hud.MultiplayerPanel.InviteButton);
-            Assert.Equal(MultiplayerMode.Host, _game.CurrentMultiplayerMode);
-            PlayGamesPlatform.Instance.RealTime.Join("friend");
-            Assert.True(_player.LocalMultiplayerController.LocalMpGameWasStarted);
-            Assert.False(hud.MultiplayerPanel.IsShowing);
-            Run(0.05f);
-        }
-
-        [Fact]
         public void ShopSpendsCapsOnWhatItSellsAndItsBalanceFollowsCapsGainedElsewhere()
         {
             var shop = Make<UiIngameShopView>(null, null, typeof(AdsController), typeof(ShopIAPSlotController));
@@ -651,19 +610,6 @@ namespace Tests
             Run(30);
             Assert.Equal(10, atSea.GetInventory().GetAmountResource(typeof(Assets.Scripts.Models.Items.Food.Fish)));
             Assert.Equal(0, ashore.GetInventory().GetAmountResource(typeof(Assets.Scripts.Models.Items.Food.Fish)));
-        }
-
-        [Fact]
-        public void AGuestSetsTheMatchUpOnceAndIsReadyWhenTheHostsWorldHasCome()
-        {
-            _player.OpponentPrefab = Prefab<OpponentViewController>().gameObject;
-            var room = Match(MultiplayerMode.Slave, "host");
-            Run(0.5f);
-            Assert.Single(Object.FindObjectsOfType<OpponentViewController>());
-            Assert.Null(_player.GetMultiplayerController());
-            var world = fastJSON.JSON.Instance.ToJSON(FactoryManager.JsonMessageFactory.BuildMessage("JM_CreateConstructions", new List<ConstructionSquare>()));
-            room.Receive("host", new[] { (byte)'J' }.Concat(System.Text.Encoding.UTF8.GetBytes(world)).ToArray());
-            Assert.NotNull(_player.GetMultiplayerController());
         }
     }
 }

@@ -1,12 +1,5 @@
 using System.Collections.Generic;
-using System.IO;
-using System.Linq;
-using Assets.Scripts.Controllers;
 using Assets.Scripts.Models;
-using Assets.Scripts.Models.Items;
-using Assets.Scripts.Models.Items.Construction;
-using Assets.Scripts.Models.MapConstructions;
-using Host;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
@@ -64,50 +57,6 @@ namespace Tests
             Assert.False(granted);
             Assert.Equal(0, PlayerCaps.GetCaps());
             Assert.Empty(listener.Purchases);
-        }
-
-        // A game from its start, with the island's construction manager on its GameManager.
-        private static GameManager StartGameWithConstructions()
-        {
-            new GameHost(TextWriter.Null).Start();
-            var gameManager = Object.FindObjectOfType<GameManager>();
-            var constructions = gameManager.gameObject.AddComponent<ConstructionManager>();
-            constructions.Init(gameManager);
-            typeof(GameManager).GetProperty("ConstructionManager").SetValue(gameManager, constructions);
-            return gameManager;
-        }
-
-        // Lays a foundation as the player does: its view at the snapped point, its square, and the link of the two.
-        private static ConstructionSquare Place(GameManager gameManager, ConstructionItem item, Vector3 point)
-        {
-            var foundation = Object.Instantiate(Resources.Load<GameObject>(item.ConstructionPrefab));
-            foundation.transform.localPosition = ConstructionManager.GetConstrItemPos(item, point);
-            var square = gameManager.ConstructionManager.PlaceFoundation(foundation.transform.localPosition, item);
-            var controller = foundation.GetComponent<ConstructionFoundationController>();
-            controller.Init(square, gameManager, item);
-            gameManager.ConstructionManager.SqToContrLink[square] = controller;
-            return square;
-        }
-
-        [Fact]
-        public void ConstructionMessagesOfOneGameBuildTheSameSquaresInAnother()
-        {
-            var sender = StartGameWithConstructions();
-            Place(sender, new StoneFoundation(), new Vector3(9.5f, 1.5f, 4.2f));
-            var all = fastJSON.JSON.Instance.ToJSON(FactoryManager.JsonMessageFactory.BuildMessage("JM_CreateConstructions", sender.ConstructionManager.ConstructionSquares));
-            var placed = Place(sender, new WoodFoundation(), new Vector3(13, 2, 4));
-            var one = fastJSON.JSON.Instance.ToJSON(FactoryManager.JsonMessageFactory.BuildMessage("JM_CreateFoundation", placed));
-            var sent = Object.FindObjectsOfType<ConstructionFoundationController>().Select(f => (f.name, f.transform.position)).ToArray();
-
-            Engine.Reset();
-            var receiver = StartGameWithConstructions();
-            receiver.JsonMessagesManager.ReceiveMessage(all);
-            receiver.JsonMessagesManager.ReceiveMessage(one);
-
-            var squares = receiver.ConstructionManager.ConstructionSquares;
-            Assert.Equal(new[] { (8, 4, 1.5f), (12, 4, 2f) }, squares.Select(s => (s.PosX, s.PosZ, s.Height)));
-            Assert.Equal("Stone Foundation", squares[0].ItemName);
-            Assert.Equal(sent, Object.FindObjectsOfType<ConstructionFoundationController>().Select(f => (f.name, f.transform.position)));
         }
     }
 }

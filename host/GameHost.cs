@@ -64,10 +64,10 @@ namespace Host
                     }
                     break;
                 case "wait":
-                    float seconds;
-                    if (parts.Length == 2 && float.TryParse(parts[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds))
+                    var seconds = Numbers(parts);
+                    if (seconds.Length == 1 && !float.IsNaN(seconds[0]))
                     {
-                        Engine.Run(seconds);
+                        Engine.Run(seconds[0]);
                     }
                     else
                     {
@@ -114,7 +114,7 @@ namespace Host
         // there for SECONDS, then lifted; a frame for each of its Input.touches.
         private void Swipe(string[] parts)
         {
-            var n = parts.Skip(1).Select(p => float.TryParse(p, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var v) ? v : float.NaN).ToArray();
+            var n = Numbers(parts);
             if (n.Length != 5 || n.Any(float.IsNaN))
             {
                 _out.WriteLine("usage: swipe X1 Y1 X2 Y2 SECONDS");
@@ -131,6 +131,10 @@ namespace Host
             Finger(TouchPhase.Ended, to, Vector2.zero);
             Input.touches = new Touch[0];
         }
+
+        // The numbers after the command word; one that doesn't read as a number is NaN.
+        private static float[] Numbers(string[] parts) =>
+            parts.Skip(1).Select(p => float.TryParse(p, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var v) ? v : float.NaN).ToArray();
 
         private static void Finger(TouchPhase phase, Vector2 at, Vector2 delta)
         {

@@ -161,6 +161,11 @@ namespace Tests
                 Until(() => WorldObjectsPool.WorldItemsPool.Values.Any(w => w.ItemType == "Crowbar"));
                 Other("wait 1", "click GetItemFromGroundButton");
                 Until(() => WorldObjectsPool.WorldItemsPool.Values.All(w => w.ItemType != "Crowbar"));
+
+                // The host's foundation, rebuilt here, takes the bayonet's blow at the building site (its top is above
+                // the eyes: the swing goes in a jump).
+                Run("press SprintButton", "wait 21.95", "release SprintButton", "click QuickSlot0", "wait 1", "click JumpButton");
+                Assert.Contains("InfoLog/Text: Damaged (485/500)", Run("click AttackButton", "wait 1"));
                 Other("quit");
                 Assert.True(other.WaitForExit(10000));
             }

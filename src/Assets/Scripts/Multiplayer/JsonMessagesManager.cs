@@ -48,6 +48,7 @@ namespace Assets.Scripts.Multiplayer
 			else if (message is JM_CreateConstructions)
 			{
 				_gameManager.ConstructionManager.RebuildMapConstructions((JM_CreateConstructions)message);
+				_gameManager.Player.EnableConstructionMode(_gameManager.Player.IsConstructionMode);
 				// The host's world arrives in three messages, the constructions last.
 				if (_gameManager.CurrentMultiplayerMode == MultiplayerMode.Slave)
 				{

@@ -3,6 +3,7 @@ using Assets.Scripts.Controllers;
 using Assets.Scripts.Controllers.World;
 using Assets.Scripts.Models;
 using Assets.Scripts.Models.Enemies;
+using Assets.Scripts.Models.MultiplayerWorld;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -81,6 +82,7 @@ namespace Tests
             Assert.False(Player.IsDead);
             Assert.InRange(Player.Hunger, 79f, 80f);
             Assert.Equal(health, Player.Health);
+            Assert.Single(GameObject.FindWithTag("GameManager").GetComponents<WorldObjectsCreator>());
         }
 
         [Fact]
@@ -136,6 +138,23 @@ namespace Tests
             Assert.Equal("CoffeePack 1,Bottled Water 1,-,Bayonet 1,Cap 1,Toadstool 1,ZebraRugRecipe 1,Cloth 10,Wood 30,-,-,-", Bag(player.Inventory));
             Assert.Contains("QuickSlot1/Name: Stone", screen);
             Assert.DoesNotContain(screen, l => l.StartsWith("DraggableItem"));
+            // A slot emptied while its item is dragged still ends the drag, icon and all.
+            var slot = player.InventoryPanel.Slots[0];
+            var held = slot.Item;
+            UICamera.Notify(slot.gameObject, "OnDragStart", null);
+            slot.Item = null;
+            UICamera.Notify(slot.gameObject, "OnDragEnd", null);
+            Assert.DoesNotContain(Run("wait 0.1"), l => l.StartsWith("DraggableItem"));
+            slot.Item = held;
+            // A worn torch swapped with wood leaves no durability bar on the wood's slot.
+            player.Inventory.Slots[9] = ItemHolderFactory.GetItem("Torch", 1, 50);
+            player.Inventory.NeedsRefresh = true;
+            Run("wait 0.1", "drag Slot_9 Slot_8");
+            Assert.False(player.InventoryPanel.Slots[9].DurabilityObject.activeSelf);
+            Assert.Equal(0.25f, player.InventoryPanel.Slots[8].DurabilityProgress.fillAmount);
+            Run("drag Slot_8 Slot_9");
+            player.Inventory.Slots[9] = null;
+            player.Inventory.NeedsRefresh = true;
 
             Run("drag Slot_5 DropPlace", "wait 1");
             Assert.Null(player.Inventory.Slots[5]);

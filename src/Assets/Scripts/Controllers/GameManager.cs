@@ -288,6 +288,10 @@ namespace Assets.Scripts.Controllers
 			ConstructionManager constructionManager = gameObject.GetComponent<ConstructionManager>();
 			if (constructionManager != null)
 				Destroy(constructionManager);
+
+			WorldObjectsCreator worldObjectsCreator = gameObject.GetComponent<WorldObjectsCreator>();
+			if (worldObjectsCreator != null)
+				Destroy(worldObjectsCreator);
 		}
 
 		/// <summary>

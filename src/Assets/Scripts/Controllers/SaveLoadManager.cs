@@ -25,7 +25,7 @@ namespace Assets.Scripts.Controllers
 
         private void InitPets(PlayerSaveItemModel saveModel)
         {
-            _gameManager.Player.PetsManager.Init(_gameManager, saveModel.PetsModel);
+            _gameManager.Player.PetsManager.Init(_gameManager, saveModel != null ? saveModel.PetsModel : null);
         }
 
         public BackpackType GetBackpackType(bool fromServer = false)

@@ -105,17 +105,17 @@ namespace Assets.Scripts.Models
 
         public static void IncrementBeginnerHunter(int amount = 1)
         {
-            Increment(BeginnerHinter);
+            Increment(BeginnerHinter, amount);
         }
 
         public static void IncrementHunter(int amount = 1)
         {
-            Increment(Hunter);
+            Increment(Hunter, amount);
         }
 
         public static void IncrementProfessionalHunter(int amount = 1)
         {
-            Increment(ProfessionalHunter);
+            Increment(ProfessionalHunter, amount);
         }
 
         public static void IncrementWorkman(int amount = 1)

@@ -552,9 +552,7 @@ namespace Assets.Scripts.Models {
 					itemHolder = new ItemHolder(new Meds(), amount);
 					break;
 				case "Torch":
-					// Torch always gets -1 whatever currentDurability was passed in. A durability
-					// value supplied for a torch is therefore dropped on this path.
-					itemHolder = new ItemHolder(new TorchItem(-1), amount);
+					itemHolder = new ItemHolder(new TorchItem(currentDurability), amount);
 					break;
 				case "Raft":
 					itemHolder = new ItemHolder(new RaftItem(),amount);

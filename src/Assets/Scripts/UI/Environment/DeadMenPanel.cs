@@ -54,8 +54,10 @@ namespace Assets.Scripts.UI.Environment {
 		}
 
 		public override void Hide() {
-			// Stops the fade so it does not keep running after the panel is hidden.
+			// Stops the fade so it does not keep running after the panel is hidden, and hides its
+			// label, which the fade would have hidden at its end.
 			StopAllCoroutines();
+			NothingLabel.enabled = false;
 			base.Hide();
 		}
 	}

@@ -170,7 +170,7 @@ namespace Assets.Scripts.UI.InventoryControllers
 
         private void OnDragEnd()
         {
-            if (Item == null) return;
+            if (_dragObject == null) return;
 
             Destroy(_dragObject);
         }

@@ -82,6 +82,7 @@ namespace Assets.Scripts.UI.InventoryControllers
 
                 if (DurabilityObject != null)
                 {
+                    DurabilityObject.SetActive(false);
                     if (Item.Item.Category == ItemCategory.Equipment || Item.Item.Category == ItemCategory.Tool)
                     {
                         // -1 marks an item without durability. The bar shows the ratio, for
@@ -124,8 +125,9 @@ namespace Assets.Scripts.UI.InventoryControllers
 
         private void OnDragStart()
         {
-            // An empty slot starts no drag. OnDrag and OnDragEnd check Item for the same reason,
-            // since _dragObject exists only for drags that started on an item.
+            // An empty slot starts no drag. OnDrag checks Item for the same reason, since
+            // _dragObject exists only for drags that started on an item; OnDragEnd checks the drag
+            // object itself, as the slot may have been emptied during the drag.
             if (Item == null)
             {
                 return;
@@ -152,7 +154,7 @@ namespace Assets.Scripts.UI.InventoryControllers
 
         private void OnDragEnd()
         {
-            if (Item == null)
+            if (_dragObject == null)
             {
                 return;
             }

@@ -101,11 +101,10 @@ public class FpsControls : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A value of -1 marks a finger slot as free. These default to 0, so before the first release a
-	/// touch with fingerId 0 counts as already tracked.
+	/// A value of -1 marks a finger slot as free.
 	/// </summary>
-	private int _rightFingerId;
-	private int _leftFingerId;
+	private int _rightFingerId = -1;
+	private int _leftFingerId = -1;
 	private GUITexture _jumpButton;
 	private bool _doubleJumpingEnabled;
 
@@ -140,7 +139,7 @@ public class FpsControls : MonoBehaviour
 				}
 				else if (touch.phase == TouchPhase.Moved)
 				{
-					if (touch.position.x < Screen.width / 2)
+					if (touch.fingerId == _leftFingerId)
 					{
 						if (!RunMode)
 						{
@@ -201,6 +200,8 @@ public class FpsControls : MonoBehaviour
 		{
 			RotationX += RightFingerInput.x * SpeedRotation;
 			RotationY += RightFingerInput.y * SpeedRotation;
+			// Each move turns the view once, so a finger held still turns it no further.
+			RightFingerInput = new Vector2(0.0f, 0.0f);
 		}
 		else
 		{
@@ -224,7 +225,7 @@ public class FpsControls : MonoBehaviour
 			// Slerp uses a fixed fraction of TimeRotation each frame, so the camera eases toward
 			// the target and the easing speed depends on frame rate.
 			transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.Euler(0, OriginalRotation + RotationX, 0), TimeRotation); //горизонтальный поворот
-			CameraPivot.localRotation = Quaternion.Slerp(CameraPivot.localRotation, Quaternion.Euler(CameraPivot.localRotation.x - RotationY, 0, 0), TimeRotation); //вертикальный наклон
+			CameraPivot.localRotation = Quaternion.Slerp(CameraPivot.localRotation, Quaternion.Euler(-RotationY, 0, 0), TimeRotation); //вертикальный наклон
 		}
 		else
 		{
@@ -330,6 +331,9 @@ public class FpsControls : MonoBehaviour
 				MoveDirection.Normalize();
 			}
 
+			// A jump or fall into the water carries no velocity into the swim.
+			_velocityJ = new Vector3(0, 0, 0);
+
 			// Backward stick input is dropped in water, so swimming only moves forward.
 			if (LeftFingerInput.y < 0)
 				LeftFingerInput.y = 0;
@@ -375,8 +379,7 @@ public class FpsControls : MonoBehaviour
 						RaycastHit hit;
 						// The ray down from the player decides whether the step is indoors by the
 						// HomeFloor tag.
-						Physics.Raycast(transform.position, -Vector3.up, out hit, 10);
-						if (hit.collider.gameObject.tag == "HomeFloor")
+						if (Physics.Raycast(transform.position, -Vector3.up, out hit, 10) && hit.collider.gameObject.tag == "HomeFloor")
 						{
 							_playerViewController.InHouse = true;
 						} else

@@ -48,6 +48,18 @@ namespace Tests
         }
 
         [Fact]
+        public void ACameraFingerTurnsTheViewByItsMovesAloneAndNeverWalks()
+        {
+            // From the right half across the middle: 100 px, a turn of 125° to the left and no step.
+            Run("click NewGameButton", "click YesButton", "wait 6", "swipe 700 360 600 360 0", "wait 3");
+            Assert.InRange(Player.transform.eulerAngles.y, 234f, 236f);
+            Assert.True(Vector3.Distance(new Vector3(0, 1, 0), Player.transform.position) < 0.01f);
+            // 36 px, then held still for a second: 45° to the right, and no more.
+            Run("swipe 700 360 736 360 1", "wait 3");
+            Assert.InRange(Player.transform.eulerAngles.y, 279f, 281f);
+        }
+
+        [Fact]
         public void ContinueAfterASaveLoadsTheSaveBack()
         {
             Run("click NewGameButton", "click YesButton", "wait 6");

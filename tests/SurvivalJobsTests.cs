@@ -28,6 +28,16 @@ namespace Tests
         }
 
         [Fact]
+        public void ASwimmerWhoJumpedIntoTheLakeStopsWhenTheStickIsLetGo()
+        {
+            Run("click NewGameButton", "click YesButton", "wait 6", "press SprintButton", "wait 5.5", "click JumpButton", "wait 1.6", "release SprintButton");
+            var z = Player.transform.position.z;
+            Assert.InRange(z, 55f, 75f);
+            Run("wait 2");
+            Assert.Equal(z, Player.transform.position.z, 1);
+        }
+
+        [Fact]
         public void StatsRunDownTheSleeperIsFrozenAndDeathLoadsTheLastSave()
         {
             Run("click NewGameButton", "click YesButton", "wait 6");

@@ -44,6 +44,15 @@ public class FireWeaponController : MonoBehaviour
 
 	public void SetCurrentWeapon(ItemBase item, Type ammoType)
 	{
+        // A reload or shot of the weapon put away ends with it, so it neither sets the new
+        // weapon's magazine nor holds back its states and shots.
+        if(item != _currentItem)
+        {
+            StopAllCoroutines();
+            Reloading = false;
+            Fireing = false;
+        }
+
 		_currentItem = item;
 		_currentAmmoType = ammoType;
 
@@ -133,7 +142,8 @@ public class FireWeaponController : MonoBehaviour
         {
             CurrentWeaponAnimator.Rebind();
             CurrentWeaponAnimator.gameObject.SetActive(false);
-            _gameManager.Player.MainHud.CurrentAmmoObject.SetActive(false);
+            if(_gameManager.Player.MainHud != null)
+                _gameManager.Player.MainHud.CurrentAmmoObject.SetActive(false);
             CurrentWeaponAnimator = null;
         }
     }

@@ -321,6 +321,48 @@ namespace Tests
         }
 
         [Fact]
+        public void AFirearmTakenDuringTheColtsReloadFiresAtOnceFromItsOwnMagazine()
+        {
+            LayPlayer();
+            _player.Inventory.QuickSlots[0] = FactoryManager.ItemHolderFactory.GetItem("Colt", 1);
+            _player.Inventory.QuickSlots[1] = FactoryManager.ItemHolderFactory.GetItem("Carbine", 1);
+            _player.Inventory.QuickSlots[1].Item.CurrentMagazine = 5;
+            Give("ColtAmmo", 2);
+            Give("CarbineAmmo", 10);
+            _player.QuickslotsPanel.Refresh();
+            UICamera.Click(_player.QuickslotsPanel.QuickSlots[0].gameObject);
+            Engine.Run(0.5f);
+            Assert.True(_player.FireWeaponController.Reloading);
+            UICamera.Click(_player.QuickslotsPanel.QuickSlots[1].gameObject);
+            Engine.Run(1.1f);
+            _player.AttackButtonClicked(null);
+            Engine.Run(2f);
+            Assert.Equal(9, _player.Inventory.GetAmountResource(typeof(CarabineAmmo)));
+            Assert.Equal("4/5", _hud.CurrentAmmoObject.GetComponentInChildren<UILabel>().text);
+            Assert.Empty(_errors);
+        }
+
+        [Fact]
+        public void TheMp44PressedAgainWithinItsIntervalFiresAtItsOwnRate()
+        {
+            LayPlayer();
+            _player.Inventory.QuickSlots[0] = FactoryManager.ItemHolderFactory.GetItem("Mp44", 1);
+            _player.Inventory.QuickSlots[0].Item.CurrentMagazine = 30;
+            Give("Mp44Ammo", 30);
+            _player.QuickslotsPanel.Refresh();
+            UICamera.Click(_player.QuickslotsPanel.QuickSlots[0].gameObject);
+            Engine.Run(1.1f);
+            _player.AttackButtonPressed(null, true);
+            Engine.Step();
+            _player.AttackButtonPressed(null, false);
+            _player.AttackButtonPressed(null, true);
+            Engine.Run(0.95f);
+            _player.AttackButtonPressed(null, false);
+            // A shot every 0.15 s (the 0.12 s interval, in whole frames) for a second: 7.
+            Assert.Equal(23, _player.Inventory.GetAmountResource(typeof(Mp44Ammo)));
+        }
+
+        [Fact]
         public void AxeSwingPlaysTheWeaponAttackAndPutsWoodInTheBag()
         {
             LayPlayer(true);

@@ -56,7 +56,7 @@ namespace Assets.Scripts.Models
                     // Damage falls off linearly with distance. At half the radius, a 100 damage
                     // grenade deals 50.
                     float proximity = (location - enemy.transform.position).magnitude;
-                    float effect = 1f - (proximity / Radius);
+                    float effect = Mathf.Clamp01(1f - (proximity / Radius));
 
                     if(enemy.IsHunter)
                         enemy.Hunter.Hit(damage * effect, null);
@@ -68,7 +68,7 @@ namespace Assets.Scripts.Models
                 if(player != null)
                 {
                     float proximity = (location - col.transform.position).magnitude;
-                    float effect = 1f - (proximity / Radius);
+                    float effect = Mathf.Clamp01(1f - (proximity / Radius));
 
                     // Player damage is always based on 100 and ignores the damage argument.
                     player.MakeDamage(100f * effect);

@@ -94,6 +94,7 @@ namespace Assets.Scripts.Models
         private Camera _playerCamera;
 
         private bool _attackButtonPressed;
+        private bool _machineAttackRunning;
         private BowController _bowController;
         private SmallCrossbowController _smallCrossbowController;
         private PhotoCameraPanel _photoCameraPanel;
@@ -514,6 +515,7 @@ namespace Assets.Scripts.Models
                 // IsDead stops every later OnUpdate. The HUD is destroyed here, so nothing after
                 // this point may touch MainHud.
                 IsDead = true;
+                StopDamageEffect();
                 Destroy(MainHud.gameObject);
                 MoveController.Locked = true;
 
@@ -1231,12 +1233,16 @@ namespace Assets.Scripts.Models
 
         IEnumerator WeaponMachineAttack(Type ammoType, float delay, float damage)
         {
-            // Fires once right away, then every delay seconds until the button is released.
+            // Fires once right away, then every delay seconds until the button is released. A press
+            // while a loop still waits leaves that loop firing, so the weapon keeps its rate.
+            if (_machineAttackRunning) yield break;
+            _machineAttackRunning = true;
             while (_attackButtonPressed)
             {
                 WeaponAttack(ammoType, damage);
                 yield return new WaitForSeconds(delay);
             }
+            _machineAttackRunning = false;
         }
 
         IEnumerator GrenadeAttack(float damage)

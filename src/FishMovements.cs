@@ -40,7 +40,7 @@ public class FishMovements : MonoBehaviour
     {
         foreach (var point in collision.contacts)
         {
-            rndShift = maxDist * point.normal;
+            rndShift = startingPoint + maxDist * point.normal;
             rndShift.y = startingPoint.y;
         }
     }

@@ -14,6 +14,8 @@ using Assets.Scripts.Models.Items.Сlothing.Backpacks;
 using Assets.Scripts.Models.MapConstructions;
 using Assets.Scripts.Models.MultiplayerWorld;
 using Assets.Scripts.Multiplayer;
+using Assets.Scripts.Multiplayer.JsonMessages;
+using Assets.Scripts.Multiplayer.JsonMessages.InternalData;
 using Assets.Scripts.UI.Craft;
 using Assets.Scripts.UI.HUD;
 using Assets.Scripts.UI.InventoryControllers;
@@ -349,7 +351,7 @@ namespace Tests
         [Fact]
         public void FoundationSnapsToTheGridAndBreakingItRefundsAndFreesItsSquare()
         {
-            LayPlayer();
+            LayPlayer(true);
             var ground = new GameObject("Ground").AddComponent<TerrainCollider>();
             _player.transform.position = new Vector3(9, 1.5f, 9);
             _player.MoveController.CameraPivot.localRotation = Quaternion.Euler(45, 0, 0);
@@ -373,6 +375,42 @@ namespace Tests
             Assert.Equal(("Wood Plank", 16), (refund.ItemType, refund.Amount));
             Assert.Empty(_game.ConstructionManager.ConstructionSquares);
             Assert.False(_game.ConstructionManager.IsPlaceBusy(new Vector3(10, 2, 10)));
+
+            // West and south of the origin the square is the one holding the point, as on the east.
+            _player.transform.position = new Vector3(-7, 1.5f, -7);
+            Engine.Run(1f);
+            _player.AttackButtonClicked(null);
+            square = Assert.Single(_game.ConstructionManager.ConstructionSquares);
+            Assert.Equal((-8, -8), (square.PosX, square.PosZ));
+            Assert.Equal(new Vector3(-6, 2, -6), _game.ConstructionManager.SqToContrLink[square].transform.position);
+            Assert.True(_game.ConstructionManager.IsPlaceBusy(new Vector3(-6, 2, -6)));
+            Assert.Empty(_errors);
+        }
+
+        // Another player's constructions, as JsonMessagesManager hands them on: a part of an unknown kind is
+        // skipped alone, and a slot freed outside construction mode stays closed to placing.
+        [Fact]
+        public void AnotherPlayersPartsSkipAnUnknownKindAndKeepTheConstructionMode()
+        {
+            LayPlayer();
+            var stage = ConstructionSquare.GetStageTemplate();
+            stage[ConstructionSquare.Lwall] = "Wood";
+            stage[ConstructionSquare.Ceil] = "Wood Ceiling";
+            var square = new ConstructionSquareCreateCommand { PosX = 8, PosZ = 8, Height = 2, ItemName = "Wood Foundation", StagesList = new List<Dictionary<string, string>> { stage } };
+            var manager = _game.ConstructionManager;
+            manager.RebuildMapConstructions(new JM_CreateConstructions { Constructions = new List<ConstructionSquareCreateCommand> { square } });
+            _player.EnableConstructionMode(_player.IsConstructionMode);
+            var stages = manager.SqToContrLink[manager.GetSquare(8, 8)].StagesControllers;
+            Assert.NotNull(stages[0].Ceiling);
+            Assert.Null(stages[0].LWall);
+
+            var wall = new List<ConstructionPartChangeCommand> { new ConstructionPartChangeCommand { PosX = 8, PosZ = 8, PartId = (int)ConstructionPartType.UWall, ItemName = "Wood Wall" } };
+            manager.AddConstructionPart(new JM_CreateConstructionPart { ConstructionParts = wall });
+            Assert.NotNull(stages[0].UWall);
+            manager.DestroyConstructionPart(new JM_DestroyConstructionPart { ConstructionParts = wall });
+            Engine.Step();
+            Assert.Null(stages[0].UWall);
+            Assert.False(stages[0].UWallCollider.enabled || stages[0].LWallCollider.enabled || stages[0].CanPlace(stages[0].UWallCollider));
             Assert.Empty(_errors);
         }
 
@@ -401,6 +439,19 @@ namespace Tests
             // A name that the sound manager never registered plays nothing.
             _game.SoundManager.PlaySound("deer_call", pig.AudioSoure);
             Assert.DoesNotContain(pig.AudioSoure.Played, clip => clip.name == "deer_call");
+        }
+
+        // A fish that bumps into the lake's floor far from the origin swims on about its own start.
+        [Fact]
+        public void AFishThatBumpsIntoSomethingSwimsOnAboutItsStart()
+        {
+            var fish = new GameObject("Fish");
+            fish.transform.position = new Vector3(100, 0.1f, 100);
+            fish.AddComponent<Rigidbody>();
+            fish.AddComponent<FishMovements>().maxDist = 3f;
+            Engine.Run(5f);
+            Assert.InRange((fish.transform.position - new Vector3(100, 0, 100)).magnitude, 0f, 3.2f);
+            Assert.Empty(_errors);
         }
 
         private T LayAnimal<T>(AnimalHabitatController habitat, string idleSound) where T : Animal

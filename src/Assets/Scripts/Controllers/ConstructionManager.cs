@@ -53,12 +53,11 @@ namespace Assets.Scripts.Controllers
         {
             //sample position on whole world
             var sampleX = Mathf.Floor(samplePos.x);
-            // C# % keeps the sign of the dividend, so this rounds toward zero, not down. For
-            // example 9.7 floors to 9 and gives 9 - 1 = 8, but -1.5 floors to -2 and gives -2 -
-            // (-2) = 0, the same square as positive values near zero.
-            sampleX = sampleX - sampleX % SquareSize;
+            // Rounds down to a multiple of SquareSize on both sides of zero: 9.7 floors to 9 and
+            // gives 8, and -1.5 floors to -2 and gives -4.
+            sampleX = Mathf.Floor(sampleX / SquareSize) * SquareSize;
             var sampleZ = Mathf.Floor(samplePos.z);
-            sampleZ = sampleZ - sampleZ % SquareSize;
+            sampleZ = Mathf.Floor(sampleZ / SquareSize) * SquareSize;
 
             //sample position on one square coordinate system
             var sampleSquare = new Vector3(samplePos.x - sampleX, samplePos.y,  samplePos.z - sampleZ);
@@ -98,9 +97,9 @@ namespace Assets.Scripts.Controllers
         {
             //sample position on whole world
             var sampleX = Mathf.Floor(samplePos.x);
-            sampleX = sampleX - sampleX % SquareSize;
+            sampleX = Mathf.Floor(sampleX / SquareSize) * SquareSize;
             var sampleZ = Mathf.Floor(samplePos.z);
-            sampleZ = sampleZ - sampleZ % SquareSize;
+            sampleZ = Mathf.Floor(sampleZ / SquareSize) * SquareSize;
             // The cast is exact because the value is already a whole number from Floor. Squares
             // are matched against these integer coordinates.
             int sampleXInt = (int) sampleX;
@@ -125,9 +124,9 @@ namespace Assets.Scripts.Controllers
         {
             //sample position on whole world
             var sampleX = Mathf.Floor(pos.x);
-            sampleX = sampleX - sampleX % SquareSize;
+            sampleX = Mathf.Floor(sampleX / SquareSize) * SquareSize;
             var sampleZ = Mathf.Floor(pos.z);
-            sampleZ = sampleZ - sampleZ % SquareSize;
+            sampleZ = Mathf.Floor(sampleZ / SquareSize) * SquareSize;
             int sampleXInt = (int)sampleX;
             int sampleZInt = (int)sampleZ;
             
@@ -253,9 +252,10 @@ namespace Assets.Scripts.Controllers
                 
                 foreach (var stage in constSquare.StagesList)
                 {
-                    // Each part slot is rebuilt only when its name is not empty and the controller
-                    // has a matching stage. The same steps repeat for each slot that follows.
-                    if (!String.IsNullOrEmpty(stage[ConstructionSquare.Lwall]) && SqToContrLink[constSquare].StagesControllers.Count > i)
+                    // Each part slot is rebuilt only when its name is a construction item's and the
+                    // controller has a matching stage. The same steps repeat for each slot that
+                    // follows.
+                    if (!String.IsNullOrEmpty(stage[ConstructionSquare.Lwall]) && IsConstructionItem(stage[ConstructionSquare.Lwall]) && SqToContrLink[constSquare].StagesControllers.Count > i)
                     {
                         var name = stage[ConstructionSquare.Lwall];
                         //Create part
@@ -287,7 +287,7 @@ namespace Assets.Scripts.Controllers
                     }
 
 
-                    if (!String.IsNullOrEmpty(stage[ConstructionSquare.Rwall]) && SqToContrLink[constSquare].StagesControllers.Count > i)
+                    if (!String.IsNullOrEmpty(stage[ConstructionSquare.Rwall]) && IsConstructionItem(stage[ConstructionSquare.Rwall]) && SqToContrLink[constSquare].StagesControllers.Count > i)
                     {
                         var name = stage[ConstructionSquare.Rwall];
                         //Create part
@@ -313,7 +313,7 @@ namespace Assets.Scripts.Controllers
                         AddAdditionalItem(partMarker, buildingItem.AdditionalItemPrefab);
                     }
 
-                    if (!String.IsNullOrEmpty(stage[ConstructionSquare.Uwall]) && SqToContrLink[constSquare].StagesControllers.Count > i)
+                    if (!String.IsNullOrEmpty(stage[ConstructionSquare.Uwall]) && IsConstructionItem(stage[ConstructionSquare.Uwall]) && SqToContrLink[constSquare].StagesControllers.Count > i)
                     {
                         var name = stage[ConstructionSquare.Uwall];
                         //Create part
@@ -339,7 +339,7 @@ namespace Assets.Scripts.Controllers
                         AddAdditionalItem(partMarker, buildingItem.AdditionalItemPrefab);
                     }
 
-                    if (!String.IsNullOrEmpty(stage[ConstructionSquare.Dwall]) && SqToContrLink[constSquare].StagesControllers.Count > i)
+                    if (!String.IsNullOrEmpty(stage[ConstructionSquare.Dwall]) && IsConstructionItem(stage[ConstructionSquare.Dwall]) && SqToContrLink[constSquare].StagesControllers.Count > i)
                     {
                         var name = stage[ConstructionSquare.Dwall];
                         //Create part
@@ -364,7 +364,7 @@ namespace Assets.Scripts.Controllers
 
                         AddAdditionalItem(partMarker, buildingItem.AdditionalItemPrefab);
                     }
-                    if (!String.IsNullOrEmpty(stage[ConstructionSquare.Ceil]) && SqToContrLink[constSquare].StagesControllers.Count > i)
+                    if (!String.IsNullOrEmpty(stage[ConstructionSquare.Ceil]) && IsConstructionItem(stage[ConstructionSquare.Ceil]) && SqToContrLink[constSquare].StagesControllers.Count > i)
                     {
                         var name = stage[ConstructionSquare.Ceil];
                         //Create part
@@ -389,7 +389,7 @@ namespace Assets.Scripts.Controllers
 
                         AddAdditionalItem(partMarker, buildingItem.AdditionalItemPrefab);
                     }
-                    if (!String.IsNullOrEmpty(stage[ConstructionSquare.Stairs]) && SqToContrLink[constSquare].StagesControllers.Count > i)
+                    if (!String.IsNullOrEmpty(stage[ConstructionSquare.Stairs]) && IsConstructionItem(stage[ConstructionSquare.Stairs]) && SqToContrLink[constSquare].StagesControllers.Count > i)
                     {
                         var name = stage[ConstructionSquare.Stairs];
                         //Create part
@@ -555,6 +555,15 @@ namespace Assets.Scripts.Controllers
                 return false;
             var stages = SqToContrLink[constSquare].StagesControllers;
             return stages != null && stageId >= 0 && stageId < stages.Count;
+        }
+
+        /// <summary>
+        /// True when the name is a known construction item, as AddConstructionPart requires.
+        /// </summary>
+        private static bool IsConstructionItem(string itemName)
+        {
+            var itemHolder = ItemHolderFactory.GetItem(itemName, 1, -1);
+            return itemHolder != null && itemHolder.Item is ConstructionItem;
         }
 
         /// <summary>

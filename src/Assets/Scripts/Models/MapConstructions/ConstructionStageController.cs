@@ -380,7 +380,7 @@ namespace Assets.Scripts.Models.MapConstructions
 
         /// <summary>
         /// For removals received from others: frees the slot quietly, removes the part without a
-        /// refund, then turns every empty slot's collider back on.
+        /// refund, then sets every empty slot's collider by the construction mode.
         /// </summary>
         public void ClearPart(ConstructionPartType partType)
         {
@@ -416,7 +416,7 @@ namespace Assets.Scripts.Models.MapConstructions
                 var marker = partObj.GetComponent<ConstructionPartMarker>();
                 PartWasDestroyed(marker, true);
                 marker.Clear();
-                UpdateColliders();
+                UpdateConstructionMode(_constructionMode);
             }
         }
     }

@@ -67,7 +67,7 @@ public class Crocodile : Animal {
                 SetAnimationState("Run");
             }
         } else {
-            if (CurrentState == AnimalState.Run) {
+            if (CurrentState == AnimalState.Run || CurrentState == AnimalState.Attack) {
                 CurrentState = AnimalState.Idle;
                 MoveSpeed = WalkSpeed;
                 CurrentIdleTime = 7;
@@ -194,7 +194,7 @@ public class Crocodile : Animal {
         var inventory = colliderObj.gameObject.AddComponent<InventoryBox>();
         inventory.MaxSlots = 8;
         inventory.InitialItems = new Dictionary<string, int>();
-        inventory.InitialItems["Meat"] = UnityEngine.Random.Range(4, 5);
+        inventory.InitialItems["Meat"] = UnityEngine.Random.Range(4, 6);
         inventory.InitialItems["Cloth"] = UnityEngine.Random.Range(10, 12);
         inventory.InitialItems["Jir"] = UnityEngine.Random.Range(6, 14);
         inventory.Name = AnimalName;

@@ -31,6 +31,9 @@ public class PortalInteractive : MonoBehaviour, IBaseInteractive {
 		if(PlayerPrefbsManager.IsTrue("AnotherPlayerIslands", 0)){
 			return false;
 		}
+		// The panel comes only after Init's wait; before then a use does nothing.
+		if (_portalPanel == null)
+			return true;
 		_portalPanel.Show();
 		return true;
 	}
@@ -41,8 +44,8 @@ public class PortalInteractive : MonoBehaviour, IBaseInteractive {
     }
     
     /// <summary>
-    /// The panel is built after a delay and an end-of-frame wait, so Use before then finds
-    /// _portalPanel still null.
+    /// The panel is built after a delay and an end-of-frame wait, so Use before then does
+    /// nothing.
     /// </summary>
     private IEnumerator Init()
     {	

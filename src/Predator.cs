@@ -55,7 +55,7 @@ public class Predator : Animal
 				SetAnimationState("Run");
 			}
 		}
-		else if (CurrentState == AnimalState.Run)
+		else if (CurrentState == AnimalState.Run || CurrentState == AnimalState.Attack)
 		{
 			CurrentState = AnimalState.Idle;
 			MoveSpeed = WalkSpeed;

@@ -128,6 +128,9 @@ public class WellInteractive : MonoBehaviour, Assets.Scripts.Models.IDestructibl
 
 	private void SelfDestroy()
 	{
+		// The panel lives under the UI root, so it goes with the well.
+		if (_panel != null)
+			Destroy(_panel.gameObject);
 		Destroy(gameObject);
 	}
 

@@ -50,7 +50,7 @@ public class Wolf : Animal
 				SetAnimationState("Run");
 			}
 		}
-		else if (CurrentState == AnimalState.Run)
+		else if (CurrentState == AnimalState.Run || CurrentState == AnimalState.Attack)
 		{
 			CurrentState = AnimalState.Idle;
 			MoveSpeed = WalkSpeed;
@@ -226,7 +226,7 @@ public class Wolf : Animal
 		invBox.MaxSlots = 8;
 		invBox.InitialItems = new Dictionary<string, int>
 		{
-			{"Meat", Random.Range(4, 5)},
+			{"Meat", Random.Range(4, 6)},
 			{"Cloth", Random.Range(10, 12)},
 			{"Jir", Random.Range(6, 14)}
 		};

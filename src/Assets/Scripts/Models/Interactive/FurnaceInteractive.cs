@@ -297,6 +297,9 @@ namespace Assets.Scripts.Models.Interactive
 
         private void SelfDestroy()
         {
+            // The panel lives under the UI root, so it goes with the furnace.
+            if (_panel != null)
+                Destroy(_panel.gameObject);
             Destroy(this.gameObject);
         }
 

@@ -28,6 +28,9 @@ namespace Assets.Scripts.Models.Interactive
 
         public bool Use()
         {
+            // The panel comes only after Init's wait; before then a use does nothing.
+            if (_innosPanel == null)
+                return true;
             _innosPanel.Show();
             return true;
         }
@@ -39,7 +42,7 @@ namespace Assets.Scripts.Models.Interactive
 
         /// <summary>
         /// _innosPanel exists only after this coroutine finishes, about two seconds after Start.
-        /// Use depends on it.
+        /// Use does nothing until then.
         /// </summary>
         IEnumerator Init()
         {

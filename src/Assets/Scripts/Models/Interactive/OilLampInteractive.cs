@@ -287,6 +287,9 @@ namespace Assets.Scripts.Models.Interactive
 
 		private void SelfDestroy()
 		{
+			// The panel lives under the UI root, so it goes with the lamp.
+			if (_panel != null)
+				Destroy(_panel.gameObject);
 			Destroy(gameObject);
 		}
 

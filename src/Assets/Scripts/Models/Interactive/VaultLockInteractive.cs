@@ -30,6 +30,9 @@ namespace Assets.Scripts.Models.Interactive
 			if(PlayerPrefbsManager.IsTrue("AnotherPlayerIslands", 0)){
 				return false;
 			}
+			// The panel comes only after Init's wait; before then a use does nothing.
+			if (_panel == null)
+				return true;
 			_panel.Show();
 			return true;
 		}
@@ -37,8 +40,8 @@ namespace Assets.Scripts.Models.Interactive
 			StartCoroutine(Init());
 		}
 		/// <summary>
-		/// The panel exists only after a 2 second wait plus one frame, and Use before then finds it
-		/// null.
+		/// The panel exists only after a 2 second wait plus one frame, and Use before then does
+		/// nothing.
 		/// </summary>
 		private IEnumerator Init()
 		{	

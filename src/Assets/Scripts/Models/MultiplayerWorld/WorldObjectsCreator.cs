@@ -139,7 +139,7 @@ namespace Assets.Scripts.Models.MultiplayerWorld
 				{
 					if (!GameResourcesPaths.Paths.ContainsKey(item.PrefabName))
 					{
-						return;
+						continue;
 					}
 					_prefabsDictionary[item.PrefabName] = Resources.Load<GameObject>(GameResourcesPaths.Paths[item.PrefabName]);
 				}

@@ -25,8 +25,8 @@ public class FishMovements : MonoBehaviour
 	    if (Vector3.Distance(transform.position, rndShift) > 0.1f)
 	    {
 	        transform.position = Vector3.MoveTowards(transform.position, rndShift, Time.deltaTime*_speed);
-	        var quaternionSlerp = Quaternion.LookRotation(rndShift - transform.position);
-	        transform.rotation = Quaternion.Lerp(transform.rotation, quaternionSlerp, Time.deltaTime);
+	        var targetRotation = Quaternion.LookRotation(rndShift - transform.position);
+	        transform.rotation = Quaternion.Lerp(transform.rotation, targetRotation, Time.deltaTime);
 	    }
 	    else
 	    {

@@ -151,8 +151,7 @@ public class Predator : Animal
 	{
 		if (Player.Health > 0f && FearAmount > AffraidFearAmount && !Player.InHouse)
 		{
-			var playerTransform = Player.transform;
-			var playerPos = playerTransform.localPosition;
+			var playerPos = Player.transform.localPosition;
 
 			TargetPoint = new Vector3(playerPos.x, 0f, playerPos.z);
 			TargetPoint.y = Terrain.activeTerrain.SampleHeight(TargetPoint);
@@ -160,7 +159,6 @@ public class Predator : Animal
 			TargetPoint.y -= 0.1f;
 			FromRotation = transform.localRotation;
 			MoveDirection = (TargetPoint - CurrentPoint).normalized;
-			Quaternion.LookRotation(MoveDirection);
 			ToRotation = Quaternion.LookRotation(MoveDirection);
 			RotationTime = 0f;
 		}

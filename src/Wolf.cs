@@ -162,8 +162,7 @@ public class Wolf : Animal
 	{
 		if (Player.Health > 0f && FearAmount > AffraidFearAmount)
 		{
-			var playerTransform = Player.transform;
-			var playerPos = playerTransform.localPosition;
+			var playerPos = Player.transform.localPosition;
 
 			TargetPoint = new Vector3(playerPos.x, 0f, playerPos.z);
 			TargetPoint.y = Terrain.activeTerrain.SampleHeight(TargetPoint);
@@ -171,7 +170,6 @@ public class Wolf : Animal
 			TargetPoint.y -= 0.1f;
 			FromRotation = transform.localRotation;
 			MoveDirection = (TargetPoint - CurrentPoint).normalized;
-			Quaternion.LookRotation(MoveDirection);
 			ToRotation = Quaternion.LookRotation(MoveDirection);
 			RotationTime = 0f;
 		}

@@ -304,11 +304,10 @@ public class Animal : MonoBehaviour {
 
 	protected virtual void UpdateTargetPoint() {
 		var habitatTransform = Habitat.transform;
-		var habititatPosition = habitatTransform.position;
 
 		// Picks a random point inside the habitat's footprint, whose local scale gives its full
 		// size.
-		TargetPoint = habititatPosition + new Vector3(
+		TargetPoint = habitatTransform.position + new Vector3(
 			Random.Range(habitatTransform.localScale.x / 2, -habitatTransform.localScale.x / 2),
 			0,
 			Random.Range(habitatTransform.localScale.z / 2, -habitatTransform.localScale.z / 2));

@@ -99,7 +99,7 @@ public class AnimalHabitatController : MonoBehaviour {
             // Amount 10 and chance 30, about 3 spawn. A chance of 0 never spawns; 100 or more
             // always spawns.
             if (Random.Range(0, 100) < chance) {
-                GameObject animalObj = Instantiate(prefab) as GameObject;
+                GameObject animalObj = Instantiate(prefab);
                 // Removes the "(Clone)" suffix so the spawned name matches the prefab name.
                 animalObj.name = animalObj.name.Replace("(Clone)", string.Empty);
                 // The prefab must carry an Animal component.

@@ -14,7 +14,7 @@ public class Crocodile : Animal {
 
     private float _damageTimer;
 
-    private float _sqrDistToPlayer;
+    private float _sqrDistToTarget;
     private bool _attackInProgress;
     private float _currentDistanceToAttack;
 
@@ -53,14 +53,13 @@ public class Crocodile : Animal {
         
         CalculateFearAmount();
 
-        var isPlayerClose = FearAmount > AffraidFearAmount;
+        var isAffraid = FearAmount > AffraidFearAmount;
 
-        // Despite its name, this is the squared distance to the target point, which is the player
-        // while chasing.
-        _sqrDistToPlayer = (TargetPoint - CurrentPoint).sqrMagnitude;
+        // The squared distance to the target point, which is the player while chasing.
+        _sqrDistToTarget = (TargetPoint - CurrentPoint).sqrMagnitude;
         
-        if (isPlayerClose) {
-            if (CurrentState != AnimalState.Run && _sqrDistToPlayer > 8f) {
+        if (isAffraid) {
+            if (CurrentState != AnimalState.Run && _sqrDistToTarget > 8f) {
                 UpdateTargetPoint();
                 CurrentState = AnimalState.Run;
                 MoveSpeed = RunSpeed;
@@ -78,15 +77,15 @@ public class Crocodile : Animal {
             }
         }
         
-        if (_sqrDistToPlayer < _currentDistanceToAttack) {
+        if (_sqrDistToTarget < _currentDistanceToAttack) {
             // The widened range after a hit lasts for only one check that is within it.
             _currentDistanceToAttack = _defaultDistanceToAttack;
-            if (isPlayerClose) {
+            if (isAffraid) {
                 UpdateTargetPoint();
             
                 // Beyond about 2.8 units (8 squared) it closes in; within that, or mid-bite, it
                 // attacks.
-                if (_sqrDistToPlayer > 8f && !_attackInProgress) {
+                if (_sqrDistToTarget > 8f && !_attackInProgress) {
                     CalculateMovement();
                     _damageTimer = DamageAnimTime;
                 } else {
@@ -95,16 +94,16 @@ public class Crocodile : Animal {
                 CachedTransform.localRotation = ToRotation;
             } else {
                 if (CurrentState == AnimalState.Walk) {
-                    int k;
+                    int roll;
                     // The night roll only happens at the start or end of the world cycle.
                     if (_gameManager.Player.MainHud.WorldController != null &&
                         (_gameManager.Player.MainHud.WorldController._currentCycleTime > 2400f ||
                          _gameManager.Player.MainHud.WorldController._currentCycleTime < 100f)
                         ) {
-                        k = Random.Range(0, 100);
-                        if (k < 40) {
-                            // k is always below 40 here, so this always picks "Swim".
-                            SetAnimationState(k >= 50 ? "Idle" : "Swim");
+                        roll = Random.Range(0, 100);
+                        if (roll < 40) {
+                            // roll is always below 40 here, so this always picks "Swim".
+                            SetAnimationState(roll >= 50 ? "Idle" : "Swim");
                         } else {
                             SetAnimationState("Idle");
                         }
@@ -231,7 +230,7 @@ public class Crocodile : Animal {
             
             // Range is checked again at the end of the bite, so stepping away in time avoids
             // damage.
-            if (_sqrDistToPlayer < 8f) {   
+            if (_sqrDistToTarget < 8f) {   
                 Player.MakeDamage(DamagePerSec);
             }
             _attackInProgress = false;

@@ -42,12 +42,12 @@ public class Predator : Animal
 
 		// This is the distance to the current target point, not to the player directly. While
 		// chasing, the target is the player's position, so it acts as distance to the player.
-		_sqrDistToPlayer = (TargetPoint - CurrentPoint).sqrMagnitude;
+		_sqrDistToTarget = (TargetPoint - CurrentPoint).sqrMagnitude;
 		if (isAffraid)
 		{
 			// Squared threshold 8 is about 2.83 units. Closer than that, it attacks instead of
 			// running.
-			if (CurrentState != AnimalState.Run && _sqrDistToPlayer > 8f)
+			if (CurrentState != AnimalState.Run && _sqrDistToTarget > 8f)
 			{
 				UpdateTargetPoint();
 				CurrentState = AnimalState.Run;
@@ -67,7 +67,7 @@ public class Predator : Animal
 
 		// Normally 400 (20 units squared). After Hit it is 20000 (about 141 units) for one pass,
 		// then it resets.
-		if (_sqrDistToPlayer < _currentDistanceToAttack)
+		if (_sqrDistToTarget < _currentDistanceToAttack)
 		{
 			_currentDistanceToAttack = _defaultDistanceToAttack;
 			if (isAffraid)
@@ -76,7 +76,7 @@ public class Predator : Animal
 
 				// It keeps biting until the current swing finishes, even if the target moves out
 				// of reach.
-				if (_sqrDistToPlayer > 8f && !_attackInProgress)
+				if (_sqrDistToTarget > 8f && !_attackInProgress)
 				{
 					CalculateMovement();
 					// Reset so the first bite waits one full animation after arriving.
@@ -251,7 +251,7 @@ public class Predator : Animal
 			}
 			// Damage lands only if the player is still within about 2.83 units when the swing
 			// ends.
-			if (_sqrDistToPlayer < 8f)
+			if (_sqrDistToTarget < 8f)
 			{		
 				Player.MakeDamage(DamagePerSec);
 			}
@@ -264,7 +264,7 @@ public class Predator : Animal
 	public float DamageAnimTime;
 	public string AttackSound;
 	private float _damageTimer;
-	private float _sqrDistToPlayer;
+	private float _sqrDistToTarget;
 	private bool _attackInProgress;
 	
 	private float _currentDistanceToAttack;

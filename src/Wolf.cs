@@ -38,11 +38,11 @@ public class Wolf : Animal
 		var isAffraid = FearAmount > AffraidFearAmount;
 
 		// Distance to the target point. While chasing, this is the player's position.
-		_sqrDistToPlayer = (TargetPoint - CurrentPoint).sqrMagnitude;
+		_sqrDistToTarget = (TargetPoint - CurrentPoint).sqrMagnitude;
 		
 		if (isAffraid)
 		{
-			if (CurrentState != AnimalState.Run && _sqrDistToPlayer > 8f)
+			if (CurrentState != AnimalState.Run && _sqrDistToTarget > 8f)
 			{
 				UpdateTargetPoint();
 				CurrentState = AnimalState.Run;
@@ -61,7 +61,7 @@ public class Wolf : Animal
 		}
 
 		// Normally 400 (20 units squared). After Hit it is 20000 for a single pass.
-		if (_sqrDistToPlayer < _currentDistanceToAttack)
+		if (_sqrDistToTarget < _currentDistanceToAttack)
 		{
 			_currentDistanceToAttack = _defaultDistanceToAttack;
 			if (isAffraid)
@@ -69,7 +69,7 @@ public class Wolf : Animal
 				UpdateTargetPoint();
 
 				// Squared 8 is about 2.83 units. An unfinished swing keeps the wolf biting.
-				if (_sqrDistToPlayer > 8f && !_attackInProgress)
+				if (_sqrDistToTarget > 8f && !_attackInProgress)
 				{
 					CalculateMovement();
 					_damageTimer = DamageAnimTime;
@@ -262,7 +262,7 @@ public class Wolf : Animal
 			}
 			// Damage applies only if the player is within about 2.83 units when the swing
 			// finishes.
-			if (_sqrDistToPlayer < 8f)
+			if (_sqrDistToTarget < 8f)
 			{		
 				Player.MakeDamage(DamagePerSec);
 			}
@@ -275,7 +275,7 @@ public class Wolf : Animal
 	public float DamageAnimTime;
 	public string AttackSound;
 	private float _damageTimer;
-	private float _sqrDistToPlayer;
+	private float _sqrDistToTarget;
 	private bool _attackInProgress;
 	
 	private float _currentDistanceToAttack;

@@ -153,11 +153,11 @@ public class FpsControls : MonoBehaviour
 								// Maps the drag length to a percentage of MoveStickDiff, capped at
 								// 100. With MoveStickDiff 100, a 50 px drag gives input length 0.5
 								// and a 150 px drag gives 1.0.
-								float v = MDiff.magnitude * 100 / MoveStickDiff;
+								float stickPercent = MDiff.magnitude * 100 / MoveStickDiff;
 
-								if (v > 100) v = 100;
+								if (stickPercent > 100) stickPercent = 100;
 
-								LeftFingerInput = MDiff.normalized * v / 100;
+								LeftFingerInput = MDiff.normalized * stickPercent / 100;
 							}
 						}
 						else

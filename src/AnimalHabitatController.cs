@@ -113,11 +113,11 @@ public class AnimalHabitatController : MonoBehaviour {
     private Vector3 GetPointInside() {
         // localPosition and localScale are used. Rotation is ignored, and a scale x of 20 gives
         // offsets from -10 to 10.
-        Vector3 retVal = transform.localPosition + new Vector3(Random.Range(transform.localScale.x / 2, -transform.localScale.x / 2), 0f, Random.Range(transform.localScale.z / 2, -transform.localScale.z / 2));
+        Vector3 point = transform.localPosition + new Vector3(Random.Range(transform.localScale.x / 2, -transform.localScale.x / 2), 0f, Random.Range(transform.localScale.z / 2, -transform.localScale.z / 2));
         // SampleHeight is measured from the terrain's own origin, so this equals world height only
         // when the terrain sits at y = 0.
-        retVal.y = Terrain.activeTerrain.SampleHeight(retVal);
-        retVal.y -= 0.1f;
-        return retVal;
+        point.y = Terrain.activeTerrain.SampleHeight(point);
+        point.y -= 0.1f;
+        return point;
     }
 }

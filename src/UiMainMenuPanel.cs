@@ -156,9 +156,9 @@ public class UiMainMenuPanel : UiMenuPanel
     private void OnShopClicked(GameObject go)
     {
         var prefab = Resources.Load<GameObject>("Prefabs/UI/IngameShopPanel");
-        var ui = NGUITools.AddChild(UIRoot.list[0].gameObject, prefab).GetComponent<UiIngameShopView>();
-        ui.OnlyPurchase = true;
-        ui.Init(_gameManager);
+        var shop = NGUITools.AddChild(UIRoot.list[0].gameObject, prefab).GetComponent<UiIngameShopView>();
+        shop.OnlyPurchase = true;
+        shop.Init(_gameManager);
     }
 
     void AboutClicked(GameObject go)

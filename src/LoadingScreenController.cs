@@ -14,11 +14,11 @@ public class LoadingScreenController : MonoBehaviour
 	private void Start()
 	{
 		// The int overload excludes the upper bound, so this gives 0 to 4.
-		int item = Random.Range(0, 5);
-		HelpObject0.SetActive(item == 0);
-		HelpObject1.SetActive(item == 1);
-		HelpObject2.SetActive(item == 2);
-		HelpObject3.SetActive(item == 3);
-		HelpObject4.SetActive(item == 4);
+		int hintIndex = Random.Range(0, 5);
+		HelpObject0.SetActive(hintIndex == 0);
+		HelpObject1.SetActive(hintIndex == 1);
+		HelpObject2.SetActive(hintIndex == 2);
+		HelpObject3.SetActive(hintIndex == 3);
+		HelpObject4.SetActive(hintIndex == 4);
 	}
 }

@@ -99,7 +99,7 @@ public class AnimalHabitatController : MonoBehaviour {
             // Amount 10 and chance 30, about 3 spawn. A chance of 0 never spawns; 100 or more
             // always spawns.
             if (Random.Range(0, 100) < chance) {
-                GameObject animalObj = Instantiate(prefab) as GameObject;
+                GameObject animalObj = Instantiate(prefab);
                 // Removes the "(Clone)" suffix so the spawned name matches the prefab name.
                 animalObj.name = animalObj.name.Replace("(Clone)", string.Empty);
                 // The prefab must carry an Animal component.
@@ -113,11 +113,11 @@ public class AnimalHabitatController : MonoBehaviour {
     private Vector3 GetPointInside() {
         // localPosition and localScale are used. Rotation is ignored, and a scale x of 20 gives
         // offsets from -10 to 10.
-        Vector3 retVal = transform.localPosition + new Vector3(Random.Range(transform.localScale.x / 2, -transform.localScale.x / 2), 0f, Random.Range(transform.localScale.z / 2, -transform.localScale.z / 2));
+        Vector3 point = transform.localPosition + new Vector3(Random.Range(transform.localScale.x / 2, -transform.localScale.x / 2), 0f, Random.Range(transform.localScale.z / 2, -transform.localScale.z / 2));
         // SampleHeight is measured from the terrain's own origin, so this equals world height only
         // when the terrain sits at y = 0.
-        retVal.y = Terrain.activeTerrain.SampleHeight(retVal);
-        retVal.y -= 0.1f;
-        return retVal;
+        point.y = Terrain.activeTerrain.SampleHeight(point);
+        point.y -= 0.1f;
+        return point;
     }
 }

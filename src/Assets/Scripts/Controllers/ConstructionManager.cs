@@ -162,16 +162,16 @@ namespace Assets.Scripts.Controllers
             newSquare.StagesList = new List<Dictionary<string, string>>();
             ConstructionSquares.Add(newSquare);
 
-            var obj = Instantiate(_foundationPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+            var foundationObject = Instantiate(_foundationPrefab, Vector3.zero, Quaternion.identity) as GameObject;
             
-            SqToContrLink[newSquare] = obj.GetComponent<ConstructionFoundationController>();
+            SqToContrLink[newSquare] = foundationObject.GetComponent<ConstructionFoundationController>();
             SqToContrLink[newSquare].Init(newSquare, _gameManager, foundation);
             SqToContrLink[newSquare].OnDestroyAction += RefreshMapConstructions;
 
             // The object sits at the square origin plus the first allowed point. It assumes the
             // item lists at least one point.
             Vector3 newPos = new Vector3(newSquare.PosX + foundation.PositionsInBuildSquare[0].x, newSquare.Height, newSquare.PosZ + foundation.PositionsInBuildSquare[0].z);
-            obj.transform.localPosition = newPos;
+            foundationObject.transform.localPosition = newPos;
         }
 
         /// <summary>
@@ -207,11 +207,11 @@ namespace Assets.Scripts.Controllers
             // The three foundation prefabs are loaded once, before the loop, and shared by every
             // square.
             WoodFoundation woodFoundation = new WoodFoundation();
-            GameObject prefab = Resources.Load<GameObject>(woodFoundation.ConstructionPrefab);
+            GameObject woodPrefab = Resources.Load<GameObject>(woodFoundation.ConstructionPrefab);
             StoneFoundation stoneFoundation = new StoneFoundation();
-            GameObject prefab2 = Resources.Load<GameObject>(stoneFoundation.ConstructionPrefab);
+            GameObject stonePrefab = Resources.Load<GameObject>(stoneFoundation.ConstructionPrefab);
             BrickFoundation brickFoundation = new BrickFoundation();
-            GameObject prefab3 = Resources.Load<GameObject>(brickFoundation.ConstructionPrefab);
+            GameObject brickPrefab = Resources.Load<GameObject>(brickFoundation.ConstructionPrefab);
 
             foreach (var constSquare in ConstructionSquares)
             {
@@ -222,29 +222,29 @@ namespace Assets.Scripts.Controllers
                 if (constSquare.ItemName == "Stone Foundation")
                 {
                     buildingType = stoneFoundation;
-                    prefabNeeded = prefab2;
+                    prefabNeeded = stonePrefab;
                 }
                 else if (constSquare.ItemName == "BrickFoundation")
                 {
                     buildingType = brickFoundation;
-                    prefabNeeded = prefab3;
+                    prefabNeeded = brickPrefab;
                 }
                 else
                 {
                     buildingType = woodFoundation;
-                    prefabNeeded = prefab;
+                    prefabNeeded = woodPrefab;
                 }
 
-                var obj = Instantiate(prefabNeeded, Vector3.zero, Quaternion.identity) as GameObject;
+                var foundationObject = Instantiate(prefabNeeded, Vector3.zero, Quaternion.identity) as GameObject;
 
-                SqToContrLink[constSquare] = obj.GetComponent<ConstructionFoundationController>();
+                SqToContrLink[constSquare] = foundationObject.GetComponent<ConstructionFoundationController>();
                 SqToContrLink[constSquare].Init(constSquare, _gameManager, buildingType);
                 // Destroying a foundation later raises this action, which removes squares marked
                 // destroyed from the list.
                 SqToContrLink[constSquare].OnDestroyAction += RefreshMapConstructions;
 
                 Vector3 newPos = new Vector3(constSquare.PosX + buildingType.PositionsInBuildSquare[0].x, constSquare.Height, constSquare.PosZ + buildingType.PositionsInBuildSquare[0].z);
-                obj.transform.localPosition = newPos;
+                foundationObject.transform.localPosition = newPos;
 
                 // Stage index i matches StagesList entries to StagesControllers by position.
                 // Stages beyond the controller count are skipped.

@@ -73,20 +73,18 @@ namespace Assets.Scripts.Controllers
             //calculate nearest position in item
             foreach (var point in item.PositionsInBuildSquare)
             {
-                var nextPoint = point;
-                float nextDist = (sampleSquare - nextPoint).magnitude;
+                float nextDist = (sampleSquare - point).magnitude;
                 // Strict less-than means that on a tie the earlier point in the list wins.
                 if (nextDist < minCurrentDist)
                 {
                     minCurrentDist = nextDist;
-                    minPointInSquare = nextPoint;
+                    minPointInSquare = point;
                 }
             }
 
             // Height is taken from the sample and not from the chosen point, so only X and Z are
             // snapped.
-            Vector3 result = new Vector3(sampleX + minPointInSquare.x, samplePos.y, sampleZ + minPointInSquare.z);
-            return result;
+            return new Vector3(sampleX + minPointInSquare.x, samplePos.y, sampleZ + minPointInSquare.z);
         }
 
         /// <summary>
@@ -162,7 +160,7 @@ namespace Assets.Scripts.Controllers
             newSquare.StagesList = new List<Dictionary<string, string>>();
             ConstructionSquares.Add(newSquare);
 
-            var foundationObject = Instantiate(_foundationPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+            var foundationObject = Instantiate(_foundationPrefab, Vector3.zero, Quaternion.identity);
             
             SqToContrLink[newSquare] = foundationObject.GetComponent<ConstructionFoundationController>();
             SqToContrLink[newSquare].Init(newSquare, _gameManager, foundation);
@@ -170,8 +168,7 @@ namespace Assets.Scripts.Controllers
 
             // The object sits at the square origin plus the first allowed point. It assumes the
             // item lists at least one point.
-            Vector3 newPos = new Vector3(newSquare.PosX + foundation.PositionsInBuildSquare[0].x, newSquare.Height, newSquare.PosZ + foundation.PositionsInBuildSquare[0].z);
-            foundationObject.transform.localPosition = newPos;
+            foundationObject.transform.localPosition = new Vector3(newSquare.PosX + foundation.PositionsInBuildSquare[0].x, newSquare.Height, newSquare.PosZ + foundation.PositionsInBuildSquare[0].z);
         }
 
         /// <summary>
@@ -235,7 +232,7 @@ namespace Assets.Scripts.Controllers
                     prefabNeeded = woodPrefab;
                 }
 
-                var foundationObject = Instantiate(prefabNeeded, Vector3.zero, Quaternion.identity) as GameObject;
+                var foundationObject = Instantiate(prefabNeeded, Vector3.zero, Quaternion.identity);
 
                 SqToContrLink[constSquare] = foundationObject.GetComponent<ConstructionFoundationController>();
                 SqToContrLink[constSquare].Init(constSquare, _gameManager, buildingType);
@@ -243,8 +240,7 @@ namespace Assets.Scripts.Controllers
                 // destroyed from the list.
                 SqToContrLink[constSquare].OnDestroyAction += RefreshMapConstructions;
 
-                Vector3 newPos = new Vector3(constSquare.PosX + buildingType.PositionsInBuildSquare[0].x, constSquare.Height, constSquare.PosZ + buildingType.PositionsInBuildSquare[0].z);
-                foundationObject.transform.localPosition = newPos;
+                foundationObject.transform.localPosition = new Vector3(constSquare.PosX + buildingType.PositionsInBuildSquare[0].x, constSquare.Height, constSquare.PosZ + buildingType.PositionsInBuildSquare[0].z);
 
                 // Stage index i matches StagesList entries to StagesControllers by position.
                 // Stages beyond the controller count are skipped.
@@ -259,17 +255,14 @@ namespace Assets.Scripts.Controllers
                     {
                         var name = stage[ConstructionSquare.Lwall];
                         //Create part
-                        ItemBase item = ItemHolderFactory.GetItem(name, 1, -1).Item;
-                        var buildingItem = item as ConstructionItem;
-                        GameObject constPrefab;
+                        var buildingItem = ItemHolderFactory.GetItem(name, 1, -1).Item as ConstructionItem;
 
                         if (!ConstructionPrefabsDict.ContainsKey(name))
                         {
-                            constPrefab = Resources.Load<GameObject>(buildingItem.ConstructionPrefab);
-                            ConstructionPrefabsDict[name] = constPrefab;
+                            ConstructionPrefabsDict[name] = Resources.Load<GameObject>(buildingItem.ConstructionPrefab);
                         }
 
-                        var prefabObj = Instantiate(ConstructionPrefabsDict[name], Vector3.zero, Quaternion.identity) as GameObject;
+                        var prefabObj = Instantiate(ConstructionPrefabsDict[name], Vector3.zero, Quaternion.identity);
 
                         SqToContrLink[constSquare].StagesControllers[i].LWall = prefabObj;
                         // World position is copied from the slot collider, but rotation is copied
@@ -291,17 +284,14 @@ namespace Assets.Scripts.Controllers
                     {
                         var name = stage[ConstructionSquare.Rwall];
                         //Create part
-                        ItemBase item = ItemHolderFactory.GetItem(name, 1, -1).Item;
-                        var buildingItem = item as ConstructionItem;
-                        GameObject constPrefab;
+                        var buildingItem = ItemHolderFactory.GetItem(name, 1, -1).Item as ConstructionItem;
 
                         if (!ConstructionPrefabsDict.ContainsKey(name))
                         {
-                            constPrefab = Resources.Load<GameObject>(buildingItem.ConstructionPrefab);
-                            ConstructionPrefabsDict[name] = constPrefab;
+                            ConstructionPrefabsDict[name] = Resources.Load<GameObject>(buildingItem.ConstructionPrefab);
                         }
 
-                        var prefabObj = Instantiate(ConstructionPrefabsDict[name], Vector3.zero, Quaternion.identity) as GameObject;
+                        var prefabObj = Instantiate(ConstructionPrefabsDict[name], Vector3.zero, Quaternion.identity);
 
                         SqToContrLink[constSquare].StagesControllers[i].RWall = prefabObj;
                         prefabObj.transform.position = SqToContrLink[constSquare].StagesControllers[i].RWallCollider.transform.position;
@@ -317,17 +307,14 @@ namespace Assets.Scripts.Controllers
                     {
                         var name = stage[ConstructionSquare.Uwall];
                         //Create part
-                        ItemBase item = ItemHolderFactory.GetItem(name, 1, -1).Item;
-                        var buildingItem = item as ConstructionItem;
-                        GameObject constPrefab;
+                        var buildingItem = ItemHolderFactory.GetItem(name, 1, -1).Item as ConstructionItem;
 
                         if (!ConstructionPrefabsDict.ContainsKey(name))
                         {
-                            constPrefab = Resources.Load<GameObject>(buildingItem.ConstructionPrefab);
-                            ConstructionPrefabsDict[name] = constPrefab;
+                            ConstructionPrefabsDict[name] = Resources.Load<GameObject>(buildingItem.ConstructionPrefab);
                         }
 
-                        var prefabObj = Instantiate(ConstructionPrefabsDict[name], Vector3.zero, Quaternion.identity) as GameObject;
+                        var prefabObj = Instantiate(ConstructionPrefabsDict[name], Vector3.zero, Quaternion.identity);
 
                         SqToContrLink[constSquare].StagesControllers[i].UWall = prefabObj;
                         prefabObj.transform.position = SqToContrLink[constSquare].StagesControllers[i].UWallCollider.transform.position;
@@ -343,17 +330,14 @@ namespace Assets.Scripts.Controllers
                     {
                         var name = stage[ConstructionSquare.Dwall];
                         //Create part
-                        ItemBase item = ItemHolderFactory.GetItem(name, 1, -1).Item;
-                        var buildingItem = item as ConstructionItem;
-                        GameObject constPrefab;
+                        var buildingItem = ItemHolderFactory.GetItem(name, 1, -1).Item as ConstructionItem;
 
                         if (!ConstructionPrefabsDict.ContainsKey(name))
                         {
-                            constPrefab = Resources.Load<GameObject>(buildingItem.ConstructionPrefab);
-                            ConstructionPrefabsDict[name] = constPrefab;
+                            ConstructionPrefabsDict[name] = Resources.Load<GameObject>(buildingItem.ConstructionPrefab);
                         }
 
-                        var prefabObj = Instantiate(ConstructionPrefabsDict[name], Vector3.zero, Quaternion.identity) as GameObject;
+                        var prefabObj = Instantiate(ConstructionPrefabsDict[name], Vector3.zero, Quaternion.identity);
 
                         SqToContrLink[constSquare].StagesControllers[i].DWall = prefabObj;
                         prefabObj.transform.position = SqToContrLink[constSquare].StagesControllers[i].DWallCollider.transform.position;
@@ -368,17 +352,14 @@ namespace Assets.Scripts.Controllers
                     {
                         var name = stage[ConstructionSquare.Ceil];
                         //Create part
-                        ItemBase item = ItemHolderFactory.GetItem(name, 1, -1).Item;
-                        var buildingItem = item as ConstructionItem;
-                        GameObject constPrefab;
+                        var buildingItem = ItemHolderFactory.GetItem(name, 1, -1).Item as ConstructionItem;
 
                         if (!ConstructionPrefabsDict.ContainsKey(name))
                         {
-                            constPrefab = Resources.Load<GameObject>(buildingItem.ConstructionPrefab);
-                            ConstructionPrefabsDict[name] = constPrefab;
+                            ConstructionPrefabsDict[name] = Resources.Load<GameObject>(buildingItem.ConstructionPrefab);
                         }
 
-                        var prefabObj = Instantiate(ConstructionPrefabsDict[name], Vector3.zero, Quaternion.identity) as GameObject;
+                        var prefabObj = Instantiate(ConstructionPrefabsDict[name], Vector3.zero, Quaternion.identity);
 
                         SqToContrLink[constSquare].StagesControllers[i].Ceiling = prefabObj;
                         prefabObj.transform.position = SqToContrLink[constSquare].StagesControllers[i].CeilingCollider.transform.position;
@@ -393,17 +374,14 @@ namespace Assets.Scripts.Controllers
                     {
                         var name = stage[ConstructionSquare.Stairs];
                         //Create part
-                        ItemBase item = ItemHolderFactory.GetItem(name, 1, -1).Item;
-                        var buildingItem = item as ConstructionItem;
-                        GameObject constPrefab;
+                        var buildingItem = ItemHolderFactory.GetItem(name, 1, -1).Item as ConstructionItem;
 
                         if (!ConstructionPrefabsDict.ContainsKey(name))
                         {
-                            constPrefab = Resources.Load<GameObject>(buildingItem.ConstructionPrefab);
-                            ConstructionPrefabsDict[name] = constPrefab;
+                            ConstructionPrefabsDict[name] = Resources.Load<GameObject>(buildingItem.ConstructionPrefab);
                         }
 
-                        var prefabObj = Instantiate(ConstructionPrefabsDict[name], Vector3.zero, Quaternion.identity) as GameObject;
+                        var prefabObj = Instantiate(ConstructionPrefabsDict[name], Vector3.zero, Quaternion.identity);
 
                         SqToContrLink[constSquare].StagesControllers[i].Stairs = prefabObj;
                         prefabObj.transform.position = SqToContrLink[constSquare].StagesControllers[i].StairsCollider.transform.position;
@@ -456,18 +434,15 @@ namespace Assets.Scripts.Controllers
             var itemHolder = ItemHolderFactory.GetItem(itemName, 1, -1);
             if (itemHolder == null)
                 return;
-            ItemBase item = itemHolder.Item;
-            var buildingItem = item as ConstructionItem;
+            var buildingItem = itemHolder.Item as ConstructionItem;
             if (buildingItem == null)
                 return;
-            GameObject constPrefab;
 
             // A failed load also caches null, so later calls for this name return at the null
             // check without trying to load again.
             if (!ConstructionPrefabsDict.ContainsKey(itemName))
             {
-                constPrefab = Resources.Load<GameObject>(buildingItem.ConstructionPrefab);
-                ConstructionPrefabsDict[itemName] = constPrefab;
+                ConstructionPrefabsDict[itemName] = Resources.Load<GameObject>(buildingItem.ConstructionPrefab);
             }
 
             if (ConstructionPrefabsDict[itemName] == null)
@@ -505,7 +480,7 @@ namespace Assets.Scripts.Controllers
 
             if (objCollider != null)
             {
-                var prefabObj = Instantiate(ConstructionPrefabsDict[itemName], objCollider.transform.position, Quaternion.identity) as GameObject;
+                var prefabObj = Instantiate(ConstructionPrefabsDict[itemName], objCollider.transform.position, Quaternion.identity);
 
                 var partMarker = prefabObj.GetComponent<ConstructionPartMarker>();
                 var collider = objCollider.GetComponent<BoxCollider>();
@@ -600,7 +575,7 @@ namespace Assets.Scripts.Controllers
             if (constPartMark.DoorPlacer != null && !String.IsNullOrEmpty(prefabName))
             {
                 var additObj = Resources.Load<GameObject>(prefabName);
-                var additObjIns = Instantiate(additObj, Vector3.zero, Quaternion.identity) as GameObject;
+                var additObjIns = Instantiate(additObj, Vector3.zero, Quaternion.identity);
                 additObjIns.transform.parent = constPartMark.DoorPlacer.transform;
                 additObjIns.transform.localPosition = Vector3.zero;
                 additObjIns.transform.localRotation = Quaternion.identity;
@@ -608,7 +583,7 @@ namespace Assets.Scripts.Controllers
             else if (constPartMark.WindowPlacer != null && !String.IsNullOrEmpty(prefabName))
             {
                 var additObj = Resources.Load<GameObject>(prefabName);
-                var additObjIns = Instantiate(additObj, Vector3.zero, Quaternion.identity) as GameObject;
+                var additObjIns = Instantiate(additObj, Vector3.zero, Quaternion.identity);
                 additObjIns.transform.parent = constPartMark.WindowPlacer.transform;
                 additObjIns.transform.localPosition = Vector3.zero;
                 additObjIns.transform.localRotation = Quaternion.identity;

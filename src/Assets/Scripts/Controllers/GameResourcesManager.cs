@@ -36,8 +36,7 @@ namespace Assets.Scripts.Controllers
 			}
 			// The argument is a GameObject, so this resolves to Object.Instantiate and does not
 			// call this method again.
-			var instantiatedGo = Instantiate(loadedPrefab);
-			return instantiatedGo;
+			return Instantiate(loadedPrefab);
 		}
 
 		/// <summary>
@@ -64,8 +63,7 @@ namespace Assets.Scripts.Controllers
 				return null;
 			}
 			// NGUITools.AddChild parents the new instance under the given object.
-			GameObject childGo = NGUITools.AddChild(parent, prefab);
-			return childGo;
+			return NGUITools.AddChild(parent, prefab);
 		}
 	}
 }

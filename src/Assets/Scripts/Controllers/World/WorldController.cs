@@ -73,10 +73,10 @@ namespace Assets.Scripts.Controllers.World
 
                 if (SendDayCycleToLeaderboard)
                 {
-                    int curHouse = PlayerPrefs.GetInt("CurrentHouse", 0) + 1;
-                    PlayerPrefs.SetInt("CurrentHouse", curHouse);
+                    int currentHour = PlayerPrefs.GetInt("CurrentHouse", 0) + 1;
+                    PlayerPrefs.SetInt("CurrentHouse", currentHour);
 
-                    if (curHouse == 24)
+                    if (currentHour == 24)
                     {
                         PlayerPrefs.SetInt("CurrentHouse", 0);
                         PlayerPrefs.SetInt("AmountDaysOnIslands", PlayerPrefs.GetInt("AmountDaysOnIslands", 0) + 1);

@@ -93,8 +93,8 @@ namespace Assets.Scripts.Controllers
             if (PlayerPrefs.HasKey("ControlSensivity"))
             {
                 float sensivity = PlayerPrefs.GetFloat("ControlSensivity");
-                var controollers = player.gameObject.GetComponent<FpsControls>();
-                controollers.SensivityMult = sensivity;
+                var fpsControls = player.gameObject.GetComponent<FpsControls>();
+                fpsControls.SensivityMult = sensivity;
             }
 
             if (PlayerPrefs.HasKey("Save01") || fromServer || fromCloud)
@@ -122,8 +122,7 @@ namespace Assets.Scripts.Controllers
                     CurrentProgress.Conditions = new Dictionary<string, bool>();
                 }
 
-                var nowTs = System.DateTime.Now;
-                var difference = nowTs.Subtract(CurrentProgress.LogoutTs);
+                var difference = System.DateTime.Now.Subtract(CurrentProgress.LogoutTs);
                
 
                 playerPosition.x = CurrentProgress.Position[0];
@@ -327,8 +326,8 @@ namespace Assets.Scripts.Controllers
             if (PlayerPrefs.HasKey("ControlSensivity"))
             {
                 float sensivity = PlayerPrefs.GetFloat("ControlSensivity");
-                var controollers = player.gameObject.GetComponent<FpsControls>();
-                controollers.SensivityMult = sensivity;
+                var fpsControls = player.gameObject.GetComponent<FpsControls>();
+                fpsControls.SensivityMult = sensivity;
             }
 
             if (PlayerPrefs.HasKey("Save01"))
@@ -342,8 +341,7 @@ namespace Assets.Scripts.Controllers
                     CurrentProgress.Conditions = new Dictionary<string, bool>();
                 }
 
-                var nowTs = System.DateTime.Now;
-                var difference = nowTs.Subtract(CurrentProgress.LogoutTs);
+                var difference = System.DateTime.Now.Subtract(CurrentProgress.LogoutTs);
 
 
                 playerPosition.x = CurrentProgress.Position[0];

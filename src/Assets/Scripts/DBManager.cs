@@ -92,7 +92,7 @@ namespace Assets.Scripts {
             int playerId = GetPlayerSaveId();
 
             string query = string.Empty;
-            string query1 = string.Empty;
+            string hasRowQuery = string.Empty;
 
             bool hasRow = false;
 
@@ -101,9 +101,9 @@ namespace Assets.Scripts {
                     (_connection = new MySqlConnection(_connectionString)).Open();
                 }
 
-                query1 = "select count(*) has_row from game_saves where save_id = @saveId";
+                hasRowQuery = "select count(*) has_row from game_saves where save_id = @saveId";
 
-                using (_connection) { using (cmd = new MySqlCommand(query1, _connection)) {
+                using (_connection) { using (cmd = new MySqlCommand(hasRowQuery, _connection)) {
                     cmd.CommandTimeout = _commandTimeOut;
                     cmd.Parameters.AddWithValue("@saveId", playerId);
 

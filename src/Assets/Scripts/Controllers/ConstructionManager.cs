@@ -596,15 +596,15 @@ namespace Assets.Scripts.Controllers
         /// </summary>
         public void RefreshMapConstructions()
         {
-            var destList = new List<ConstructionSquare>();
-            foreach (var sq in ConstructionSquares)
+            var destroyedSquares = new List<ConstructionSquare>();
+            foreach (var square in ConstructionSquares)
             {
-                if (sq.IsDestroyed)
-                    destList.Add(sq);
+                if (square.IsDestroyed)
+                    destroyedSquares.Add(square);
             }
-            foreach (var destrSq in destList)
+            foreach (var destroyedSquare in destroyedSquares)
             {
-                ConstructionSquares.Remove(destrSq);
+                ConstructionSquares.Remove(destroyedSquare);
             }
         }
 

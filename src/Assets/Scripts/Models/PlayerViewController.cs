@@ -1084,7 +1084,7 @@ namespace Assets.Scripts.Models
                         if (constrCont.CanPlace(hit.collider as BoxCollider))
                         {
                             GameObject constr = Resources.Load<GameObject>(constrItem.ConstructionPrefab);
-                            GameObject constrBase = Instantiate(constr, hit.point, Quaternion.identity) as GameObject;
+                            GameObject constrBase = Instantiate(constr, hit.point, Quaternion.identity);
                             var constPartMark = constrBase.GetComponent<ConstructionPartMarker>();
                             AddAdditionalConstrItem(constPartMark, constrItem.AdditionalItemPrefab);
 
@@ -1120,7 +1120,7 @@ namespace Assets.Scripts.Models
                             var constrItemInHands = QuickslotsPanel.ActiveSlot.Item.Item as ConstructionItem;
 
                             var stand = Resources.Load<GameObject>(constrItem.ConstructionPrefab);
-                            GameObject standObj = Instantiate(stand, hit.point, Quaternion.identity) as GameObject;
+                            GameObject standObj = Instantiate(stand, hit.point, Quaternion.identity);
                             standObj.transform.position = hit.point;
 
                             Vector3 lPos = standObj.transform.localPosition;
@@ -1388,7 +1388,7 @@ namespace Assets.Scripts.Models
             if (constPartMark.DoorPlacer != null && !string.IsNullOrEmpty(prefabName))
             {
                 GameObject door = Resources.Load<GameObject>(prefabName);
-                GameObject doorObj = Instantiate(door, Vector3.zero, Quaternion.identity) as GameObject;
+                GameObject doorObj = Instantiate(door, Vector3.zero, Quaternion.identity);
                 doorObj.transform.parent = constPartMark.DoorPlacer.transform;
                 doorObj.transform.localPosition = Vector3.zero;
                 doorObj.transform.localRotation = Quaternion.identity;
@@ -1397,7 +1397,7 @@ namespace Assets.Scripts.Models
             else if (constPartMark.WindowPlacer != null && !string.IsNullOrEmpty(prefabName))
             {
                 GameObject window = Resources.Load<GameObject>(prefabName);
-                GameObject windowObj = Instantiate(window, Vector3.zero, Quaternion.identity) as GameObject;
+                GameObject windowObj = Instantiate(window, Vector3.zero, Quaternion.identity);
                 windowObj.transform.parent = constPartMark.WindowPlacer.transform;
                 windowObj.transform.localPosition = Vector3.zero;
                 windowObj.transform.localRotation = Quaternion.identity;

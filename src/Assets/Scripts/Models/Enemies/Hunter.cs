@@ -27,7 +27,7 @@ namespace Assets.Scripts.Models.Enemies
 		/// </summary>
 		private IEnumerator BloodSplat(Vector3? hitPosition)
 		{
-			var splat = (GameObject)Instantiate(BloodSplatPrefab);
+			var splat = Instantiate(BloodSplatPrefab);
 			splat.transform.position = hitPosition == null ? transform.position : hitPosition.Value;
 			yield return new WaitForSeconds(0.5f);
 			Destroy(splat);

@@ -23,18 +23,18 @@ namespace Assets.Scripts.Models.MultiplayerWorld
 			
 		public void CreateWorldItem(ItemHolder item, Vector3 position, Vector3 rotation, int itemId = -1)
 		{
-			GameObject prefab=null;
+			GameObject itemObject=null;
 			WorldItem worldObject=null;
 			if (!String.IsNullOrEmpty(item.Item.Prefab))
 			{
-				prefab = _gameManager.ResourcesManager.Instantiate(item.Item.Prefab);
+				itemObject = _gameManager.ResourcesManager.Instantiate(item.Item.Prefab);
 			}
-			if (prefab == null)
+			if (itemObject == null)
 			{
-				prefab = _gameManager.ResourcesManager.Instantiate(item.Item.DefaultPrefab);
-				prefab.GetComponent<WorldItem>().ItemType = item.Item.Name;
+				itemObject = _gameManager.ResourcesManager.Instantiate(item.Item.DefaultPrefab);
+				itemObject.GetComponent<WorldItem>().ItemType = item.Item.Name;
 			}
-			worldObject = prefab.GetComponent<WorldItem>();
+			worldObject = itemObject.GetComponent<WorldItem>();
 			worldObject.Amount = item.Amount;
 			worldObject.LocalizationName = item.Item.LocalizedName;
 			worldObject.CurrentDurability = item.Item.CurrentDurability;
@@ -45,8 +45,8 @@ namespace Assets.Scripts.Models.MultiplayerWorld
 				worldObject.GlobalId = itemId;
 			}
 
-			prefab.transform.position = position;
-			prefab.transform.rotation = Quaternion.Euler(rotation);
+			itemObject.transform.position = position;
+			itemObject.transform.rotation = Quaternion.Euler(rotation);
 			WorldObjectsPool.AddWorldItem(worldObject, itemId);
             string message = Localization.Get("dropped") + ": " + Localization.Get(item.Item.LocalizedName);
             _gameManager.Player.MainHud.InfoLog.ShowText(message, -1f, InfoLogTextColor.Red);
@@ -143,8 +143,8 @@ namespace Assets.Scripts.Models.MultiplayerWorld
 					}
 					_prefabsDictionary[item.PrefabName] = Resources.Load<GameObject>(GameResourcesPaths.Paths[item.PrefabName]);
 				}
-				var prefab = Instantiate(_prefabsDictionary[item.PrefabName], new Vector3(item.PosX, item.PosY, item.PosZ), Quaternion.Euler(new Vector3(item.RotX,item.RotY,item.RotZ)));
-				var spawner = (prefab as GameObject).GetComponent<CraftResourceSpawner>();
+				var spawnerObject = Instantiate(_prefabsDictionary[item.PrefabName], new Vector3(item.PosX, item.PosY, item.PosZ), Quaternion.Euler(new Vector3(item.RotX,item.RotY,item.RotZ)));
+				var spawner = spawnerObject.GetComponent<CraftResourceSpawner>();
 				spawner.Amount = item.Amount;
 				spawner.MaxMinedAmount = item.MaxMinedAmount;
 				spawner.MinMinedAmount = item.MinMinedAmount;

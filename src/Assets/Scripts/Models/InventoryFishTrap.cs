@@ -80,10 +80,10 @@ namespace Assets.Scripts.Models
         /// </summary>
         public override bool Place()
         {
-            var balalaika = base.Place();
+            var placed = base.Place();
 
             CheckInWater();
-            return balalaika;
+            return placed;
         }
 
         private void OnDestroy()

@@ -130,12 +130,12 @@ namespace Assets.Scripts.Models
                 FindGameManager();
             }
 
-            var daughtersPos = gameObject.transform.position;
+            var boxPosition = gameObject.transform.position;
             foreach (var resourceSlot in Inventory.Slots)
             {
                 if (resourceSlot != null && resourceSlot.Item != null)
                 {
-                    _gameManager.WorldObjectsCreator.CreateWorldItem(resourceSlot, daughtersPos, Vector3.zero, -1);
+                    _gameManager.WorldObjectsCreator.CreateWorldItem(resourceSlot, boxPosition, Vector3.zero, -1);
                 }
             }
 

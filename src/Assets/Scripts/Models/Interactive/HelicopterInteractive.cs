@@ -19,8 +19,8 @@ namespace Assets.Scripts.Models.Interactive
             if (!PlayerPrefbsManager.IsTrue("DiaryHelicopter"))
             {
                 PlayerPrefbsManager.SetTrue("DiaryHelicopter");
-                var _gameManager = GameObject.FindWithTag("GameManager").GetComponent<GameManager>();
-                _gameManager.SoundManager.PlaySound("write_diary");
+                var gameManager = GameObject.FindWithTag("GameManager").GetComponent<GameManager>();
+                gameManager.SoundManager.PlaySound("write_diary");
             }
 
             // Returns false while Locked.

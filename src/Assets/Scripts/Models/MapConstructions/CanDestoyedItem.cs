@@ -80,8 +80,8 @@ namespace Assets.Scripts.Models.MapConstructions
 			{
 				// Each recipe ingredient drops 60% of its amount, rounded down. Example: 5 becomes
 				// 3, and 1 becomes 0, which still creates an item holder.
-				ItemHolder temp = new ItemHolder(itemRecipe.Key, Mathf.FloorToInt(itemRecipe.Value*0.6f));
-				_gameManager.WorldObjectsCreator.CreateWorldItem(temp, transform.position, Vector3.zero, -1);
+				ItemHolder drop = new ItemHolder(itemRecipe.Key, Mathf.FloorToInt(itemRecipe.Value*0.6f));
+				_gameManager.WorldObjectsCreator.CreateWorldItem(drop, transform.position, Vector3.zero, -1);
 			}
 			Destroy(gameObject);
 		}

@@ -135,10 +135,10 @@ namespace Assets.Scripts.Models.Interactive
                 itemModel = curitem;
             }
 
-            GameObject objPrefab = Resources.Load<GameObject>(itemModel.Item.GroundPlacementPrefab);
-            GameObject obj = Instantiate(objPrefab);
-            obj.transform.position = GetPointInside();
-            Pig pig = obj.GetComponent<Pig>();
+            GameObject pigPrefab = Resources.Load<GameObject>(itemModel.Item.GroundPlacementPrefab);
+            GameObject pigObject = Instantiate(pigPrefab);
+            pigObject.transform.position = GetPointInside();
+            Pig pig = pigObject.GetComponent<Pig>();
             pig.Interactive = this;
             pig.ItemModel = itemModel;
             pig.Player = _gameManager.Player;

@@ -270,43 +270,37 @@ namespace Assets.Scripts.Models.MapConstructions
         {
             if (UWall != null)
             {
-                var part = UWall;
-                var marker = part.GetComponent<ConstructionPartMarker>();
+                var marker = UWall.GetComponent<ConstructionPartMarker>();
                 PartWasDestroyed(marker);
                 marker.SelfDestroy();
             }
             if (DWall != null)
             {
-                var part = DWall;
-                var marker = part.GetComponent<ConstructionPartMarker>();
+                var marker = DWall.GetComponent<ConstructionPartMarker>();
                 PartWasDestroyed(marker);
                 marker.SelfDestroy();
             }
             if (LWall != null)
             {
-                var part = LWall;
-                var marker = part.GetComponent<ConstructionPartMarker>();
+                var marker = LWall.GetComponent<ConstructionPartMarker>();
                 PartWasDestroyed(marker);
                 marker.SelfDestroy();
             }
             if (RWall != null)
             {
-                var part = RWall;
-                var marker = part.GetComponent<ConstructionPartMarker>();
+                var marker = RWall.GetComponent<ConstructionPartMarker>();
                 PartWasDestroyed(marker);
                 marker.SelfDestroy();
             }
             if (Ceiling != null)
             {
-                var part = Ceiling;
-                var marker = part.GetComponent<ConstructionPartMarker>();
+                var marker = Ceiling.GetComponent<ConstructionPartMarker>();
                 PartWasDestroyed(marker);
                 marker.SelfDestroy();
             }
             if (Stairs != null)
             {
-                var part = Stairs;
-                var marker = part.GetComponent<ConstructionPartMarker>();
+                var marker = Stairs.GetComponent<ConstructionPartMarker>();
                 PartWasDestroyed(marker);
                 marker.SelfDestroy();
             }

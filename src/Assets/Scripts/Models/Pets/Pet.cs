@@ -164,17 +164,17 @@ public class Pet : AIPath
         }
         else if (_heelState)
         {
-            var dist = target.position - transform.position;
-            var magnitude = dist.sqrMagnitude;
-            if (magnitude < 8 && _currentState!=PetState.Idle)
+            var offset = target.position - transform.position;
+            var sqrDistance = offset.sqrMagnitude;
+            if (sqrDistance < 8 && _currentState!=PetState.Idle)
             {
                 SetState(PetState.Idle);
             }
-            else if (magnitude > 10 && magnitude < 25 && _currentState!=PetState.Walk)
+            else if (sqrDistance > 10 && sqrDistance < 25 && _currentState!=PetState.Walk)
             {
                 SetState(PetState.Walk);
             }
-            else if (magnitude > 30 && _currentState != PetState.Run)
+            else if (sqrDistance > 30 && _currentState != PetState.Run)
             {
                 SetState(PetState.Run);
             }
@@ -243,22 +243,22 @@ public class Pet : AIPath
 
 	protected void SetTarget(Transform targeTransform=null, float x=50, float z=50)
     {
-		var tempPosition = targeTransform != null?targeTransform.position:GetTargetPoint (x, z);
+		var targetPosition = targeTransform != null?targeTransform.position:GetTargetPoint (x, z);
 
-		var tempDir = (tempPosition - transform.position).normalized;
-		_toRotation = Quaternion.LookRotation (tempDir);
+		var direction = (targetPosition - transform.position).normalized;
+		_toRotation = Quaternion.LookRotation (direction);
 		
         _rotationTime = 0.0f;
-        _gameManager.Player.PetsManager.PetTargetPoint.position = tempPosition;
+        _gameManager.Player.PetsManager.PetTargetPoint.position = targetPosition;
 		 
         target = targeTransform != null? targeTransform:_gameManager.Player.PetsManager.PetTargetPoint; 
     }
 
     private Vector3 GetTargetPoint(float x=50, float z=50)
     {
-        var v = transform.localPosition + new Vector3(Random.Range(x, -x), 0, Random.Range(z, -z));
-        v.y = Terrain.activeTerrain.SampleHeight(v); v.y = v.y - 0.1f;
-        return v;
+        var point = transform.localPosition + new Vector3(Random.Range(x, -x), 0, Random.Range(z, -z));
+        point.y = Terrain.activeTerrain.SampleHeight(point); point.y = point.y - 0.1f;
+        return point;
     }
 
     private void OnDestroy()

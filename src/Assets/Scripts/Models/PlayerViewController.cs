@@ -521,8 +521,8 @@ namespace Assets.Scripts.Models
 
                 //show dead menu here
                 var asset = Resources.Load<GameObject>("Prefabs/UI/AfterDeathPanel");
-                var message = GameManager.DisplayManager.ShowView(asset);
-                message.Init(GameManager);
+                var afterDeathPanel = GameManager.DisplayManager.ShowView(asset);
+                afterDeathPanel.Init(GameManager);
                 MoveController.MainCameraFootStepAnimation.Play("PlayerDied");
                 
                 return true;
@@ -631,10 +631,10 @@ namespace Assets.Scripts.Models
                             MainHud.InteractionLabel.text = !string.IsNullOrEmpty(worldItem.LocalizationName)? Localization.Get(worldItem.LocalizationName) : worldItem.ItemType;
                         }
 
-                        InventoryBox ib = hit.collider.gameObject.GetComponent<InventoryBox>();
-                        if (ib != null)
+                        InventoryBox inventoryBox = hit.collider.gameObject.GetComponent<InventoryBox>();
+                        if (inventoryBox != null)
                         {
-                            MainHud.InteractionLabel.text = ib.Name;
+                            MainHud.InteractionLabel.text = inventoryBox.Name;
                         }
 
                     }
@@ -835,10 +835,10 @@ namespace Assets.Scripts.Models
                         }
                         else
                         {
-                            InventoryBox ib = hit.collider.gameObject.GetComponent<InventoryBox>();
-                            if (ib != null)
+                            InventoryBox inventoryBox = hit.collider.gameObject.GetComponent<InventoryBox>();
+                            if (inventoryBox != null)
                             {
-                                InventoryBoxPanel.SetInventory(ib.GetInventory());
+                                InventoryBoxPanel.SetInventory(inventoryBox.GetInventory());
                                 InventoryBoxPanel.Show();
                                 // The player inventory opens without the equipment panel, so the
                                 // box and the inventory sit side by side.
@@ -850,17 +850,17 @@ namespace Assets.Scripts.Models
                             WorldItem worldItem = hit.collider.gameObject.GetComponent<WorldItem>();
                             if (worldItem != null)
                             {
-                                ItemHolder itemHolder = worldItem.Get();;
+                                ItemHolder itemHolder = worldItem.Get();
                                 // The world item is removed from the scene only when the inventory
                                 // accepted it. Otherwise it stays and a red "no place" message is
                                 // shown.
                                 if (Inventory.Add(itemHolder))
                                 {
-                                    var miniWorldItemChanger = worldItem as WorldItemConditionSwitcher;
+                                    var conditionSwitcher = worldItem as WorldItemConditionSwitcher;
                                     // Condition-switching world items change their condition
                                     // before they are removed.
-                                    if (miniWorldItemChanger)
-                                        miniWorldItemChanger.ActivateCondition();
+                                    if (conditionSwitcher)
+                                        conditionSwitcher.ActivateCondition();
                                     GameManager.WorldObjectsCreator.RemoveWorldItem(worldItem);
                                     //ADD FRAME SHOWING THAT ITEM WAS GRABED
                                     MainHud.ShowAddToInventoryItem(itemHolder.Item.IconSprite, itemHolder.Amount);
@@ -1168,17 +1168,17 @@ namespace Assets.Scripts.Models
             // The real object copies the preview's position and rotation.
             if(!string.IsNullOrEmpty(itemBase.GroundPlacementTemplatePrefab) && CurrentGroundPlacementObject != null)
             {
-                GameObject gtemp = Resources.Load<GameObject>(itemBase.GroundPlacementPrefab);
-                var obj = Instantiate(gtemp);
-                var itemController = obj.GetComponent<GroundItemController>() ?? obj.AddComponent<GroundItemController>();
+                GameObject placedPrefab = Resources.Load<GameObject>(itemBase.GroundPlacementPrefab);
+                var placedObject = Instantiate(placedPrefab);
+                var itemController = placedObject.GetComponent<GroundItemController>() ?? placedObject.AddComponent<GroundItemController>();
                 // The island name is stored with the placed item, taken from the loaded scene
                 // name.
                 itemController.IslandName = Application.loadedLevelName;
 
-                obj.transform.position = CurrentGroundPlacementObject.transform.position;
-                obj.transform.rotation = CurrentGroundPlacementObject.transform.rotation;
+                placedObject.transform.position = CurrentGroundPlacementObject.transform.position;
+                placedObject.transform.rotation = CurrentGroundPlacementObject.transform.rotation;
 
-                GameManager.GroundPlacedItemsController.ItemPlaced(itemBase, obj);
+                GameManager.GroundPlacedItemsController.ItemPlaced(itemBase, placedObject);
 
                 //decrease amount of this item in inventory
                 QuickslotsPanel.ActiveSlot.Item.ChangeAmount(-1);
@@ -1266,11 +1266,11 @@ namespace Assets.Scripts.Models
             FireWeaponController.Fire(true);
             yield return new WaitForSeconds(1f);
             //create grenade
-            var gr = Instantiate(GrenadePrefab);
-            var component = gr.GetComponent<GrenadeController>();
-            gr.transform.position = GrenadeStartPosition.position;
-            gr.transform.rotation = GrenadeStartPosition.rotation;
-            component.RigidBody.AddForce(_playerCamera.transform.forward * 700f);
+            var grenade = Instantiate(GrenadePrefab);
+            var grenadeController = grenade.GetComponent<GrenadeController>();
+            grenade.transform.position = GrenadeStartPosition.position;
+            grenade.transform.rotation = GrenadeStartPosition.rotation;
+            grenadeController.RigidBody.AddForce(_playerCamera.transform.forward * 700f);
             yield return new WaitForSeconds(0.6f);
 
             // After the last grenade the weapon is put away, before the thrown one explodes.
@@ -1282,7 +1282,7 @@ namespace Assets.Scripts.Models
                 SetHandsAnimation(HandsStates.EmptyIdle);
             }
             yield return new WaitForSeconds(1.4f);
-            component.Explosion(damage, GameManager);
+            grenadeController.Explosion(damage, GameManager);
         }
 
         private void WeaponAttack(Type ammoType, float damage, bool playSound = true)
@@ -1347,15 +1347,15 @@ namespace Assets.Scripts.Models
             {
                 if (hitDamageBuilding.collider != null)
                 {
-                    IBaseInteractive interactiveO = hitDamageBuilding.collider.gameObject.GetComponent<IBaseInteractive>();
+                    IBaseInteractive interactive = hitDamageBuilding.collider.gameObject.GetComponent<IBaseInteractive>();
                     // C4 goes only on a Door-tagged interactive reference within 5 units. A charge
                     // is used only when that door has no C4 yet.
-                    if (interactiveO != null && hitDamageBuilding.collider.gameObject.tag == "Door")
+                    if (interactive != null && hitDamageBuilding.collider.gameObject.tag == "Door")
                     {
-                        var obj = interactiveO as BaseInteractiveReference;
-                        if (obj != null)
+                        var doorReference = interactive as BaseInteractiveReference;
+                        if (doorReference != null)
                         {
-                            var rotatedDoor = obj.MainInteractiveObject.GetComponent<RotatedDoor>();
+                            var rotatedDoor = doorReference.MainInteractiveObject.GetComponent<RotatedDoor>();
                             if (!rotatedDoor.C4Placed)
                             {
                                 rotatedDoor.PlaceC4();
@@ -1467,24 +1467,24 @@ namespace Assets.Scripts.Models
                         if (bounds.Intersects(HandWeaponContactPoint.bounds))
                         {
                             //check destructive things
-                            IDestructibleThing dt;
+                            IDestructibleThing destructible;
                             // A DestructibleObjReference forwards the hit to its main object.
                             // Destructibles are checked before animals, and a hit on one ends the
                             // attack.
-                            var dObj = hitDamageAnimal.collider.gameObject.GetComponent<DestructibleObjReference>();
-                            if (dObj != null)
+                            var destructibleReference = hitDamageAnimal.collider.gameObject.GetComponent<DestructibleObjReference>();
+                            if (destructibleReference != null)
                             {
-                                dt = dObj.DestructibleObj.GetComponent<IDestructibleThing>();
+                                destructible = destructibleReference.DestructibleObj.GetComponent<IDestructibleThing>();
                             }
                             else
                             {
-                                dt = hitDamageAnimal.collider.gameObject.GetComponent<IDestructibleThing>();
+                                destructible = hitDamageAnimal.collider.gameObject.GetComponent<IDestructibleThing>();
                             }
-                            if (dt != null)
+                            if (destructible != null)
                             {
-                                dt.Hit(QuickslotsPanel.ActiveSlot.Item);
-                                if(dt.GetHp() > 0f)
-                                    MainHud.InfoLog.ShowText("Damaged (" + dt.GetHp().ToString("0") + "/" + dt.GetMaxHp().ToString("0") + ")",
+                                destructible.Hit(QuickslotsPanel.ActiveSlot.Item);
+                                if(destructible.GetHp() > 0f)
+                                    MainHud.InfoLog.ShowText("Damaged (" + destructible.GetHp().ToString("0") + "/" + destructible.GetMaxHp().ToString("0") + ")",
                                                          -1f, InfoLogTextColor.Yellow);
 
                                 GameManager.SoundManager.PlaySound("bullet_hit_body");
@@ -1926,11 +1926,11 @@ namespace Assets.Scripts.Models
             else if (!string.IsNullOrEmpty(itemHolder.Item.GroundPlacementTemplatePrefab)) //can place in the ground - template of GroundPlacement //obj placer
             {
                 CurrentGroundPlacementObject = Instantiate(Resources.Load<GameObject>(itemHolder.Item.GroundPlacementTemplatePrefab));
-                Vector3 initScale2 = CurrentGroundPlacementObject.transform.localScale;
+                Vector3 templateScale = CurrentGroundPlacementObject.transform.localScale;
                 CurrentGroundPlacementObject.transform.parent = DropObjectSpawnPlace.transform;
                 CurrentGroundPlacementObject.transform.localPosition = Vector3.zero;
                 CurrentGroundPlacementObject.transform.localRotation = Quaternion.identity;
-                CurrentGroundPlacementObject.transform.localScale = initScale2;
+                CurrentGroundPlacementObject.transform.localScale = templateScale;
 
                 CurrentGroundPlacementObject.GetComponent<GroundPlacementItemController>().Init(this);
 
@@ -1965,8 +1965,8 @@ namespace Assets.Scripts.Models
             //recipe rugs
             if (itemHolder.Item is Models.Items.Recipes.Rugs.Recipe)
             {
-                var res = itemHolder.Item as Models.Items.Recipes.Rugs.Recipe;
-                if (MainHud.CraftPanel.AddItem(res.RecipeItem))
+                var recipe = itemHolder.Item as Models.Items.Recipes.Rugs.Recipe;
+                if (MainHud.CraftPanel.AddItem(recipe.RecipeItem))
                 {
                     itemHolder.ChangeAmount(-1);
                 }
@@ -2112,24 +2112,24 @@ namespace Assets.Scripts.Models
             List<WorldItem> wItems = new List<WorldItem>(MultiplayerWorld.WorldObjectsPool.WorldItemsPool.Values); //need avoid null objects
             wItems.RemoveAll(w => w == null);
 
-            var jWorldm = FactoryManager.JsonMessageFactory.BuildMessage("JM_CreateWorldItem", wItems, MultiplayerWorld.WorldObjectsPool.FreeId);
-            var jWorlds = fastJSON.JSON.Instance.ToJSON(jWorldm);
+            var worldItemsMessage = FactoryManager.JsonMessageFactory.BuildMessage("JM_CreateWorldItem", wItems, MultiplayerWorld.WorldObjectsPool.FreeId);
+            var worldItemsJson = fastJSON.JSON.Instance.ToJSON(worldItemsMessage);
 
-            GameManager.JsonMessagesManager.SendMessageToAll(jWorlds);
+            GameManager.JsonMessagesManager.SendMessageToAll(worldItemsJson);
             //send resource spawner
             List<CraftResourceSpawner> rSpawners = new List<CraftResourceSpawner>(MultiplayerWorld.WorldObjectsPool.ResourceSpawnersPool.Values);//need avoid null objects
             rSpawners.RemoveAll(s => s == null);
 
-            var jResm = FactoryManager.JsonMessageFactory.BuildMessage("JM_CreateResourceSpawner", rSpawners, MultiplayerWorld.WorldObjectsPool.FreeResSpawnerId);
-            var jRess = fastJSON.JSON.Instance.ToJSON(jResm);
+            var spawnersMessage = FactoryManager.JsonMessageFactory.BuildMessage("JM_CreateResourceSpawner", rSpawners, MultiplayerWorld.WorldObjectsPool.FreeResSpawnerId);
+            var spawnersJson = fastJSON.JSON.Instance.ToJSON(spawnersMessage);
 
-            GameManager.JsonMessagesManager.SendMessageToAll(jRess);
+            GameManager.JsonMessagesManager.SendMessageToAll(spawnersJson);
             //send constructions created by master
 
-            var jContm = FactoryManager.JsonMessageFactory.BuildMessage("JM_CreateConstructions", GameManager.ConstructionManager.ConstructionSquares, null);
-            var jConts = fastJSON.JSON.Instance.ToJSON(jContm);
+            var constructionsMessage = FactoryManager.JsonMessageFactory.BuildMessage("JM_CreateConstructions", GameManager.ConstructionManager.ConstructionSquares, null);
+            var constructionsJson = fastJSON.JSON.Instance.ToJSON(constructionsMessage);
 
-            GameManager.JsonMessagesManager.SendMessageToAll(jConts);
+            GameManager.JsonMessagesManager.SendMessageToAll(constructionsJson);
 
 
             MultiplayerReady = true;

@@ -58,8 +58,8 @@ namespace Assets.Scripts.Models.MapConstructions
             {
                 var message = FactoryManager.JsonMessageFactory.BuildMessage("JM_CreateFoundation",
                     ConstructionSquare);
-                var jm = fastJSON.JSON.Instance.ToJSON(message);
-                GameManager.JsonMessagesManager.SendMessageToAll(jm);
+                var json = fastJSON.JSON.Instance.ToJSON(message);
+                GameManager.JsonMessagesManager.SendMessageToAll(json);
             }
         }
 
@@ -126,8 +126,8 @@ namespace Assets.Scripts.Models.MapConstructions
                 message.PosZ = ConstructionSquare.PosZ;
                 var msg = FactoryManager.JsonMessageFactory.BuildMessage("JM_DestroyConstructionPart",
                     new List<ConstrPartChangedMessage> { message });
-                var sendD = fastJSON.JSON.Instance.ToJSON(msg);
-                GameManager.JsonMessagesManager.SendMessageToAll(sendD);
+                var json = fastJSON.JSON.Instance.ToJSON(msg);
+                GameManager.JsonMessagesManager.SendMessageToAll(json);
             }
         }
 
@@ -139,8 +139,8 @@ namespace Assets.Scripts.Models.MapConstructions
                 message.PosZ = ConstructionSquare.PosZ;
                 var msg = FactoryManager.JsonMessageFactory.BuildMessage("JM_CreateConstructionPart",
                     new List<ConstrPartChangedMessage> { message });
-                var sendD = fastJSON.JSON.Instance.ToJSON(msg);
-                GameManager.JsonMessagesManager.SendMessageToAll(sendD);
+                var json = fastJSON.JSON.Instance.ToJSON(msg);
+                GameManager.JsonMessagesManager.SendMessageToAll(json);
             }
         }
 
@@ -198,8 +198,8 @@ namespace Assets.Scripts.Models.MapConstructions
             {
                 var message = FactoryManager.JsonMessageFactory.BuildMessage("JM_DestroyConstructions",
                     new List<ConstructionSquare> { ConstructionSquare });
-                var jm = fastJSON.JSON.Instance.ToJSON(message);
-                GameManager.JsonMessagesManager.SendMessageToAll(jm);
+                var json = fastJSON.JSON.Instance.ToJSON(message);
+                GameManager.JsonMessagesManager.SendMessageToAll(json);
             }
 
             ConstructionSquare.Destroy();

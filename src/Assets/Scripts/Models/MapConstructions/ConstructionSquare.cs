@@ -42,12 +42,12 @@ namespace Assets.Scripts.Models.MapConstructions
         /// Returns false for destroyed squares so they are left out of the save; otherwise rebuilds
         /// StagesList with one entry per stage, in order.
         /// </summary>
-        public bool PrepareToSave(ConstructionFoundationController FoundationController)
+        public bool PrepareToSave(ConstructionFoundationController foundationController)
         {
             if (IsDestroyed) return false;
 
             StagesList = new List<Dictionary<string, string>>();
-            foreach (var stageController in FoundationController.StagesControllers)
+            foreach (var stageController in foundationController.StagesControllers)
             {
                 var templateStage = GetStageTemplate();
                 if (stageController.UWall != null)

@@ -228,16 +228,16 @@ namespace Assets.Scripts.Models
         /// A negative stored value is first raised to 0, then the change is applied and clamped.
         /// For example, 90 + 25 gives 100, and -5 + 10 gives 10, not 5.
         /// </summary>
-        protected float ChangeStat(float statItem, float changeAmount)
+        protected float ChangeStat(float stat, float changeAmount)
         {
-            if (statItem < 0)
-                statItem = 0;
-            statItem += changeAmount;
-            if (statItem < 0)
-                statItem = 0;
-            if (statItem > 100f)
-                statItem = 100f;
-            return statItem;
+            if (stat < 0)
+                stat = 0;
+            stat += changeAmount;
+            if (stat < 0)
+                stat = 0;
+            if (stat > 100f)
+                stat = 100f;
+            return stat;
         }
 
         private void Update()

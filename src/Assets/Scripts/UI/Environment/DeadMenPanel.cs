@@ -14,7 +14,7 @@ namespace Assets.Scripts.UI.Environment {
 			base.Init(gameManager);
 			Hideable = true;
 			NothingLabel.enabled = false;
-			UIEventListener.Get(SearchButton).onClick += OnSacrificeButtonClick;
+			UIEventListener.Get(SearchButton).onClick += OnSearchButtonClick;
 			UIEventListener.Get(CancelButton).onClick += OnCancelButtonClick;
 		}
 
@@ -22,7 +22,7 @@ namespace Assets.Scripts.UI.Environment {
 		/// A body can be searched once. The first search grants a camera item and adds a diary
 		/// entry, and later searches only show the "nothing" label.
 		/// </summary>
-		private void OnSacrificeButtonClick(GameObject go) {
+		private void OnSearchButtonClick(GameObject go) {
 			if (GameManager.Player.SearchDeadMen) {
 				StartCoroutine(ShoNothingLabel());
 			} else {

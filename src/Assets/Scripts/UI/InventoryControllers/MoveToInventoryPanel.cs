@@ -103,9 +103,9 @@ namespace Assets.Scripts.UI.InventoryControllers
 							{
 								// On a swap neither item is removed from the source inventory.
 								// Only the two slots trade holders.
-								var sourceSlotItemHolder = _destSlot.Item;
+								var destSlotItemHolder = _destSlot.Item;
 								_destSlot.Item = _sourceSlot.Item;
-								_sourceSlot.Item = sourceSlotItemHolder;
+								_sourceSlot.Item = destSlotItemHolder;
 							}
 						}
 						else

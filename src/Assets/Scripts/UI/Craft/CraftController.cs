@@ -76,9 +76,8 @@ namespace Assets.Scripts.UI.Craft {
             if (StartCraftAction != null) StartCraftAction(item, amountItems);
 
             
-            int craftTime = item.CraftTime;
             // The wait scales with amount: a 5-second item crafted 3 times waits 15 seconds.
-            yield return new WaitForSeconds(craftTime * amountItems);
+            yield return new WaitForSeconds(item.CraftTime * amountItems);
 
 
             item.CurrentDurability = item.Durability;
@@ -181,11 +180,10 @@ namespace Assets.Scripts.UI.Craft {
 
         private void Update() {
             if (CurrentCraftItem != null) {
-                TimeSpan timeProgress = DateTime.Now - _gameManager.Player.StartCraftTime;
-                double timeTicks = timeProgress.TotalMilliseconds;
+                double elapsedMilliseconds = (DateTime.Now - _gameManager.Player.StartCraftTime).TotalMilliseconds;
                 // Elapsed ms over total ms: 7500 ms into a 5-second, 3-item craft gives 0.5,
                 // clamped to between 0 and 1.
-                float fillAmount =  (float)timeTicks / (CurrentCraftItem.CraftTime * _gameManager.Player.currentCraftItemAmount * 1000);
+                float fillAmount =  (float)elapsedMilliseconds / (CurrentCraftItem.CraftTime * _gameManager.Player.currentCraftItemAmount * 1000);
                 if (fillAmount > 1f)
                     fillAmount = 1f;
                 else if (fillAmount < 0f)

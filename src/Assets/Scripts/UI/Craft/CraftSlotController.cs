@@ -226,26 +226,25 @@ namespace Assets.Scripts.UI.Craft
 			if (string.IsNullOrEmpty(_gameManager.Player.CurrentCraftItem) == false &&
 				_gameManager.Player.CurrentCraftItem == _item.Name)
 			{
-				var tempTime = DateTime.Now - _gameManager.Player.StartCraftTime;
-				var sms = tempTime.TotalMilliseconds;
+				var elapsed = DateTime.Now - _gameManager.Player.StartCraftTime;
 				// Progress fraction over the whole batch. With CraftTime 10, amount 3 and 15000 ms
-				// elapsed, cof = 15000 / 30000 = 0.5. The bar fills in reverse, so 0.5 of it stays
-				// filled.
-				var cof = (float)sms / ((_item.CraftTime * _gameManager.Player.currentCraftItemAmount)*1000);
+				// elapsed, progress = 15000 / 30000 = 0.5. The bar fills in reverse, so 0.5 of it
+				// stays filled.
+				var progress = (float)elapsed.TotalMilliseconds / ((_item.CraftTime * _gameManager.Player.currentCraftItemAmount)*1000);
 
-				if (cof > 1.0f)
+				if (progress > 1.0f)
 				{
-					cof = 1.0f;
+					progress = 1.0f;
 				}
-				else if (cof < 0.0f)
+				else if (progress < 0.0f)
 				{
-					cof = 0.0f;
+					progress = 0.0f;
 				}
 
-				CraftProgressSprite.fillAmount = 1 - cof;
+				CraftProgressSprite.fillAmount = 1 - progress;
 				// The remaining time is not clamped, so it can go negative once the batch time has
 				// passed but the craft has not yet been cleared.
-				CraftProgressLabel.text = GetTime(_item.CraftTime * _gameManager.Player.currentCraftItemAmount - (int) tempTime.TotalSeconds);
+				CraftProgressLabel.text = GetTime(_item.CraftTime * _gameManager.Player.currentCraftItemAmount - (int) elapsed.TotalSeconds);
 			}
 		}
 
@@ -309,9 +308,9 @@ namespace Assets.Scripts.UI.Craft
 			}
 			else
 			{
-				foreach (var o in ReceipeObjects)
+				foreach (var recipeObject in ReceipeObjects)
 				{
-					o.SetActive(false);
+					recipeObject.SetActive(false);
 				}
 			}
 

@@ -254,9 +254,9 @@ namespace Assets.Scripts.UI.Craft
 		/// <param name="item">Рецепт</param>
 		public bool AddItem(ItemBase item)
 		{
-			foreach (var i in _items)
+			foreach (var knownItem in _items)
 			{
-				if (i.Name == item.Name)
+				if (knownItem.Name == item.Name)
 				{
 					return false;
 				}
@@ -301,13 +301,13 @@ namespace Assets.Scripts.UI.Craft
 			List<ItemBase> addedItems = new List<ItemBase>();
 			foreach (var item in inputList)
 			{
-				var tempItem = ItemBaseFactory.GetItem(item.ItemName);
+				var learnedItem = ItemBaseFactory.GetItem(item.ItemName);
 
-				if (tempItem != null)
+				if (learnedItem != null)
 				{
-					_items.Add(tempItem);
+					_items.Add(learnedItem);
 					
-					addedItems.Add(tempItem);
+					addedItems.Add(learnedItem);
 				}
 			}
 
@@ -335,11 +335,11 @@ namespace Assets.Scripts.UI.Craft
 			{
 				if (GameManager.Player.CurrentCraftItem == itemBase.Name)
 				{
-					var tempTime = (DateTime.Now - GameManager.Player.StartCraftTime).TotalSeconds;
+					var elapsedSeconds = (DateTime.Now - GameManager.Player.StartCraftTime).TotalSeconds;
 					// The batch takes CraftTime × amount, as the slot progress bar shows: with
 					// CraftTime 10 and amount 3 it is done after 30 s.
 					var batchTime = itemBase.CraftTime * GameManager.Player.currentCraftItemAmount;
-					if (tempTime >= batchTime)
+					if (elapsedSeconds >= batchTime)
 					{
 						if (GameManager.Player.MainHud.CraftController.EndCraftAction != null)
 						{
@@ -359,7 +359,7 @@ namespace Assets.Scripts.UI.Craft
 						// The remaining time is truncated to whole seconds. With a 30 s batch and
 						// 3.7 s elapsed, 27 is passed on.
 						GameManager.Player.MainHud.CraftController.ConditionCraft(itemBase,
-							batchTime - (int)tempTime, GameManager.Player.currentCraftItemAmount);
+							batchTime - (int)elapsedSeconds, GameManager.Player.currentCraftItemAmount);
 					}
 				}
 			}

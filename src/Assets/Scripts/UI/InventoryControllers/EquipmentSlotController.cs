@@ -144,8 +144,7 @@ namespace Assets.Scripts.UI.InventoryControllers
             _dragObject.transform.localPosition = Vector3.zero;
             _dragObject.transform.localScale = Vector3.one;
 
-            var script = _dragObject.GetComponent<InventoryDraggableItem>();
-            script.Init(Item);
+            _dragObject.GetComponent<InventoryDraggableItem>().Init(Item);
         }
 
         private void OnDragStart()

@@ -90,7 +90,7 @@ namespace Assets.Scripts.UI.InventoryControllers
                         if (Item.Item.Durability != -1 && Item.Item.CurrentDurability != -1)
                         {
                             DurabilityObject.SetActive(true);
-                            DurabilityProgress.fillAmount = (float)Item.Item.CurrentDurability / (float)Item.Item.Durability;
+                            DurabilityProgress.fillAmount = (float)Item.Item.CurrentDurability / Item.Item.Durability;
                         }
                     }
                 }
@@ -119,8 +119,7 @@ namespace Assets.Scripts.UI.InventoryControllers
             _dragObject.transform.localPosition = Vector3.zero;
             _dragObject.transform.localScale = Vector3.one;
 
-            var script = _dragObject.GetComponent<InventoryDraggableItem>();
-            script.Init(Item);
+            _dragObject.GetComponent<InventoryDraggableItem>().Init(Item);
         }
 
         private void OnDragStart()

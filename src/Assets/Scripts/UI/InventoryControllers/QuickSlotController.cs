@@ -130,12 +130,11 @@ namespace Assets.Scripts.UI.InventoryControllers
 
 		private void InstantiateDragObject()
 		{
-			_dragObject = (GameObject)Instantiate(_gameManager.Player.InventoryPanel.DraggableItemPrefab);
+			_dragObject = Instantiate(_gameManager.Player.InventoryPanel.DraggableItemPrefab);
 			_dragObject.transform.parent = transform;
 			_dragObject.transform.localPosition = Vector3.zero;
 			_dragObject.transform.localScale = Vector3.one;
-			var controller = _dragObject.GetComponent<InventoryDraggableItem>();
-			controller.Init(Item);
+			_dragObject.GetComponent<InventoryDraggableItem>().Init(Item);
 		}
 
 		private void OnDragStart()

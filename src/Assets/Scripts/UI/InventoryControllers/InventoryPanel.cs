@@ -203,8 +203,7 @@ namespace Assets.Scripts.UI.InventoryControllers
             // Show can run before Init. In that case the GameManager is looked up by its tag.
             if (this.GameManager == null)
             {
-                var gameObject = GameObject.FindWithTag("GameManager");
-                this.GameManager = gameObject.GetComponent<GameManager>();
+                this.GameManager = GameObject.FindWithTag("GameManager").GetComponent<GameManager>();
             }
 
             if (this.GameManager.Player.MainHud.CraftPanel.Root.activeSelf)
@@ -325,7 +324,7 @@ namespace Assets.Scripts.UI.InventoryControllers
             SetBackPackView();
         }
 
-        private void EndCraft(ItemBase itemBase, int i)
+        private void EndCraft(ItemBase itemBase, int amount)
         {
             if (itemBase is BackpackBase)
             {

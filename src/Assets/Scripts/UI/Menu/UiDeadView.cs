@@ -23,9 +23,9 @@ namespace Assets.Scripts.UI.Menu
         {
             GameManager.ClearAllSubmanagers();
             var views = UIRoot.list[0].GetComponentsInChildren<UIView>();
-            foreach (var t in views)
+            foreach (var view in views)
             {
-                Destroy(t.gameObject);
+                Destroy(view.gameObject);
             }
 
             if (GameManager.Player.MainHud != null)

@@ -85,9 +85,9 @@ namespace Assets.Scripts.UI.Menu
             // Passing true also collects inactive views, so hidden panels are destroyed before the
             // scene changes.
             var views = UIRoot.list[0].GetComponentsInChildren<UIView>(true);
-            foreach (var t in views)
+            foreach (var view in views)
             {
-                Destroy(t.gameObject);
+                Destroy(view.gameObject);
             }
 
             if (GameManager.Player.MainHud != null)

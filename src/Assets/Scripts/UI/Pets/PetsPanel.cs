@@ -44,10 +44,8 @@ namespace Assets.Scripts.UI.Pets
 		/// </summary>
 		public static UiMenuPanel ShowPanel(string panelPath)
 		{
-			var confimPanelPrebab = Resources.Load<GameObject>(panelPath);
-			var confimPanel = NGUITools.AddChild(UIRoot.list[0].gameObject, confimPanelPrebab).GetComponent<UiMenuPanel>();
-			
-			return confimPanel;
+			var prefab = Resources.Load<GameObject>(panelPath);
+			return NGUITools.AddChild(UIRoot.list[0].gameObject, prefab).GetComponent<UiMenuPanel>();
 		}
 
 		void OnCloseClick(GameObject go)

@@ -206,8 +206,7 @@ namespace Assets.Scripts.UI.MainMenuControllers
 
         private void WriteSettings()
         {
-            var value = _videoQuality.ScrollBar.value;
-            _videoQualityValue = (int)(value * (QualitySettings.names.Length - 1));
+            _videoQualityValue = (int)(_videoQuality.ScrollBar.value * (QualitySettings.names.Length - 1));
             QualitySettings.SetQualityLevel(_videoQualityValue);
             PlayerPrefs.SetInt("VideoQualityLevel", _videoQualityValue);
 

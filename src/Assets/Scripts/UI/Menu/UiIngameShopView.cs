@@ -151,11 +151,11 @@ namespace Assets.Scripts.UI.Menu
 
             foreach (var item in _mainItems)
             {
-                GameObject obj = NGUITools.AddChild(MainGrid.gameObject, ShopSlotPrefab);
-                obj.GetComponent<ShopSlotController>().Init(item, gameManager.Player, this, null);
+                GameObject slot = NGUITools.AddChild(MainGrid.gameObject, ShopSlotPrefab);
+                slot.GetComponent<ShopSlotController>().Init(item, gameManager.Player, this, null);
                 // Every slot needs the shared scroll view reference so that dragging on a slot
                 // scrolls the list.
-                obj.GetComponent<UIDragScrollView>().scrollView = ScrollView;
+                slot.GetComponent<UIDragScrollView>().scrollView = ScrollView;
             }
 
             // Packages are passed as the fourth argument with a null item; the number is the
@@ -194,16 +194,16 @@ namespace Assets.Scripts.UI.Menu
 
             foreach (var item in _recipeItems)
             {
-                var obj = NGUITools.AddChild(RecipesGrid.gameObject, ShopSlotPrefab);
-                obj.GetComponent<ShopSlotController>().Init(item, gameManager.Player, this, null);
-                obj.GetComponent<UIDragScrollView>().scrollView = ScrollView;
+                var slot = NGUITools.AddChild(RecipesGrid.gameObject, ShopSlotPrefab);
+                slot.GetComponent<ShopSlotController>().Init(item, gameManager.Player, this, null);
+                slot.GetComponent<UIDragScrollView>().scrollView = ScrollView;
             }
 
             foreach (var item in _thingItems)
             {
-                var obj = NGUITools.AddChild(ThingsGrid.gameObject, ShopSlotPrefab);
-                obj.GetComponent<ShopSlotController>().Init(item, gameManager.Player, this, null);
-                obj.GetComponent<UIDragScrollView>().scrollView = ScrollView;
+                var slot = NGUITools.AddChild(ThingsGrid.gameObject, ShopSlotPrefab);
+                slot.GetComponent<ShopSlotController>().Init(item, gameManager.Player, this, null);
+                slot.GetComponent<UIDragScrollView>().scrollView = ScrollView;
             }
 
             // The product id and the amount label are passed separately, and the label does not
